@@ -1,0 +1,11 @@
+namespace Prism.Core.GridServices
+{
+	public enum AdjacentRange 
+	{ 
+		Left,
+		Top, 
+		Right, 
+		Bottom,
+		Default 
+	}
+}
