@@ -1,19 +1,5 @@
 namespace Prism.Core.GridServices
 {
-	public enum ReportLayoutStyle{Pivot, ListBox, Tabular, Section, Card}
-
-	public interface IReportElement
-	{
-		/// <summary>
-		/// Unique name to a ReportElement under a parent's control
-		/// </summary>
-		string Name{get;set;}
-		
-		/// <summary>
-		/// Reference to ReportElement containet that contains me
-		/// </summary>
-		IReportElement Parent{get;set;}
-	}
 	public class ReportElement:IReportElement
 	{
 		protected string name;

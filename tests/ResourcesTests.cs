@@ -1,0 +1,19 @@
+using Prism.Runtime.Common.Resources;
+using Xunit;
+
+namespace Prism.Tests
+{
+	public class ResourcesTests
+	{
+		/// <summary>
+		/// J14: the image locations are decoded by the code's own TextDecoder when the class loads.
+		/// </summary>
+		[Fact]
+		public void GridImageLocationsAreDecodedAtRunTime()
+		{
+			Assert.Equal(string.Empty, GridImageLocations.SortAscending);
+			Assert.False(string.IsNullOrEmpty(GridImageLocations.SortDescending));
+			Assert.EndsWith(".png", GridImageLocations.SortDescending);
+		}
+	}
+}
