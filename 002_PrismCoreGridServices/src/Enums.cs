@@ -153,6 +153,7 @@ namespace Prism.Core.GridServices
 		RefreshFromReader=2,
 		ReportEmpty,
 		ReportOutOfSync,
+		Successful,
 	}
     #endregion
 	#region    RangeFormatModification

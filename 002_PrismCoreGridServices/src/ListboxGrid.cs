@@ -29,7 +29,7 @@ namespace Prism.Core.GridServices
             this.HorizontalAutoSize = true;
             hideAllFields = true;
 
-            layout.Constructor();
+            layout.RefreshLayout();
             matrix.RefreshRanges();
         }
 

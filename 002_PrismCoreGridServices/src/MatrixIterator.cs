@@ -282,6 +282,12 @@ namespace Prism.Core.GridServices
             this.currentRecord = new MemberRange[this.dimensionEnumList.Length];
             if (this.finished)
             {
+                // An iterator that has run out is closed, which tells the incremental refresh
+                // that every record was placed.
+                if (!this.isClosed)
+                {
+                    this.Close();
+                }
                 return false;
             }
             else

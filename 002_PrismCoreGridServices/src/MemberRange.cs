@@ -20,6 +20,7 @@ namespace Prism.Core.GridServices
         protected string[] potentialChildren;
         protected bool isAggregation;
         protected int numericKey;
+        protected bool repeated;
         #endregion
 
         #region Constructors
@@ -318,6 +319,22 @@ namespace Prism.Core.GridServices
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// True when the range has been laid out in at least one cell.
+        /// </summary>
+        public bool HasCells()
+        {
+            return cells != null && cells.Count > 0;
+        }
+
+        /// <summary>
+        /// Marks whether the range repeats the member of the record above (or left of) it.
+        /// </summary>
+        public void IsRepeated(bool repeated)
+        {
+            this.repeated = repeated;
         }
 
         /// <summary>

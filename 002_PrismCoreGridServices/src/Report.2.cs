@@ -343,11 +343,11 @@ namespace Prism.Core.GridServices
                 }
 
             }
-            // Refresh replaces the matrix contents, which is why the collections captured earlier
+            // Clear empties the matrix, panels and query, which is why the collections captured earlier
             // are added back afterwards and not before.
             isRefreshed = false;
 
-            Refresh();
+            Clear();
 
             if (!query.IsConnected)
                 query.ConnectToDataSource(dataSource);
@@ -385,7 +385,7 @@ namespace Prism.Core.GridServices
 
                 matrix.RefreshRanges();
 
-                layout.Refresh();
+                layout.RefreshLayout();
             }
 
             ownerPanel = ColumnPanel;
@@ -397,7 +397,7 @@ namespace Prism.Core.GridServices
 
                 matrix.RefreshRanges();
 
-                layout.Refresh();
+                layout.RefreshLayout();
             }
 
             // Background sets are applied again after the axis calculations are refreshed, because
@@ -405,7 +405,7 @@ namespace Prism.Core.GridServices
             if (backgroundSets != null && backgroundSets.Length > 0)
             {
                 matrix.RefreshRanges();
-                layout.Refresh();
+                layout.RefreshLayout();
 
                 matrix.BackgoundSets.Clear();
                 for (int i = 0; i < backgroundSets.Length; i++)
@@ -414,6 +414,9 @@ namespace Prism.Core.GridServices
 
                 query.UpdateBackground(backgroundSets);
             }
+
+            // The rebuilt layout is executed and its answer fills the matrix.
+            executeReport();
         }
 
         #endregion

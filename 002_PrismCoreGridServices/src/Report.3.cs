@@ -296,14 +296,14 @@ namespace Prism.Core.GridServices
             // When the flag is set, the query is neither cleaned nor executed and the stored
             // reader is used instead, so the rows, columns and scope built above do not reach the
             // data source.
-            if (!gVfNWoq9C)
+            if (!lockedForExecution)
             {
                 ClearEmptyMembersFromQuery(q);
 
                 reader = cmd.ExecuteReader(q);
             }
             else
-                reader = H9MhOl5P8;
+                reader = this.reader;
 
             
             // The matrix is cleared only after the query has produced its reader, so a failure
@@ -329,7 +329,7 @@ namespace Prism.Core.GridServices
             {
                 // Each saved collection is keyed by the dimensionality of its first range, so an
                 // empty collection here would throw.
-                dH = (memberRangeCollections[i] as MemberRangeCollection)[0].SlicerRange.DimensionRange.Dimensionality; 
+                dH = ((memberRangeCollections[i] as MemberRangeCollection)[0] as MemberRange).SlicerRange.DimensionRange.Dimensionality; 
                 ISlicer genericSlicer = FindSetByDimensionality(dH).Slicer;
                 matrix.ExpandableMemberRangeCollections.Add(dH.UniqueName, memberRangeCollections[i]);
             }
@@ -342,7 +342,7 @@ namespace Prism.Core.GridServices
                 panel.Add(rowSets[i] as ISlicer);
                 query.AddSlicer(rowSets[i] as ISlicer, Axis.Rows);
                 matrix.RefreshRanges();
-                layout.Reset(); 
+                layout.RefreshLayout(); 
             }
 
             panel = this.ColumnPanel;
@@ -351,7 +351,7 @@ namespace Prism.Core.GridServices
                 panel.Add(columnSets[i] as ISlicer);
                 query.AddSlicer(columnSets[i] as ISlicer, Axis.Columns);
                 matrix.RefreshRanges();
-                layout.Reset();
+                layout.RefreshLayout();
             }
 
             // Background sets are written again after the rebuild because Clear() has emptied the
@@ -359,7 +359,7 @@ namespace Prism.Core.GridServices
             if (background != null && background.Length > 0)
             {
                 matrix.RefreshRanges(); 
-                layout.Reset(); 
+                layout.RefreshLayout(); 
 
                 matrix.BackgoundSets.Clear(); 
                 for (int i = 0; i < background.Length; i++)
@@ -428,7 +428,7 @@ namespace Prism.Core.GridServices
                 }
             }
 
-            RefreshMatrix(this.Query.DataSource, rows, cols, this.BackgroundSets);
+            RefreshMatrix(this.Query.DataSource, (Set[])rows.ToArray(typeof(Set)), (Set[])cols.ToArray(typeof(Set)), (Set[])this.BackgroundSets.ToArray(typeof(Set)));
         }
 
         /// <summary>

@@ -512,8 +512,8 @@ namespace Prism.Core.GridServices
         {
             // Arguments with position -1, -1, zero size and SlicerInsertMode.None signal a refused
             // drop.
-            if (atTdJoyri != null)
-                atTdJoyri(null, new ReportDragEventArgs(dragData, -1, -1, 0, 0, SlicerInsertMode.None, LayoutDirection.vertical, false));
+            if (ReportDragOver != null)
+                ReportDragOver(null, new ReportDragEventArgs(dragData, -1, -1, 0, 0, SlicerInsertMode.None, LayoutDirection.vertical, false));
         }
 
         public void InitiateDragOver(Point point, CellPositions cellPosition, DragData dragData)
@@ -522,8 +522,8 @@ namespace Prism.Core.GridServices
             // listeners can clear any previous highlight.
             if (!IsDropAllowed(point, cellPosition, dragData))
             {
-                if (atTdJoyri != null)
-                    atTdJoyri(null, new ReportDragEventArgs(dragData, -1, -1, 0, 0, SlicerInsertMode.None, LayoutDirection.vertical, false));
+                if (ReportDragOver != null)
+                    ReportDragOver(null, new ReportDragEventArgs(dragData, -1, -1, 0, 0, SlicerInsertMode.None, LayoutDirection.vertical, false));
 
                 return;
             }
@@ -531,8 +531,8 @@ namespace Prism.Core.GridServices
             IMatrixRange range = matrix.FindRangeFromPosition(point.Y, point.X);
             ReportDragEventArgs args = GetDragArgs(point, cellPosition, dragData);
 
-            if (args != null && atTdJoyri != null)
-                atTdJoyri(range, args);
+            if (args != null && ReportDragOver != null)
+                ReportDragOver(range, args);
         }
 
         public void InitiateDragDrop(Point point, CellPositions cellPosition, DragData dragData)
@@ -584,8 +584,8 @@ namespace Prism.Core.GridServices
             // the raw pointer.
             ReportDragEventArgs args = GetDragArgs(point, cellPosition, dragData);
 
-            if (args != null && TOWxSt3QF != null)
-                TOWxSt3QF(range, args);
+            if (args != null && ReportDragDrop != null)
+                ReportDragDrop(range, args);
         }
 
         internal ReportMergeState GetMergeState(MemberRange memberRange, IMember gridDataRow, SlicerRange slicerRange, ReportMergeState oldState)
@@ -802,13 +802,13 @@ namespace Prism.Core.GridServices
 
         internal void OnNewMemberRange(MemberRange memberRange, FieldRange field, Point xy)
         {
-            if (jQFcUZmLm != null)
-                jQFcUZmLm(this, new ReportNewMemberRangeEventArgs(memberRange, field, xy));
+            if (ReportNewMemberRange != null)
+                ReportNewMemberRange(this, new ReportNewMemberRangeEventArgs(memberRange, field, xy));
         }
 
         internal void OnNewRange(IMatrixRange range, FieldRange field, Point xy)
         {
-            if (Hv2QHZNkO != null)
+            if (ReportNewRange != null)
             {
 
                 // A column or row whose largest range is a panel range has that value cleared
@@ -821,14 +821,14 @@ namespace Prism.Core.GridServices
                     matrix.RowHeaders[xy.Y].MaxRange = null;
 
                 if (field != null)
-                    Hv2QHZNkO(this, new ReportNewRangeEventArgs(range, field, xy));
+                    ReportNewRange(this, new ReportNewRangeEventArgs(range, field, xy));
                 else
-                    Hv2QHZNkO(this, new ReportNewRangeEventArgs(range, xy));
+                    ReportNewRange(this, new ReportNewRangeEventArgs(range, xy));
             }
         }
         internal void FireUnNewRange(IMatrixRange range, Point xy)
         {
-            if (Hv2QHZNkO != null)
+            if (ReportNewRange != null)
             {
                 // This assumes both headers exist at xy, since no null check is made here.
                 if (matrix.ColumnHeaders[xy.X].MaxRange is PanelRange)
@@ -838,7 +838,7 @@ namespace Prism.Core.GridServices
                     matrix.RowHeaders[xy.Y].MaxRange = null;
 
 
-                Hv2QHZNkO(this, new ReportNewRangeEventArgs(range, xy));
+                ReportNewRange(this, new ReportNewRangeEventArgs(range, xy));
             }
 
         }

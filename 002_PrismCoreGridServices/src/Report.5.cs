@@ -69,10 +69,10 @@ namespace Prism.Core.GridServices
 
 					if (section.Direction == LayoutDirection.vertical)
 					{
-						for (int m = 0; m < section.MU3F3JUXy().Length; m++)
+						for (int m = 0; m < section.CurrentRangeInSlicer.Length; m++)
 						{
-							memberRange = section.MU3F3JUXy()[m];
-							start = section.r1jBCZ33h()[m];
+							memberRange = section.CurrentRangeInSlicer[m];
+							start = section.CurrentRangeInSlicerPosition[m];
 							if (memberRange != null)
 							{
 								// A single-column slicer always gives a merge one column wide,
@@ -117,10 +117,10 @@ namespace Prism.Core.GridServices
 					}
 					else if (section.Direction == LayoutDirection.horizontal)
 					{
-						for (int m = 0; m < section.MU3F3JUXy().Length; m++)
+						for (int m = 0; m < section.CurrentRangeInSlicer.Length; m++)
 						{
-							memberRange = section.MU3F3JUXy()[m];
-							start = section.r1jBCZ33h()[m];
+							memberRange = section.CurrentRangeInSlicer[m];
+							start = section.CurrentRangeInSlicerPosition[m];
 							if (memberRange != null)
 							{
 								// A horizontal member runs from its start column to the right edge
@@ -312,10 +312,10 @@ namespace Prism.Core.GridServices
 
 					if (section.Direction == LayoutDirection.vertical)
 					{
-						for (int m = 0; m < section.MU3F3JUXy().Length; m++)
+						for (int m = 0; m < section.CurrentRangeInSlicer.Length; m++)
 						{
-							memberRange = section.MU3F3JUXy()[m];
-							start = section.r1jBCZ33h()[m];
+							memberRange = section.CurrentRangeInSlicer[m];
+							start = section.CurrentRangeInSlicerPosition[m];
 							if (memberRange != null)
 							{
 								if (memberRange.SlicerRange.Width == 1)
@@ -351,10 +351,10 @@ namespace Prism.Core.GridServices
 					}
 					else if (section.Direction == LayoutDirection.horizontal)
 					{
-						for (int m = 0; m < section.MU3F3JUXy().Length; m++)
+						for (int m = 0; m < section.CurrentRangeInSlicer.Length; m++)
 						{
-							memberRange = section.MU3F3JUXy()[m];
-							start = section.r1jBCZ33h()[m];
+							memberRange = section.CurrentRangeInSlicer[m];
+							start = section.CurrentRangeInSlicerPosition[m];
 							if (memberRange != null)
 							{
 								bounds = new Rectangle(new Point(start.X, start.Y), new Size(section.Location.X + section.Width - start.X, memberRange.Height));
@@ -547,11 +547,11 @@ namespace Prism.Core.GridServices
 					// has hidden members on that side.
 					if (!rowSection.RecordValues.ContainsKey(recordValue) && !hasHiddenRowMembers)
 					{
-						rowSection.InsertRecord(record, rowPosition, colPosition, recordValue, rowPanelRange, colPanelRange);
+						rowSection.MaintainTableStructure(record, rowPosition, colPosition, recordValue, rowPanelRange, colPanelRange);
 						// The header of the last row or column of the section keeps a copy of the
 						// member tuple, so later changes to the section's array do not alter it.
 						Header rowHeader = this.matrix.RowHeaders[rowSection.Location.Y + rowSection.Height - 1];
-						rowHeader.RangeTuple = rowSection.MU3F3JUXy().Clone() as MemberRange[];
+						rowHeader.RangeTuple = rowSection.CurrentRangeInSlicer.Clone() as MemberRange[];
 						rowHeader.HasVerticalGlobalHeight = true;
 					}
 				}
@@ -575,9 +575,9 @@ namespace Prism.Core.GridServices
 					colSection.CurrentRecordValue = recordValue;
 					if (!colSection.RecordValues.ContainsKey(recordValue) && !hasHiddenColMembers)
 					{
-						colSection.InsertRecord(record, rowPosition, colPosition, recordValue, rowPanelRange, colPanelRange);
+						colSection.MaintainTableStructure(record, rowPosition, colPosition, recordValue, rowPanelRange, colPanelRange);
 						Header colHeader = this.matrix.ColumnHeaders[colSection.Location.X + colSection.Width - 1];
-						colHeader.RangeTuple = colSection.MU3F3JUXy().Clone() as MemberRange[];
+						colHeader.RangeTuple = colSection.CurrentRangeInSlicer.Clone() as MemberRange[];
 					}
 				}
 			}
@@ -594,8 +594,8 @@ namespace Prism.Core.GridServices
 				Point position = Point.Empty;
 				// Positions come from the current record keys set above, so both sections must
 				// have recorded a key in this call.
-				position.X = colSection.FindRecordPosition(colSection.CurrentRecordValue);
-				position.Y = rowSection.FindRecordPosition(rowSection.CurrentRecordValue);
+				position.X = colSection.GetRecordValue(colSection.CurrentRecordValue);
+				position.Y = rowSection.GetRecordValue(rowSection.CurrentRecordValue);
 
 				ValueRange valueRange = this.matrix.Values[valueIndex];
 				Header columnHeader = this.matrix.ColumnHeaders[position.X];
@@ -728,9 +728,9 @@ namespace Prism.Core.GridServices
 		{
 			// The flag is set just before it is tested, so the asynchronous branch is the one
 			// taken here.
-			this.xhuP7C5Ma = true;
+			this.asyncBatchRefresh = true;
 
-			if (this.xhuP7C5Ma)
+			if (this.asyncBatchRefresh)
 			{
 				LockForExecution();
 				AsynchronousBatchInitialization(dataSource, rowSets, colSets, backgroundSets);
@@ -746,16 +746,16 @@ namespace Prism.Core.GridServices
 											  Prism.Libraries.QuestionComposition.Data.Sets.Set[] colSets,
 											  Prism.Libraries.QuestionComposition.Data.Sets.Set[] backgroundSets)
 		{
-			this.xhuP7C5Ma = true;
+			this.asyncBatchRefresh = true;
 
-			if (this.xhuP7C5Ma)
+			if (this.asyncBatchRefresh)
 			{
 				LockForExecution();
 				AsyncBatchInsertSets(dataSource, rowSets, colSets, backgroundSets);
 
-				if (this.iBfWxPR9y != null)
+				if (this.ReportMetaDataModified != null)
 				{
-					this.iBfWxPR9y(this);
+					this.ReportMetaDataModified(this);
 				}
 			}
 			else
@@ -766,17 +766,17 @@ namespace Prism.Core.GridServices
 
 		public void InitiateAsyncBatchRefresh()
 		{
-			this.xhuP7C5Ma = true;
+			this.asyncBatchRefresh = true;
 
-			if (this.xhuP7C5Ma)
+			if (this.asyncBatchRefresh)
 			{
 				LockForExecution();
 
 				AsynchronousBatchInitialization(this.Query.DataSource, this.RowSets, this.ColumnSets, this.BackgroundSets);
 
-				if (this.iBfWxPR9y != null)
+				if (this.ReportMetaDataModified != null)
 				{
-					this.iBfWxPR9y(this);
+					this.ReportMetaDataModified(this);
 				}
 			}
 			else
@@ -806,7 +806,7 @@ namespace Prism.Core.GridServices
 			// The lock is held for the whole synchronous refresh and is released afterwards; an
 			// exception from the refresh leaves it set.
 			LockForExecution();
-			this.H9MhOl5P8 = reader;
+			this.reader = reader;
 			this.BatchRefresh();
 			UnlockAfterExecution();
 		}
@@ -816,14 +816,14 @@ namespace Prism.Core.GridServices
 		#region LockForExecution
 		public void LockForExecution()
 		{
-			this.gVfNWoq9C = true;
+			this.lockedForExecution = true;
 		}
 		#endregion
 
 		#region UnlockAfterExecution
 		public void UnlockAfterExecution()
 		{
-			this.gVfNWoq9C = false;
+			this.lockedForExecution = false;
 		}
 		#endregion
 
@@ -859,16 +859,16 @@ namespace Prism.Core.GridServices
 				}
 			}
 
-			if (this.OgfaYg6TB != null)
+			if (this.workerState != null)
 			{
-				this.OgfaYg6TB.Progress = 0;
+				this.workerState.Progress = 0;
 			}
 
 			int pagesPopulated = 0;
 
 			int queriesFromLastPagePopulated = 0;
 
-			if (this.OgfaYg6TB != null && this.OgfaYg6TB.IsEmpty)
+			if (this.workerState != null && this.workerState.IsEmpty)
 			{
 				this.Appearance.RestoreAlways();
 			}
@@ -907,7 +907,7 @@ namespace Prism.Core.GridServices
 							queriesFromLastPagePopulated++;
 						}
 
-						if (this.OgfaYg6TB != null && this.OgfaYg6TB.NumberOfPopulatedPagesPerCall > 0)
+						if (this.workerState != null && this.workerState.NumberOfPopulatedPagesPerCall > 0)
 						{
 							// Every 500 rows placed the thread pauses for 50 milliseconds, but
 							// only when a page count per call is set.
@@ -918,17 +918,17 @@ namespace Prism.Core.GridServices
 							}
 							// If we've processed enough rows to fill
 							// a page, then proceed.
-							if (queriesFromLastPagePopulated == this.OgfaYg6TB.PageSize)
+							if (queriesFromLastPagePopulated == this.workerState.PageSize)
 							{
 								queriesFromLastPagePopulated = 0;
 
-								this.OgfaYg6TB.CurrentPage++;
-								this.OgfaYg6TB.CurrentRow += this.OgfaYg6TB.PageSize;
-								this.OgfaYg6TB.Progress++;
+								this.workerState.CurrentPage++;
+								this.workerState.CurrentRow += this.workerState.PageSize;
+								this.workerState.Progress++;
 
 								// Apply templates and formatting
 								// to the grid output.
-								if (this.OgfaYg6TB != null && this.OgfaYg6TB.IsEmpty)
+								if (this.workerState != null && this.workerState.IsEmpty)
 								{
 									this.Appearance.RestoreAlways();
 								}
@@ -938,11 +938,11 @@ namespace Prism.Core.GridServices
 									this.Appearance.FormattingTemplate.Prepare();
 								}
 
-								if (this.OgfaYg6TB != null && this.OgfaYg6TB.Worker != null)
+								if (this.workerState != null && this.workerState.Worker != null)
 								{
-									this.OgfaYg6TB.Worker.ReportProgress(
-											this.OgfaYg6TB.Progress,
-											this.OgfaYg6TB.EventArgs);
+									this.workerState.Worker.ReportProgress(
+											this.workerState.Progress,
+											this.workerState.EventArgs);
 								}
 
 								pagesPopulated++;
@@ -950,7 +950,7 @@ namespace Prism.Core.GridServices
 								// Once the page count per call is reached, this returns early,
 								// laying out ranges and refreshing only grid data, and leaves the
 								// iterator where it stopped for the next call.
-								if (pagesPopulated == this.OgfaYg6TB.NumberOfPopulatedPagesPerCall)
+								if (pagesPopulated == this.workerState.NumberOfPopulatedPagesPerCall)
 								{
 									if (this.currentIncrementIndex == -1)
 									{
@@ -972,7 +972,7 @@ namespace Prism.Core.GridServices
 				}
 			}
 
-			if (this.OgfaYg6TB != null && this.OgfaYg6TB.IsEmpty)
+			if (this.workerState != null && this.workerState.IsEmpty)
 			{
 				this.Appearance.RestoreAlways();
 			}
@@ -987,9 +987,9 @@ namespace Prism.Core.GridServices
 			{
 				// Detect if there's a state because it
 				// is optional in the refresh call.
-				if (this.OgfaYg6TB != null)
+				if (this.workerState != null)
 				{
-					this.OgfaYg6TB.CurrentPage++;
+					this.workerState.CurrentPage++;
 				}
 
 				this.currentIncrementIndex = currentIndex;
@@ -1013,9 +1013,9 @@ namespace Prism.Core.GridServices
 		#region InitiateReportExecutionFinished
 		public void InitiateReportExecutionFinished()
 		{
-			if (this.UTtX0YCRQ != null)
+			if (this.ReportExecutionFinished != null)
 			{
-				this.UTtX0YCRQ(
+				this.ReportExecutionFinished(
 							this,
 							new ReportExecutionFinishedEventArgs(
 								ReportExecutionSummary.Successful));

@@ -12,12 +12,12 @@ namespace Prism.Core.GridServices
 		{
 			get
 			{
-				return this.P27Hhc2MK;
+				return this.queryError;
 			}
 		}
 		public bool IsInErrorState
 		{
-			get { return gA3vv7ooR; }
+			get { return inErrorState; }
 		}
 		
 		#endregion

@@ -102,7 +102,7 @@ namespace Prism.Core.GridServices
 				? StylesFactory.GetPivotStyles() 
 				: StylesFactory.GetListBoxStyles();
 			this.oPivotParts = new Hashtable();
-			this.layout.xn4oVSOg2();
+			this.layout.RefreshLayout();
 			this.matrix.RefreshRanges();
 		}
 
@@ -366,7 +366,7 @@ namespace Prism.Core.GridServices
 			// The layout style carries over from the previous layout; the layout contents are
 			// rebuilt from scratch.
 			this.layout = new ReportLayout(this, this.layout.Style);
-			this.layout.xn4oVSOg2();
+			this.layout.RefreshLayout();
 			this.matrix.RefreshRanges();
 			if (this.appearance != null)
 			{
@@ -670,14 +670,14 @@ namespace Prism.Core.GridServices
 			// direction binds to no axis, but the panel and layout are still updated.
 			if (panel.Direction.Equals(LayoutDirection.vertical))
 			{
-				this.query.bi(iSet.Slicer, Axis.Rows);
+				this.query.AddSlicer(iSet.Slicer, Axis.Rows);
 			}
 			else if (panel.Direction.Equals(LayoutDirection.horizontal))
 			{
-				this.query.bi(iSet.Slicer, Axis.Columns);
+				this.query.AddSlicer(iSet.Slicer, Axis.Columns);
 			}
-			panel.xn4oVSOg2(iSet.Slicer);
-			this.layout.xn4oVSOg2();
+			panel.Add(iSet.Slicer);
+			this.layout.RefreshLayout();
 			this.matrix.RefreshRanges();
 			this.query.Refresh();
 			// The range is looked up by the slicer's UniqueID, which RefreshRanges has just
@@ -692,9 +692,9 @@ namespace Prism.Core.GridServices
 			if (!this.query.AvailableSlicers.Contains(iSet.Slicer))
 			{
 				Axis axislocation = panel.Direction == LayoutDirection.vertical ? Axis.Rows : Axis.Columns;
-				this.query.gkcO4vECr(iSet.Slicer, existingSlicer, includedSlicers, insertMode, axislocation);
+				this.query.InsertSlicer(iSet.Slicer, existingSlicer, includedSlicers, insertMode, axislocation);
 				panel.InsertSlicerIntoExistingSection(iSet.Slicer, existingSlicer, insertMode);
-				this.layout.xn4oVSOg2();
+				this.layout.RefreshLayout();
 				this.matrix.RefreshRanges();
 				return this.matrix.SlicerRanges[iSet.Slicer.UniqueID];
 			}
@@ -718,14 +718,14 @@ namespace Prism.Core.GridServices
 
 			if (panel.Direction.Equals(LayoutDirection.vertical))
 			{
-				this.query.bi(slicer, Axis.Rows);
+				this.query.AddSlicer(slicer, Axis.Rows);
 			}
 			else if (panel.Direction.Equals(LayoutDirection.horizontal))
 			{
-				this.query.bi(slicer, Axis.Columns);
+				this.query.AddSlicer(slicer, Axis.Columns);
 			}
-			panel.xn4oVSOg2(slicer);
-			this.layout.xn4oVSOg2();
+			panel.Add(slicer);
+			this.layout.RefreshLayout();
 			this.matrix.RefreshRanges();
 			this.query.Refresh();
 			return this.matrix.SlicerRanges[slicer.UniqueID];
@@ -737,9 +737,9 @@ namespace Prism.Core.GridServices
 			{
 				Axis axislocation = panel.Direction == LayoutDirection.vertical ? Axis.Rows : Axis.Columns;
 		
-				this.query.gkcO4vECr(newSlicer, existingSlicer, includedSlicers, insertMode, axislocation);
+				this.query.InsertSlicer(newSlicer, existingSlicer, includedSlicers, insertMode, axislocation);
 				panel.InsertSlicerIntoExistingSection(newSlicer, existingSlicer, insertMode);
-				this.layout.xn4oVSOg2();
+				this.layout.RefreshLayout();
 				this.matrix.RefreshRanges();
 				return this.matrix.SlicerRanges[newSlicer.UniqueID];
 			}

@@ -1181,6 +1181,30 @@ namespace Prism.Core.GridServices
         }
 
         /// <summary>
+        /// Closes the span of every member range still open at the end of the section.
+        /// </summary>
+        internal void CompleteLayout()
+        {
+            if (this.direction == LayoutDirection.vertical)
+            {
+                this.marker.X = this.location.X;
+                this.marker.Y = this.location.Y + this.height;
+            }
+            else
+            {
+                this.marker.X = this.location.X + this.width;
+                this.marker.Y = this.location.Y;
+            }
+            for (int i = 0; this.currentRangeInSlicer != null && i < this.slicers.Count; i++)
+            {
+                if (this.currentRangeInSlicer[i] != null)
+                {
+                    this.SetCurrentMemberRange(this.report.Matrix.SlicerRanges[this.slicers[i].UniqueID], i, this.direction);
+                }
+            }
+        }
+
+        /// <summary>
         /// True when every slicer of this section has an entry in otherBucket. tmpBucket is not
         /// read.
         /// </summary>

@@ -43,7 +43,7 @@ namespace Prism.Core.GridServices
 
             hideAllFields = false;
 
-            layout.Update();
+            layout.RefreshLayout();
             matrix.RefreshRanges();
         }
 

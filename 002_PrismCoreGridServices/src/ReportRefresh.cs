@@ -1,0 +1,281 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Text;
+using System.Threading;
+using Prism.Core.GridServices.Appearance;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Sets;
+using Prism.Libraries.QuestionComposition.Data.Slicers;
+using Prism.Libraries.QuestionComposition.UalClient;
+
+namespace Prism.Core.GridServices
+{
+	public partial class Report
+	{
+		#region Names
+
+		public const string MATRIX_KEY = "Matrix";
+		public const string MATRIX_VALUE_RANGES_ATTRIBUTE = "count";
+		public const string MATRIX_VALUE_RANGE_INDEX_ATTRIBUTE = "index";
+		public const string MATRIX_CELL_VALUE_RANGE_ATTRIBUTE = "value";
+
+		#endregion
+
+		private bool inErrorState = false;
+
+		#region Panels
+
+		/// <summary>
+		/// The panel that lays its slicers out as rows: the body's vertical panel.
+		/// </summary>
+		public ReportPanel RowPanel
+		{
+			get { return this.FindPanelByDirection(LayoutDirection.vertical); }
+		}
+
+		/// <summary>
+		/// The panel that lays its slicers out as columns: the body's horizontal panel, or null
+		/// for a layout of a single panel.
+		/// </summary>
+		public ReportPanel ColumnPanel
+		{
+			get { return this.FindPanelByDirection(LayoutDirection.horizontal); }
+		}
+
+		public ISlicer[] RowSlicers
+		{
+			get { return GetPanelSlicers(this.RowPanel); }
+		}
+
+		public ISlicer[] ColumnsSlicers
+		{
+			get { return GetPanelSlicers(this.ColumnPanel); }
+		}
+
+		private ReportPanel FindPanelByDirection(LayoutDirection direction)
+		{
+			for (int i = 0; i < this.layout.Body.Panels.Count; i++)
+			{
+				ReportPanel panel = this.layout.Body.Panels[i] as ReportPanel;
+				if (panel.Direction == direction)
+				{
+					return panel;
+				}
+			}
+			return null;
+		}
+
+		private static ISlicer[] GetPanelSlicers(ReportPanel panel)
+		{
+			ArrayList slicers = new ArrayList();
+			for (int s = 0; panel != null && s < panel.Sections.Count; s++)
+			{
+				for (int i = 0; i < panel.Sections[s].Slicers.Count; i++)
+				{
+					slicers.Add(panel.Sections[s].Slicers[i]);
+				}
+			}
+			return (ISlicer[])slicers.ToArray(typeof(ISlicer));
+		}
+
+		#endregion
+
+		#region Refresh
+
+		/// <summary>
+		/// Runs the batch insert of the sets: in the background when the report refreshes
+		/// asynchronously, at once otherwise.
+		/// </summary>
+		protected void StartAsyncBatchInsertSets(DataSource dataSource, Set[] rowSets, Set[] colSets, Set[] backgroundSets)
+		{
+			if (this.asyncBatchRefresh)
+			{
+				ThreadPool.QueueUserWorkItem(delegate(object state)
+				{
+					this.AsyncBatchInsertSets(dataSource, rowSets, colSets, backgroundSets);
+				});
+			}
+			else
+			{
+				this.AsyncBatchInsertSets(dataSource, rowSets, colSets, backgroundSets);
+			}
+		}
+
+		protected void AsynchronousBatchInitialization(DataSource dataSource, ArrayList rowSets, ArrayList colSets, ArrayList backgroundSets)
+		{
+			this.BatchInsertSets(dataSource, rowSets, colSets, backgroundSets);
+		}
+
+		public void BatchInsertSets(DataSource dataSource, Set[] rowSets, Set[] colSets, Set[] backgroundSets)
+		{
+			this.isRefreshed = false;
+			this.StartAsyncBatchInsertSets(dataSource, rowSets, colSets, backgroundSets);
+		}
+
+		/// <summary>
+		/// Executes the query of the current layout (or takes the remote reader handed to the
+		/// report) and fills the matrix from its answer.
+		/// </summary>
+		protected void executeReport()
+		{
+			IUalDataReader dataReader = this.reader;
+			this.reader = null;
+			if (dataReader == null || dataReader.IsClosed)
+			{
+				Prism.Libraries.QuestionComposition.Data.Query q = this.GenerateSetQuery();
+				this.ClearEmptyMembersFromQuery(q);
+				UalCommand cmd = new UalCommand();
+				cmd.Connection = q.DataSource.ParentConnection;
+				dataReader = cmd.ExecuteReader(q);
+			}
+			this.RefreshComplete(dataReader);
+			dataReader.Close();
+		}
+
+		/// <summary>
+		/// Empties the matrix, the panels and the query's axes before the layout is rebuilt; the
+		/// data source connection stays.
+		/// </summary>
+		protected void Clear()
+		{
+			this.matrix.Clear();
+			for (int i = 0; i < this.layout.Body.Panels.Count; i++)
+			{
+				(this.layout.Body.Panels[i] as ReportPanel).Clear();
+			}
+			this.query.Clear();
+		}
+
+		/// <summary>
+		/// Fills the matrix from the reader: the value of each record of the iterator (the cross
+		/// product of the dimensions' members, rows first) is the reader's cell for the same
+		/// members, or none; the records are then laid out and ExecutionFinished is raised.
+		/// </summary>
+		protected void RefreshComplete(IUalDataReader dataReader)
+		{
+			Hashtable cells = new Hashtable();
+			while (dataReader.Read())
+			{
+				cells[RecordKey(dataReader.GetMembers())] = dataReader.GetValue();
+			}
+			this.matrix.IndexedRecords.Clear();
+			ArrayList values = new ArrayList();
+			if (this.HasRecords())
+			{
+				IMatrixIterator iterator = this.matrix.GetIterator();
+				while (iterator.MoveNext())
+				{
+					IMember[] record = new IMember[iterator.CurrentRecord.Length];
+					for (int i = 0; i < record.Length; i++)
+					{
+						record[i] = iterator.CurrentRecord[i].Member;
+					}
+					object value = cells[RecordKey(record)];
+					values.Add((value == null) ? null : this.CreateValueRange(value));
+					this.matrix.IndexedRecords.Add(record);
+				}
+			}
+			this.matrix.Values = (ValueRange[])values.ToArray(typeof(ValueRange));
+			this.layout.RefreshLayout();
+			if (values.Count > 0)
+			{
+				this.incrementalIterator = this.matrix.GetIterator();
+				this.currentIncrementIndex = -1;
+				this.IncrementalRefresh();
+			}
+			else
+			{
+				this.TerminateMatrix();
+			}
+			this.UnlockAfterExecution();
+			this.InitiateReportExecutionFinished();
+		}
+
+		/// <summary>
+		/// True when every dimension of the matrix has a member range, so the iterator has records.
+		/// </summary>
+		private bool HasRecords()
+		{
+			for (int i = 0; i < this.matrix.DimensionRanges.Count; i++)
+			{
+				if (this.matrix.DimensionRanges[i].SlicerRanges.Count == 0 || this.matrix.DimensionRanges[i].SlicerRanges[0].Children.Count == 0)
+				{
+					return false;
+				}
+			}
+			return this.matrix.DimensionRanges.Count > 0;
+		}
+
+		private static string RecordKey(IMember[] members)
+		{
+			StringBuilder key = new StringBuilder();
+			for (int i = 0; i < members.Length; i++)
+			{
+				key.Append(members[i].UniqueName).Append('\n');
+			}
+			return key.ToString();
+		}
+
+		/// <summary>
+		/// Ends a refresh whose iteration index was reset: lays the matrix out and releases the
+		/// report.
+		/// </summary>
+		protected void CompleteTheBackgroundThreadExecution()
+		{
+			this.TerminateMatrix();
+			this.UnlockAfterExecution();
+		}
+
+		/// <summary>
+		/// Gives a placed value its format's style, or the value style of the report.
+		/// </summary>
+		internal void FormatValueRange(ValueRange range, IRangeFormat format, Point position)
+		{
+			range.CurrentStyle = (format != null && format.Style != null) ? format.Style : range.DefaultStyle;
+			range.FormatStyle = range.CurrentStyle;
+			range.IsCachedValue = false;
+		}
+
+		/// <summary>
+		/// Tells the listeners that a range was laid out at a grid cell.
+		/// </summary>
+		internal void AddSetInfoAnswerRows(IMatrixRange range, FieldRange field, Point xy)
+		{
+			if (range is MemberRange)
+			{
+				this.OnNewMemberRange(range as MemberRange, field, xy);
+			}
+			this.OnNewRange(range, field, xy);
+		}
+
+		/// <summary>
+		/// Takes the slicer out of its panel, the query and the sets, and rebuilds the ranges.
+		/// Returns the unique names of the dimensions removed.
+		/// </summary>
+		protected string[] RemoveSlicer(ISlicer slicer)
+		{
+			ArrayList removed = new ArrayList();
+			for (int i = 0; i < this.layout.Body.Panels.Count; i++)
+			{
+				ReportPanel panel = this.layout.Body.Panels[i] as ReportPanel;
+				if (panel.ContainsDimensionality(slicer.Dimensionality))
+				{
+					panel.Remove(slicer);
+					removed.Add(slicer.Dimensionality.UniqueName);
+				}
+			}
+			this.query.RemoveSlicer(slicer);
+			Set set = this.FindSetByDimensionality(slicer.Dimensionality);
+			if (set != null)
+			{
+				this.matrix.Sets.Remove(set);
+			}
+			this.layout.RefreshLayout();
+			this.matrix.RefreshRanges();
+			return (string[])removed.ToArray(typeof(string));
+		}
+
+		#endregion
+	}
+}
