@@ -341,7 +341,7 @@ namespace Prism.Core.GridServices
 
                     // The first grouping format found for the range's dimension decides this, and
                     // a null style is treated as grouped.
-                    Prism.Core.GridServices.Appearance.Style style = (report.Appearance.GetFormatForRange(mr.SlicerRange.DimensionRange, RangeFormatModificationCache.GetInstance().Grouping)[0] as Prism.Core.GridServices.Appearance.IRangeFormat).Style;
+                    Prism.Core.GridServices.Style style = (report.Appearance.GetFormatForRange(mr.SlicerRange.DimensionRange, RangeFormatModificationCache.GetInstance().Grouping)[0] as Prism.Core.GridServices.Appearance.IRangeFormat).Style;
                     if (style != null && style.Grouped == false)
                     {
                         this.newMemberRangeInRecord[i] = true;
@@ -511,7 +511,7 @@ namespace Prism.Core.GridServices
                 {
                     // The grouping style comes from the report-wide default vertical member range
                     // format, not from a per-range format as in CheckMemberRangesForNewRecord.
-                    Prism.Core.GridServices.Appearance.Style style = this.report.Appearance.DefaultVerticalMemberRangeFormat.Style;
+                    Prism.Core.GridServices.Style style = this.report.Appearance.DefaultVerticalMemberRangeFormat.Style;
                     // An ungrouped style never merges repeated values. The cell is always marked
                     // new, and so is everything to its right.
                     if (style != null && style.Grouped == false)

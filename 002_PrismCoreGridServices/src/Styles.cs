@@ -1,0 +1,33 @@
+namespace Prism.Core.GridServices
+{
+	/// <summary>
+	/// Keys of the table styles. The value range keys are those of the pivot value range styles,
+	/// so that saved value ranges find their styles in either set.
+	/// </summary>
+	public static class Styles
+	{
+		public const string DEFAULT_STYLE = "DEFAULT_STYLE";
+		public const string FIELD_DISPLAY_NAME_DEFAULT_STYLE = "FIELD_DISPLAY_NAME_DEFAULT_STYLE";
+		public const string HEADER_DEFAULT_STYLE = "HEADER_DEFAULT_STYLE";
+		public const string SPANNED_HEADER_DEFAULT_STYLE = "SPANNED_HEADER_DEFAULT_STYLE";
+		public const string VALUE_RANGE_DEFAULT_STYLE = "VALUERANGE_DEFAULT_STYLE";
+		public const string STATIC_RANGE_DEFAULT_STYLE = "STATIC_RANGE_DEFAULT_STYLE";
+		public const string SUMMARY_RANGE_DEFAULT_STYLE = "SUMMARY_RANGE_DEFAULT_STYLE";
+
+		public const string DEFAULT_HIGHLIGHT_STYLE = "DEFAULT_HIGHLIGHT_STYLE";
+		public const string FIELD_DISPLAY_NAME_HIGHLIGHT_STYLE = "FIELD_DISPLAY_NAME_HIGHLIGHT_STYLE";
+		public const string HEADER_HIGHLIGHT_STYLE = "HEADER_HIGHLIGHT_STYLE";
+		public const string SPANNED_HEADER_HIGHLIGHT_STYLE = "SPANNED_HEADER_HIGHLIGHT_STYLE";
+		public const string VALUE_RANGE_HIGHLIGHT_STYLE = "VALUERANGE_HIGHLIGHT_STYLE";
+		public const string STATIC_RANGE_HIGHLIGHT_STYLE = "STATIC_RANGE_HIGHLIGHT_STYLE";
+		public const string SUMMARY_RANGE_HIGHLIGHT_STYLE = "SUMMARY_RANGE_HIGHLIGHT_STYLE";
+
+		public const string DEFAULT_SELECTED_STYLE = "DEFAULT_SELECTED_STYLE";
+		public const string FIELD_DISPLAY_NAME_SELECTED_STYLE = "FIELD_DISPLAY_NAME_SELECTED_STYLE";
+		public const string HEADER_SELECTED_STYLE = "HEADER_SELECTED_STYLE";
+		public const string SPANNED_HEADER_SELECTED_STYLE = "SPANNED_HEADER_SELECTED_STYLE";
+		public const string VALUE_RANGE_SELECTED_STYLE = "VALUERANGE_SELECT_STYLE";
+		public const string STATIC_RANGE_SELECTED_STYLE = "STATIC_RANGE_SELECTED_STYLE";
+		public const string SUMMARY_RANGE_SELECTED_STYLE = "SUMMARY_RANGE_SELECTED_STYLE";
+	}
+}
