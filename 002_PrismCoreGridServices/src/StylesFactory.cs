@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Drawing.Design;
 
-using Prism.Runtime.Base;
 using Prism.Runtime.Common.Drawing;
 using Prism.Core.GridServices.Appearance;
 
@@ -66,7 +65,7 @@ namespace Prism.Core.GridServices
         /// <summary>
         /// Not initialized, reserved for future extensions
         /// </summary>
-        public StyleCollection Styles
+        private StyleCollection Styles
         {
             get { return styles; }
         }
@@ -94,9 +93,9 @@ namespace Prism.Core.GridServices
             s.Behavior = Style.StyleBehavior.regular;
             s.BackColor = Color.FromArgb(245, 247, 250);
             s.ForeColor = Color.Black;
+            s.Border = new AdvancedBorder(BorderEdgeType.Right);
             s.Border.Color = ThemedColors.PanelDarkColor;
             s.Border.Width = 1;
-            s.Border = new AdvancedBorder(BorderEdgeType.Right);
             Font f = new Font("Verdana", 8, FontStyle.Regular);
             s.TextFont = f;
             s.TextAlignment = ContentAlignment.TopLeft;
@@ -112,13 +111,13 @@ namespace Prism.Core.GridServices
 
         public static Style GetDefaultHorizontalMemberRangeStyle()
         {
-            DefaultStyle s = new DefaultStyle("MEMBERRANGE_DEFAULT_STYLE");
+            DefaultStyle s = new DefaultStyle(MEMBERRANGE_HORIZ_DEFAULT_STYLE);
             s.Behavior = Style.StyleBehavior.regular;
             s.BackColor = Color.FromArgb(245, 247, 250);
             s.ForeColor = Color.Black;
+            s.Border = new AdvancedBorder(BorderEdgeType.Right);
             s.Border.Color = ThemedColors.PanelDarkColor;
             s.Border.Width = 1;
-            s.Border = new AdvancedBorder(BorderEdgeType.Right);
             s.TextAlignment = ContentAlignment.BottomLeft;
             Font f = new Font("Verdana", 8, FontStyle.Regular);
             s.TextFont = f;
@@ -272,6 +271,17 @@ namespace Prism.Core.GridServices
         public const string LEVELRANGE_HORIZ_SELECT_STYLE = "LEVELRANGE_HORIZ_SELECT_STYLE";
         public const string DIMENSIONRANGE_HORIZ_SELECT_STYLE = "DIMENSIONRANGE_HORIZ_SELECT_STYLE";
         public const string PANELRANGE_HORIZ_SELECT_STYLE = "PANELRANGE_HORIZ_SELECT_STYLE";
+
+        // the styles the report gives its value ranges and its vertical and horizontal member ranges
+        public const string STYLE_DEFAULT_TEXT = VALUERANGE_DEFAULT_STYLE;
+        public const string STYLE_HIGHLIGHT_TEXT = VALUERANGE_HIGHLIGHT_STYLE;
+        public const string STYLE_SELECTION_TEXT = VALUERANGE_SELECT_STYLE;
+        public const string STYLE_DEFAULT_LEVEL_HEADER = MEMBERRANGE_DEFAULT_STYLE;
+        public const string STYLE_HIGHLIGHT_LEVEL_HEADER = MEMBERRANGE_HIGHLIGHT_STYLE;
+        public const string STYLE_SELECTION_LEVEL_HEADER = MEMBERRANGE_SELECT_STYLE;
+        public const string STYLE_DEFAULT_LEVEL_SLICER_HEADER = MEMBERRANGE_HORIZ_DEFAULT_STYLE;
+        public const string STYLE_HIGHLIGHT_LEVEL_SLICER_HEADER = MEMBERRANGE_HORIZ_HIGHLIGHT_STYLE;
+        public const string STYLE_SELECTION_LEVEL_SLICER_HEADER = MEMBERRANGE_HORIZ_SELECT_STYLE;
     }
 
     /// <summary>
