@@ -5,8 +5,6 @@ namespace Prism.Core.GridServices
     using Prism.Core.GridServices.Appearance;
     using Prism.Libraries.QuestionComposition.Data;
     using Prism.Libraries.QuestionComposition.Data.Calculations;
-    using Prism.Libraries.QuestionComposition.Data.Calculations.GenericCalculations;
-    using Prism.Libraries.QuestionComposition.Data.Maps;
     using Prism.Libraries.QuestionComposition.Data.Parameterization;
     using Prism.Libraries.QuestionComposition.Data.Sets;
     using Prism.Libraries.QuestionComposition.Data.Slicers;

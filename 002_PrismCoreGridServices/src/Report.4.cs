@@ -4,7 +4,6 @@ using System.Drawing;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data.Queries;
 using Prism.Runtime.Common.DragAndDrop;
 using Prism.Core.SmartGrid;
 

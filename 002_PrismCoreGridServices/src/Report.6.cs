@@ -1,6 +1,5 @@
 using System;
 using Prism.Libraries.QuestionComposition.UalClient;
-using Prism.Libraries.QuestionComposition.Basic.Resources;
 using System.Collections.Generic;
 
 namespace Prism.Core.GridServices

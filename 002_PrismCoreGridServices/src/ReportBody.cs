@@ -1,8 +1,6 @@
 using System.Collections;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Libraries.QuestionComposition.Data.State;
-using Prism.Libraries.QuestionComposition.Basic.Resources;
 
 namespace Prism.Core.GridServices
 {

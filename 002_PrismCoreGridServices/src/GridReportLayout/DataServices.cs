@@ -4,13 +4,7 @@ using System.Collections.Generic;
 using Prism.Runtime.Base;
 using System.Drawing;
 using Prism.Runtime.Common.Libraries.DescData;
-using Prism.Libraries.QuestionComposition.Data.Requests;
-using Prism.Libraries.QuestionComposition.Data.Measures;
 using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Requests.Joins;
-using Prism.Libraries.QuestionComposition.Data.Measures.Styling;
-using Prism.Libraries.QuestionComposition.Data.Requests.Cell;
-using Prism.Libraries.QuestionComposition.Data.Requests.Slicers;
 using Prism.Core.GridServices;
 
 namespace GridReportLayout
