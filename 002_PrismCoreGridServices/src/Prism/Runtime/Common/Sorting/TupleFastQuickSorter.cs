@@ -3,12 +3,12 @@ namespace Prism.Runtime.Common.Sorting
 	using System;
 	using System.Collections;
 
-	public class TupleFastQuickSorter : SwapSorter
+	public class TupleFastQuickSorter : FastQuickSorter
 	{
 		private ArrayList tuples = null;
 		private int ignoreNumberOfLastRecords = 0;
 
-		public TupleFastQuickSorter(ArrayList tuples) {
+		public TupleFastQuickSorter(ArrayList tuples) : base(System.Collections.Comparer.Default, new TupleSwap(tuples)) {
 			this.tuples = tuples;
 		}
 
@@ -30,45 +30,7 @@ namespace Prism.Runtime.Common.Sorting
 			}
 		}
 
-		internal void QSort(IList obj_array, int left, int right)
-		{
-			int small_array_size = 4;
-			if (right - left > small_array_size)
-			{
-				int thirdPoint = (right + left)/2 ;
-				if (base.Comparer.Compare(obj_array[left], obj_array[thirdPoint]) > 0)
-					base.Swapper.Swap(obj_array, left, thirdPoint) ;  
-                
-				if (base.Comparer.Compare(obj_array[left], obj_array[right]) > 0)
-					base.Swapper.Swap(obj_array, left, right) ;
-
-				if (base.Comparer.Compare(obj_array[thirdPoint], obj_array[right]) > 0)
-					base.Swapper.Swap(obj_array, thirdPoint, right) ;
-
-				int q = right-1;
-				base.Swapper.Swap(obj_array, thirdPoint, q);
-
-				thirdPoint = left;
-				Object obj = obj_array[q];
-			
-				while (true)
-				{        
-					while (base.Comparer.Compare(obj_array[++thirdPoint], obj) < 0);
-					while (base.Comparer.Compare(obj_array[--q], obj) > 0);
-                
-					if (q < thirdPoint) break;
-                
-					base.Swapper.Swap(obj_array, thirdPoint, q);
-				}
-
-				base.Swapper.Swap(obj_array, thirdPoint, right - 1);
-
-				QSort(obj_array, left, q);
-				QSort(obj_array, thirdPoint + 1, right);
-			}
-		}
-
-		internal void InsertionSort(IList obj_array, int left, int right)
+		internal override void InsertionSort(IList obj_array, int left, int right)
 		{
 			for (int i = left + 1; i <= right; i++) 
 			{

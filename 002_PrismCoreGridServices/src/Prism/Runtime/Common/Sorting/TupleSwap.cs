@@ -2,7 +2,7 @@ namespace Prism.Runtime.Common.Sorting
 {
 	using System.Collections;
 
-	public class TupleSwap : ISwap
+	public class TupleSwap : DefaultSwap
 	{
 		private ArrayList tuples = null;
 
@@ -10,23 +10,17 @@ namespace Prism.Runtime.Common.Sorting
 			this.tuples = tuples;
 		}
 
-		public void Swap(IList array, int left, int right) {
-			object obj = array[left];
-			array[left] = array[right];
-			array[right] = obj;
+		public override void Swap(IList array, int left, int right) {
+			base.Swap(array, left, right);
 
 			object tuple = tuples[left];
 			tuples[left] = tuples[right];
 			tuples[right] = tuple;
 		}
 
-		public void Set(IList array, int left, int right) {
-			array[left] = array[right];
+		public override void Set(IList array, int left, int right) {
+			base.Set(array, left, right);
 			tuples[left] = tuples[right];
-		}
-
-		public void Set(IList array, int left, object obj) {
-			array[left] = obj;
 		}
 	}
 }
