@@ -5,9 +5,9 @@ using System.Threading;
 using System.Collections;
 using System.Text;
 
-namespace Win32
+namespace Prism.Runtime.Common.Win32
 {
-	public class HiPerfTimerOld
+	public class HiPerfTimer
 	{
 		[DllImport("Kernel32.dll")]
 		private static extern bool QueryPerformanceCounter(out long lpPerformanceCount);
@@ -23,7 +23,7 @@ namespace Win32
 		Hashtable _durationTable = new Hashtable();
 		ArrayList _keys = new ArrayList();
 
-		public HiPerfTimerOld()
+		public HiPerfTimer()
 		{
 			_startTime	= 0;
 			_stopTime	= 0;
