@@ -54,7 +54,7 @@ namespace Prism.Core.GridServices
 
             key = string.Empty;
 
-            key = destRow.ToString() + StringDecoder.Decode("XwA=") + destCol.ToString();
+            key = destRow.ToString() + TextDecoder.DecodeBase64Text("XwA=") + destCol.ToString();
 
             rangeSizeKey = -1;
        
@@ -74,7 +74,7 @@ namespace Prism.Core.GridServices
 
             col = destCol;
 
-            key = destRow.ToString() + StringDecoder.Decode("XwA=") + destCol.ToString();
+            key = destRow.ToString() + TextDecoder.DecodeBase64Text("XwA=") + destCol.ToString();
 
             key = string.Empty;
 

@@ -93,7 +93,7 @@ namespace Prism.Core.GridServices
 								// back to its top left cell.
 								for (int row = bounds.Top; row < bounds.Top + bounds.Height; row++)
 								{
-									rowKey = row.ToString() + c.r("XwA=");
+									rowKey = row.ToString() + TextDecoder.DecodeBase64Text("XwA=");
 									for (int col = bounds.Left; col < bounds.Left + bounds.Width; col++)
 									{
 										// The top left cell holds the range itself, so it gets no
@@ -130,7 +130,7 @@ namespace Prism.Core.GridServices
 
 								for (int row = bounds.Top; row < bounds.Top + bounds.Height; row++)
 								{
-									rowKey = row.ToString() + c.r("XwA=");
+									rowKey = row.ToString() + TextDecoder.DecodeBase64Text("XwA=");
 									for (int col = bounds.Left; col < bounds.Left + bounds.Width; col++)
 									{
 										if (row != bounds.Top || col != bounds.Left)
@@ -329,7 +329,7 @@ namespace Prism.Core.GridServices
 
 								for (int row = bounds.Top; row < bounds.Top + bounds.Height; row++)
 								{
-									rowKey = row.ToString() + c.r("XwA=");
+									rowKey = row.ToString() + TextDecoder.DecodeBase64Text("XwA=");
 									for (int col = bounds.Left; col < bounds.Left + bounds.Width; col++)
 									{
 										if (row != bounds.Top || col != bounds.Left)
@@ -361,7 +361,7 @@ namespace Prism.Core.GridServices
 
 								for (int row = bounds.Top; row < bounds.Top + bounds.Height; row++)
 								{
-									rowKey = row.ToString() + c.r("XwA=");
+									rowKey = row.ToString() + TextDecoder.DecodeBase64Text("XwA=");
 									for (int col = bounds.Left; col < bounds.Left + bounds.Width; col++)
 									{
 										if (row != bounds.Top || col != bounds.Left)
@@ -645,7 +645,7 @@ namespace Prism.Core.GridServices
 					}
 				}
 
-				this.matrix[position.Y.ToString() + c.r("XwA=") + position.X.ToString()] = valueRange;
+				this.matrix[position.Y.ToString() + TextDecoder.DecodeBase64Text("XwA=") + position.X.ToString()] = valueRange;
 				// Each placed value starts again at generation 0 before it is formatted at its
 				// grid position.
 				valueRange.Generation = 0;

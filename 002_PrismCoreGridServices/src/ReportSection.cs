@@ -539,7 +539,7 @@ namespace Prism.Core.GridServices
                     ISlicer currentSlicerInRange = this.slicers.SlicerFromDimension(tmpDim);
                     SlicerRange currentSlicerRange = mr.SlicerRange;
 
-                    ReportRow row = this.headerRows[c.r("RABJAE0ARQBOAFMASQBPAE4AXwBSAE8AVwA=")];
+                    ReportRow row = this.headerRows[TextDecoder.DecodeBase64Text("RABJAE0ARQBOAFMASQBPAE4AXwBSAE8AVwA=")];
                     FieldRange fieldRange = row[tmpDim.UniqueName];
                     FieldRange tmpLevelRange = mr.LevelRange.FieldRange;
 

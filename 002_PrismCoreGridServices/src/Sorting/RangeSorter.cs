@@ -226,7 +226,7 @@ namespace Prism.Core.GridServices.Sorting
             IDimension innerDimension = _report.Matrix.FindInnerVerticalDimension();
             if (innerDimension == null)
             {
-                ErrorReporting.Assert(false, c.r("UgBhAG4AZwBlAFMAbwByAHQAZQByAA=="), c.r("TgB1AG0AZQByAGkAYwBTAG8AcgB0AFMAZQBnAG0AZQBuAHQA"), c.r(""));
+                ErrorReporting.Assert(false, TextDecoder.DecodeBase64Text("UgBhAG4AZwBlAFMAbwByAHQAZQByAA=="), TextDecoder.DecodeBase64Text("TgB1AG0AZQByAGkAYwBTAG8AcgB0AFMAZQBnAG0AZQBuAHQA"), TextDecoder.DecodeBase64Text(""));
                 return;
             }
 
@@ -344,20 +344,20 @@ namespace Prism.Core.GridServices.Sorting
         /// <param name="textualSortType">The textual sort type.</param>
         internal void DimensionRangeTextSort(DimensionRange dRange, TextualSortingType textualSortType)
         {
-            ExceptionHandler handler = new ExceptionHandler(c.r("UgBhAG4AZwBlAFMAbwByAHQAZQByAC4AVABlAHgAdABTAG8AcgB0ACgAKQA="), true, false);
+            ExceptionHandler handler = new ExceptionHandler(TextDecoder.DecodeBase64Text("UgBhAG4AZwBlAFMAbwByAHQAZQByAC4AVABlAHgAdABTAG8AcgB0ACgAKQA="), true, false);
             if (!handler.RunSafe(new NullHandler(delegate { SortRecordsByText(dRange, textualSortType); })))
             {
                 StringBuilder info = new StringBuilder();
                 if (dRange == null)
                 {
-                    info.Append(c.r("ZABSAGEAbgBnAGUAIAA9AD0AIABuAHUAbABsAA=="));
+                    info.Append(TextDecoder.DecodeBase64Text("ZABSAGEAbgBnAGUAIAA9AD0AIABuAHUAbABsAA=="));
                 }
                 else
                 {
                     bool isTimeDimension = (dRange.Dimensionality is ITimeDimension && (dRange.Dimensionality as ITimeDimension).HasDateTimeMembers) ||
                         dRange.Dimensionality.DimensionType == DimensionTypes.Time;
-                    info.Append(c.r("SQBzAFQAaQBtAGUARABpAG0AZQBuAHMAaQBvAG4AIAA9ACAA") + isTimeDimension.ToString());
-                    info.Append(c.r("UwBvAHIAdABpAG4AZwAgAG8AcgBkAGUAcgAgADoAIAA=") + textualSortType.ToString());
+                    info.Append(TextDecoder.DecodeBase64Text("SQBzAFQAaQBtAGUARABpAG0AZQBuAHMAaQBvAG4AIAA9ACAA") + isTimeDimension.ToString());
+                    info.Append(TextDecoder.DecodeBase64Text("UwBvAHIAdABpAG4AZwAgAG8AcgBkAGUAcgAgADoAIAA=") + textualSortType.ToString());
                 }
                 handler.LastExceptionWrap.AdditionalInfo = info.ToString();
                 handler.Report();
@@ -514,12 +514,12 @@ namespace Prism.Core.GridServices.Sorting
                     }
                     else if (memberBeingSorted is EmptyMember)
                     {
-                        sortRecords.Add(c.r("QQBDADUANwAwADUAMwBFAC0AQwBCAEIAMgAtADQAOABkADMALQBCAEQANQBGAC0AMAAzAEMARAAwADgAMwBEADIARQBBADkA"));
+                        sortRecords.Add(TextDecoder.DecodeBase64Text("QQBDADUANwAwADUAMwBFAC0AQwBCAEIAMgAtADQAOABkADMALQBCAEQANQBGAC0AMAAzAEMARAAwADgAMwBEADIARQBBADkA"));
                     }
                     else if (memberBeingSorted is CalculatedMember && (memberBeingSorted as CalculatedMember).IsAggregation)
                     {
                         if (textualSortType.Equals(TextualSortingType.AlphabeticalAscending) || textualSortType.Equals(TextualSortingType.AlphabeticalDecending))
-                            sortRecords.Add(c.r("NgA1ADEAOABBAEMANwBDAC0ARAA0AEQARAAtADQAZQAxADQALQBBADUAMQAyAC0AMwA3ADgAMwBEADQAQQAwAEYARgBEADIA"));
+                            sortRecords.Add(TextDecoder.DecodeBase64Text("NgA1ADEAOABBAEMANwBDAC0ARAA0AEQARAAtADQAZQAxADQALQBBADUAMQAyAC0AMwA3ADgAMwBEADQAQQAwAEYARgBEADIA"));
                     }
                     else
                     {
