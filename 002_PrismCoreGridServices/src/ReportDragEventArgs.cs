@@ -1,8 +1,5 @@
 using System;
 using System.Drawing;
-using Prism.Libraries.QuestionComposition.Data.Sets;
-using Prism.Libraries.QuestionComposition.Data;
-using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Runtime.Common.DragAndDrop;
 
 namespace Prism.Core.GridServices

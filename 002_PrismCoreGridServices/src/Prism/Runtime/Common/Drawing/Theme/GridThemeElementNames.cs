@@ -1,0 +1,10 @@
+namespace Prism.Runtime.Common.Drawing.Theme
+{
+	/// <summary>
+	/// The theme elements that supply colors to the grid's formats.
+	/// </summary>
+	public enum GridThemeElementNames
+	{
+		SummaryTable
+	}
+}
