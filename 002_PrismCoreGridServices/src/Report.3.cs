@@ -12,7 +12,6 @@ using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Prism.Libraries.QuestionComposition.Data.Parameterization;
 
-using Prism.Core.GridServices.EditableContent;
 using Prism.Core.GridServices.Appearance;
 
 namespace Prism.Core.GridServices

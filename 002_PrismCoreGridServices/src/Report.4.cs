@@ -5,7 +5,6 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Runtime.Common.DragAndDrop;
-using Prism.Core.SmartGrid;
 
 namespace Prism.Core.GridServices
 {

@@ -3,21 +3,11 @@ using System.Collections;
 using System.Runtime.CompilerServices;
 
 using Prism.Core;
-using Prism.Core.Xml;
-using Prism.Core.Layout;
-using Prism.Core.Controls;
-using Prism.Core.Exceptions;
-using Prism.Core.XmlSerialization;
 
-using Prism.Runtime.Common.Collections;
 using Prism.Runtime.Base.Exceptions;
 using Prism.Runtime.Common.Win32;
-using Prism.Runtime.Common.XmlSerialization;
-using Prism.Runtime.Common.Serialization.Binary;
-using Prism.Core.GridServices.Layout;
 using Prism.Core.GridServices.Appearance;
 using Prism.Core.GridServices.Sorting;
-using Prism.Core.GridServices.Interfaces;
 
 using Prism.Libraries.QuestionComposition;
 using Prism.Libraries.QuestionComposition.Data;

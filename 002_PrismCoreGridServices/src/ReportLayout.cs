@@ -1,6 +1,5 @@
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
-using Prism.Runtime.Common.XmlSerialization;
 
 namespace Prism.Core.GridServices
 {

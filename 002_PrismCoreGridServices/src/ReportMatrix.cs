@@ -103,6 +103,7 @@ namespace Prism.Core.GridServices
 			dimensionRow.Visible = !this.report.HideAllFields;
 			section.HeaderRows.Clear();
 			section.HeaderRows.Add(dimensionRow);
+			panelRange.HeaderRows.Add(dimensionRow);
 			int position = 0;
 			for (int i = 0; i < section.Slicers.Count; i++)
 			{
@@ -133,42 +134,47 @@ namespace Prism.Core.GridServices
 				dimensionRange.SlicerRanges.Add(slicerRange);
 				this.slicerRanges.Add(slicerRange);
 
-				Hashtable levelRanges = new Hashtable(levels.Count);
-				LevelRange firstLevel = null;
 				for (int l = 0; l < levels.Count; l++)
 				{
 					FieldRange levelField = field;
 					if (dimensionRange.MultipleFieldsPerDimension)
 					{
-						levelField = new FieldRange(levels[l].UniqueName, levels[l].UniqueName, position + l, field);
+						levelField = new FieldRange(levels[l].Caption, levels[l].UniqueName, position + l, field);
 						field.Children.Add(levelField);
 					}
-					LevelRange levelRange = new LevelRange(levels[l].UniqueName, slicer.UniqueID + levels[l].UniqueName, dimensionRange, levelField);
-					levelRanges[levels[l].UniqueName] = levelRange;
-					if (firstLevel == null)
-					{
-						firstLevel = levelRange;
-					}
+					dimensionRange.Children.Add(new LevelRange(levels[l].Caption, slicer.UniqueID + levels[l].UniqueName, dimensionRange, levelField));
 				}
 				position += dimensionRange.MultipleFieldsPerDimension ? levels.Count : 1;
 
-				MemberCollection members = slicer.GetMembers();
-				for (int m = 0; m < members.Count; m++)
+				MemberSlicer memberSlicer = slicer as MemberSlicer;
+				for (int m = 0; memberSlicer != null && m < memberSlicer.Members.Count; m++)
 				{
-					IMember member = members[m];
-					if (slicerRange.Children.ContainsKey(member.UniqueName))
-					{
-						continue;
-					}
-					IMemberExpression expression = member as IMemberExpression;
-					LevelRange levelRange = (expression != null && expression.ParentLevel != null && levelRanges.ContainsKey(expression.ParentLevel.UniqueName))
-						? levelRanges[expression.ParentLevel.UniqueName] as LevelRange
-						: firstLevel;
-					MemberRange memberRange = this.report.CreateMemberRange(member, slicerRange, dimensionRange, levelRange);
-					memberRange.Visible = !slicer.MembersToExclude.Contains(member);
-					slicerRange.Children.Add(memberRange);
+					this.AddMemberRange(slicerRange, memberSlicer.Members[m]);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Adds a member range for the member to the slicer range, under the member's level; a
+		/// member the range already holds is left as it is.
+		/// </summary>
+		internal void AddMemberRange(SlicerRange slicerRange, IMember member)
+		{
+			if (slicerRange.Children.ContainsKey(member.UniqueName))
+			{
+				return;
+			}
+			DimensionRange dimensionRange = slicerRange.DimensionRange;
+			LevelRange levelRange = (member.ParentLevel != null)
+				? dimensionRange.Children[slicerRange.Slicer.UniqueID + member.ParentLevel.UniqueName] as LevelRange
+				: null;
+			if (levelRange == null)
+			{
+				levelRange = dimensionRange.Children[0] as LevelRange;
+			}
+			MemberRange memberRange = this.report.CreateMemberRange(member, slicerRange, dimensionRange, levelRange);
+			memberRange.Visible = !slicerRange.Slicer.MembersToExclude.Contains(member);
+			slicerRange.Children.Add(memberRange);
 		}
 
 		/// <summary>

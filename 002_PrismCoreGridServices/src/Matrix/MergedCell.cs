@@ -1,5 +1,4 @@
 using System.Drawing;
-using Prism.Core.GridServices.Utilities;
 
 namespace Prism.Core.GridServices.Matrix
 {
