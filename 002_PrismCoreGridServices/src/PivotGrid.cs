@@ -17,7 +17,7 @@ namespace Prism.Core.GridServices
             styles = StylesFactory.GetPivotStyles();
             oPivotParts = new Hashtable();
 
-            this.Layout.DefaultLayout();
+            this.Layout.RefreshLayout();
             this.Matrix.RefreshRanges();
         }
 

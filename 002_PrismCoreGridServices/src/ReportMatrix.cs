@@ -543,9 +543,10 @@ namespace Prism.Core.GridServices
 
 		protected static void AddSets(SetCollection target, AssignableDictionary source)
 		{
-			for (int i = 0; i < source.Count; i++)
+			AssignableReadOnlyDictionary items = source.AsReadOnlyDictionary;
+			for (int i = 0; i < items.Count; i++)
 			{
-				Set set = source[i] as Set;
+				Set set = items[i] as Set;
 				if (set != null && !target.ContainsKey(set.UniqueName))
 				{
 					target.Add(set);
