@@ -1,0 +1,104 @@
+using System.Collections;
+using System.Threading;
+using Prism.Core.GridServices;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Sets;
+using Xunit;
+
+namespace Prism.Tests
+{
+	/// <summary>
+	/// J1-J3: a grid of each layout style, filled from a data source and read back.
+	/// </summary>
+	public class ReportTests
+	{
+		[Fact]
+		public void EachGridTypeBuildsItsPanelsAndStyleSet()
+		{
+			PivotGrid pivot = new PivotGrid();
+			Assert.Equal(2, pivot.Layout.Body.Panels.Count);
+			Assert.Equal(LayoutDirection.vertical, pivot.RowPanel.Direction);
+			Assert.Equal(LayoutDirection.horizontal, pivot.ColumnPanel.Direction);
+			Assert.Equal(2, pivot.Matrix.PanelRanges.Count);
+			Assert.NotNull(pivot.Styles[StylesFactory.STYLE_DEFAULT_TEXT]);
+
+			ListboxGrid list = new ListboxGrid();
+			Assert.Equal(1, list.Layout.Body.Panels.Count);
+			Assert.Null(list.ColumnPanel);
+
+			TableGrid table = new TableGrid();
+			Assert.Equal(ReportLayoutStyle.Tabular, table.Layout.Style);
+			Assert.NotNull(table.Styles[Styles.VALUE_RANGE_DEFAULT_STYLE]);
+
+			Report report = new Report(ReportLayoutStyle.Pivot, new SalesData().Source);
+			Assert.True(report.Query.IsConnected);
+			Assert.Equal(2, report.Matrix.PanelRanges.Count);
+		}
+
+		[Fact]
+		public void AFilledPivotHoldsEveryMemberAndTheSumOfItsFacts()
+		{
+			SalesData data = new SalesData();
+			int finished = 0;
+			PivotGrid pivot = new PivotGrid();
+			pivot.ExecutionFinished += delegate { finished++; };
+			pivot.BatchInsertSets(data.Source, new ArrayList { data.Regions() }, new ArrayList { data.Years() }, new ArrayList { data.Measures() });
+
+			Assert.Equal(1, finished);
+			Assert.False(pivot.IsLockedForExecution);
+			foreach (Member region in new Member[] { data.North, data.South, data.West })
+			{
+				foreach (Member year in new Member[] { data.Y2025, data.Y2026 })
+				{
+					int row = SalesData.Find(pivot, region).Y;
+					int col = SalesData.Find(pivot, year).X;
+					ValueRange value = pivot.Matrix[row, col] as ValueRange;
+					Assert.Equal(data.Sum(region, year), double.Parse(value.Value));
+				}
+			}
+		}
+
+		[Fact]
+		public void AnAsynchronousRefreshRaisesExecutionFinished()
+		{
+			SalesData data = new SalesData();
+			PivotGrid pivot = data.FilledPivot();
+			ManualResetEvent finished = new ManualResetEvent(false);
+			pivot.ExecutionFinished += delegate { finished.Set(); };
+
+			pivot.InitiateAsyncBatchRefresh();
+
+			Assert.True(finished.WaitOne(10000));
+			int row = SalesData.Find(pivot, data.West).Y;
+			int col = SalesData.Find(pivot, data.Y2026).X;
+			Assert.Equal("17", pivot.Matrix[row, col].Value);
+		}
+
+		[Fact]
+		public void TheIteratorWalksRecordsAndValuesInStep()
+		{
+			SalesData data = new SalesData();
+			PivotGrid pivot = data.FilledPivot();
+
+			IMatrixIterator iterator = pivot.Matrix.GetIterator();
+			int records = 0;
+			while (iterator.MoveNext())
+			{
+				MemberRange[] record = iterator.CurrentRecord;
+				Member region = (Member)record[0].Member;
+				Member year = (Member)record[1].Member;
+				Assert.Equal(data.Sum(region, year), double.Parse(iterator.CurrentValue.UnMaskedValue));
+				Assert.Same(region, ((IMember[])pivot.Matrix.IndexedRecords[records])[0]);
+				records++;
+			}
+			Assert.Equal(6, records);
+
+			Assert.Equal(data.Region, ((Set)pivot.RowSets[0]).Dimensionality);
+			Assert.Equal(data.Year, ((Set)pivot.ColumnSets[0]).Dimensionality);
+			Query query = pivot.GenerateSetQuery();
+			Assert.Equal(data.Region, query.Rows[0].Slicers[0].Dimensionality);
+			Assert.Equal(data.Year, query.Columns[0].Slicers[0].Dimensionality);
+			Assert.Equal(data.Sales, ((Prism.Libraries.QuestionComposition.Data.Slicers.MemberSlicer)query.Scope[0]).Members[0]);
+		}
+	}
+}
