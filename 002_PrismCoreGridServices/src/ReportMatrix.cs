@@ -156,7 +156,8 @@ namespace Prism.Core.GridServices
 
 		/// <summary>
 		/// Adds a member range for the member to the slicer range, under the member's level; a
-		/// member the range already holds is left as it is.
+		/// member the range already holds is left as it is. A member that the slicer or the
+		/// report's set of the dimension excludes is hidden.
 		/// </summary>
 		internal void AddMemberRange(SlicerRange slicerRange, IMember member)
 		{
@@ -173,7 +174,9 @@ namespace Prism.Core.GridServices
 				levelRange = dimensionRange.Children[0] as LevelRange;
 			}
 			MemberRange memberRange = this.report.CreateMemberRange(member, slicerRange, dimensionRange, levelRange);
-			memberRange.Visible = !slicerRange.Slicer.MembersToExclude.Contains(member);
+			Set set = this.report.FindSetByDimensionality(dimensionRange.Dimensionality);
+			memberRange.Visible = !slicerRange.Slicer.MembersToExclude.Contains(member)
+				&& (set == null || !set.Slicer.MembersToExclude.Contains(member));
 			slicerRange.Children.Add(memberRange);
 		}
 

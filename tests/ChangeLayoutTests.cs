@@ -1,0 +1,163 @@
+using System;
+using System.Collections;
+using System.Threading;
+using Prism.Core.GridServices;
+using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Calculations;
+using Prism.Libraries.QuestionComposition.Data.Sets;
+using Xunit;
+
+namespace Prism.Tests
+{
+	/// <summary>
+	/// J4-J7: a filled grid changed through the report's calls and refilled.
+	/// </summary>
+	public class ChangeLayoutTests
+	{
+		private readonly SalesData data = new SalesData();
+
+		/// <summary>
+		/// Runs a call that refreshes the report in the background and waits for the refresh.
+		/// </summary>
+		private static void Refreshed(Report report, Action change)
+		{
+			ManualResetEvent finished = new ManualResetEvent(false);
+			Report.ReportExecutionFinishedHandler handler = delegate { finished.Set(); };
+			report.ExecutionFinished += handler;
+			change();
+			Assert.True(finished.WaitOne(10000));
+			report.ExecutionFinished -= handler;
+		}
+
+		private double ValueAt(Report report, IMember row, IMember column)
+		{
+			IMatrixRange value = report.Matrix[SalesData.Find(report, row).Y, SalesData.Find(report, column).X];
+			return double.Parse(value.Value);
+		}
+
+		#region J4: layout
+
+		[Fact]
+		public void InsertSetPutsTheNewDimensionBeforeOrAfterTheExistingOne()
+		{
+			PivotGrid pivot = this.data.FilledPivot();
+			Refreshed(pivot, delegate { pivot.InsertSet(pivot.ColumnPanel, this.data.Measures(), pivot.ColumnsSlicers[0], SlicerInsertMode.After, false); });
+			Assert.Equal(new IDimension[] { this.data.Year, this.data.Source.Measures }, new IDimension[] { pivot.ColumnsSlicers[0].Dimensionality, pivot.ColumnsSlicers[1].Dimensionality });
+			Assert.Equal(15, this.ValueAt(pivot, this.data.West, this.data.Y2025));
+
+			pivot = this.data.FilledPivot();
+			Refreshed(pivot, delegate { pivot.InsertSet(pivot.ColumnPanel, this.data.Measures(), pivot.ColumnsSlicers[0], SlicerInsertMode.Before, false); });
+			Assert.Equal(this.data.Source.Measures, pivot.ColumnsSlicers[0].Dimensionality);
+		}
+
+		[Fact]
+		public void ReplaceSetsSwitchAxesAndRestartRefillTheGrid()
+		{
+			PivotGrid pivot = this.data.FilledPivot();
+			Set regions = pivot.FindSetByDimensionality(this.data.Region);
+			pivot.ReplaceSets(regions, new Set(new MemberCollection { this.data.North, this.data.West }, "Two", ""));
+			Assert.Equal(-1, SalesData.Find(pivot, this.data.South).X);
+			Assert.Equal(17, this.ValueAt(pivot, this.data.West, this.data.Y2026));
+
+			Refreshed(pivot, delegate { pivot.SwitchAxes(); });
+			Assert.Equal(this.data.Year, pivot.RowSlicers[0].Dimensionality);
+			Assert.Equal(this.data.Region, pivot.ColumnsSlicers[0].Dimensionality);
+			Assert.Equal(11, this.ValueAt(pivot, this.data.Y2026, this.data.North));
+
+			pivot.Restart();
+			Assert.Equal(0, pivot.Matrix.DimensionRanges.Count);
+			Assert.Empty(pivot.RowSlicers);
+		}
+
+		#endregion
+
+		#region J5: filters
+
+		[Fact]
+		public void AFilterShowsItsMembersUntilItIsCleared()
+		{
+			PivotGrid pivot = this.data.FilledPivot();
+			Set original = pivot.FindSetByDimensionality(this.data.Region);
+			Set filter = new Set(new MemberCollection { this.data.North, this.data.South }, "Filter", "");
+
+			Refreshed(pivot, delegate { pivot.ApplyFilterSet(original, filter); });
+			Assert.Equal(-1, SalesData.Find(pivot, this.data.West).X);
+			Assert.Equal(17, this.ValueAt(pivot, this.data.South, this.data.Y2025));
+			Assert.Contains(filter, pivot.GetFiltersForDimension(this.data.Region));
+			Assert.Single(pivot.GetOriginalsForDimension(this.data.Region));
+			Assert.True(pivot.HasOriginalSetsForDimensionality(this.data.Region));
+
+			Set narrower = new Set(new MemberCollection { this.data.North }, "North", "");
+			Refreshed(pivot, delegate { pivot.ChangeFilterSet(narrower); });
+			Assert.Equal(-1, SalesData.Find(pivot, this.data.South).X);
+
+			Refreshed(pivot, delegate { pivot.ClearSetFilter(this.data.Region); });
+			Assert.Equal(15, this.ValueAt(pivot, this.data.West, this.data.Y2025));
+			Assert.Empty(pivot.GetFiltersForDimension(this.data.Region));
+		}
+
+		#endregion
+
+		#region J6: totals
+
+		[Fact]
+		public void ATotalAggregatesTheMembersOfItsDimension()
+		{
+			PivotGrid pivot = this.data.FilledPivot();
+			CalculatedMember total = null;
+			Refreshed(pivot, delegate { total = pivot.AddTotal(this.data.Region, AggregationTypes.Sum, "Total"); });
+			Assert.Equal(45, this.ValueAt(pivot, total, this.data.Y2025));
+			Assert.Equal(33, this.ValueAt(pivot, total, this.data.Y2026));
+
+			Assert.Same(total, pivot.RemoveTotal(this.data.Region, AggregationTypes.Sum));
+			Refreshed(pivot, delegate { pivot.InitiateAsyncBatchRefresh(); });
+			Assert.Equal(-1, SalesData.Find(pivot, total).X);
+		}
+
+		[Fact]
+		public void QuickFunctionsFollowTheirMeasures()
+		{
+			PivotGrid pivot = new PivotGrid();
+			Set measures = this.data.Measures();
+			pivot.BatchInsertSets(this.data.Source, new ArrayList { this.data.Regions() }, new ArrayList { measures }, new ArrayList());
+			CalculatedMember maximum = measures.Slicer.Aggregate(AggregationTypes.Max, "Max");
+			Refreshed(pivot, delegate { pivot.ApplyQuickFunctions(new IMember[] { this.data.Sales }, this.data.Source.Measures, new CalculatedMember[] { maximum }); });
+			Assert.Equal(24, this.ValueAt(pivot, this.data.North, this.data.Sales));
+			Assert.Equal(24, this.ValueAt(pivot, this.data.North, maximum));
+		}
+
+		#endregion
+
+		#region J7: hidden and removed members
+
+		[Fact]
+		public void HiddenMembersLeaveTheGridUntilShown()
+		{
+			PivotGrid pivot = this.data.FilledPivot();
+			pivot.HideMembers(new MemberCollection { this.data.South });
+			Refreshed(pivot, delegate { pivot.InitiateAsyncBatchRefresh(); });
+			Assert.True(pivot.HasHiddenMembersForDimensionality(this.data.Region));
+			Assert.Equal(-1, SalesData.Find(pivot, this.data.South).X);
+
+			bool refreshing = false;
+			Refreshed(pivot, delegate { refreshing = pivot.ShowMembers(new MemberCollection { this.data.South }); });
+			Assert.True(refreshing);
+			Assert.Equal(5, this.ValueAt(pivot, this.data.South, this.data.Y2026));
+		}
+
+		[Fact]
+		public void RemovedMembersLeaveTheirSlicerUnlessNothingElseRemains()
+		{
+			PivotGrid pivot = this.data.FilledPivot();
+			Assert.False(pivot.RemoveMembers(new IMember[] { this.data.South }, false));
+			Refreshed(pivot, delegate { pivot.InitiateAsyncBatchRefresh(); });
+			Assert.Equal(-1, SalesData.Find(pivot, this.data.South).X);
+			Assert.Equal(11, this.ValueAt(pivot, this.data.North, this.data.Y2026));
+
+			Assert.True(pivot.RemoveMembers(new IMember[] { this.data.North, this.data.West }, false));
+			Assert.Empty(pivot.RowSlicers);
+		}
+
+		#endregion
+	}
+}
