@@ -1,11 +1,10 @@
-namespace Prism.Core.GridServices
+namespace Prism.Core.SmartGrid
 {
 	using System;
 	using System.Collections;
+	using Prism.Core.GridServices;
 	using Prism.Libraries.QuestionComposition.Data;
 	using Prism.Libraries.QuestionComposition.Data.Slicers;
-
-	public delegate void GridPopulationDoneHandler(object sender, EventArgs e);
 
 	/// <summary>
 	/// Takes the filled matrix of a report as a table of rows and columns and hands it to its
