@@ -1,5 +1,4 @@
 using System;
-using Prism.Core.GridServices.Commands;
 using System.Xml;
 
 namespace Prism.Core.GridServices

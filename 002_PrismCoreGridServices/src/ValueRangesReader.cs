@@ -39,13 +39,13 @@ namespace Prism.Core.GridServices
 					if (reader.Name.Equals(ValueRangeWriter.VALUE_TAG) && reader.NodeType.Equals(XmlNodeType.Element)) { 
 						// process cell range here
 						reader.MoveToAttribute(Report.MATRIX_VALUE_RANGE_INDEX_ATTRIBUTE);
-						int.Parse(reader.Value);
+						int index = int.Parse(reader.Value);
 						reader.MoveToAttribute(Report.MATRIX_CELL_VALUE_RANGE_ATTRIBUTE);
 						ValueRange range = new ValueRange(reader.Value);
 						range.DefaultStyle				= report.Styles[Styles.VALUE_RANGE_DEFAULT_STYLE];
 						range.HighlightStyle			= report.Styles[Styles.VALUE_RANGE_HIGHLIGHT_STYLE];
 						range.SelectionStyle			= report.Styles[Styles.VALUE_RANGE_SELECTED_STYLE];
-						ranges[i++] = range;
+						ranges[index] = range;
 					}
 				}
 			}

@@ -3,7 +3,6 @@ namespace Prism.Core.GridServices
 	using System.Collections;
 	using System.Xml;
 	using Prism.Core.GridServices;
-	using Prism.Core.GridServices.Fill;
 	using Prism.Runtime.Common.Serialization;
 	
 	public class ValueRangesWriter : AbstractWriter
