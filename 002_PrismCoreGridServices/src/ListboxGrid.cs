@@ -1,8 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Prism.Core.GridServices.Matrix;
-using Prism.Core.GridServices.Commands;
-using Prism.Core.GridServices.Utilities;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Runtime.Common.Drawing;
 using Prism.Runtime.Common.DragAndDrop;

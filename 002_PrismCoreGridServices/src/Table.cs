@@ -4,17 +4,10 @@ using System.Xml;
 using Prism.Runtime.Base;
 using Prism.Runtime.Common;
 using Prism.Runtime.Common.Drawing;
-using Prism.Runtime.Common.Graphics;
-using Prism.Runtime.Common.ParameterValueList;
-using Prism.Runtime.Common.Analysis;
-using Prism.Runtime.Common.Drawing.Chart;
-using Prism.Runtime.Common.Decoration.Annotations;
-using Prism.Runtime.Common.Decoration;
 
 using Prism.Libraries.QuestionComposition.Data;
 
 using Prism.Core.GridServices.Appearance;
-using Prism.Core.GridServices.Annotations;
 
 namespace Prism.Core.GridServices
 {

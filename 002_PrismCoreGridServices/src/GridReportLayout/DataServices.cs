@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using Prism.Runtime.Base;
 using System.Drawing;
-using Prism.Runtime.Common.Libraries.DescData;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Core.GridServices;
 

@@ -1,5 +1,4 @@
 using Prism.Core.GridServices.Matrix;
-using Prism.Core.GridServices.Utilities;
 
 namespace Prism.Core.GridServices.Matrix
 {
