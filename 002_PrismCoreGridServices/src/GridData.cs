@@ -1,8 +1,7 @@
-namespace Prism.Core.SmartGrid
+namespace Prism.Core.GridServices
 {
 	using System;
 	using System.Collections;
-	using Prism.Core.GridServices;
 	using Prism.Libraries.QuestionComposition.Data;
 	using Prism.Libraries.QuestionComposition.Data.Slicers;
 

@@ -1,4 +1,4 @@
-namespace Prism.Core.GridServices.Fill
+namespace Prism.Core.GridServices
 {
 	using System.Collections;
 
