@@ -26,62 +26,62 @@ namespace Prism.Core.GridServices
         /// <summary>
         /// String representation of None
         /// </summary>
-        public readonly string None = StringDecoder.Decode("TgBvAG4AZQA=");
+        public readonly string None = TextDecoder.DecodeBase64Text("TgBvAG4AZQA=");
 
         /// <summary>
         /// String representation of Font Name
         /// </summary>
-        public string FontName = StringDecoder.Decode("");
+        public string FontName = TextDecoder.DecodeBase64Text("");
 
         /// <summary>
         /// String representation of Font Size
         /// </summary>
-        public string FontSize = StringDecoder.Decode("");
+        public string FontSize = TextDecoder.DecodeBase64Text("");
 
         /// <summary>
         /// String representation of Font Style
         /// </summary>
-        public string FontStyle = StringDecoder.Decode("RgBvAG4AdABTAHQAeQBsAGUA");
+        public string FontStyle = TextDecoder.DecodeBase64Text("RgBvAG4AdABTAHQAeQBsAGUA");
 
         /// <summary>
         /// String representation of Fore Color
         /// </summary>
-        public string ForeColor = StringDecoder.Decode("RgBvAHIAZQBDAG8AbABvAHIA");
+        public string ForeColor = TextDecoder.DecodeBase64Text("RgBvAHIAZQBDAG8AbABvAHIA");
 
         /// <summary>
         /// String representation of Back Color
         /// </summary>
-        public string BackColor = StringDecoder.Decode("QgBhAGMAawBDAG8AbABvAHIA");
+        public string BackColor = TextDecoder.DecodeBase64Text("QgBhAGMAawBDAG8AbABvAHIA");
 
         /// <summary>
         /// String representation of Alignment
         /// </summary>
-        public string Alignment = StringDecoder.Decode("");
+        public string Alignment = TextDecoder.DecodeBase64Text("");
 
         /// <summary>
         /// String representation of Borders
         /// </summary>
-        public string Borders = StringDecoder.Decode("");
+        public string Borders = TextDecoder.DecodeBase64Text("");
 
         /// <summary>
         /// String representation of Mask
         /// </summary>
-        public string Mask = StringDecoder.Decode("TQBhAHMAawA=");
+        public string Mask = TextDecoder.DecodeBase64Text("TQBhAHMAawA=");
 
         /// <summary>
         /// String representation of Grouping
         /// </summary>
-        public string Grouping = StringDecoder.Decode("");
+        public string Grouping = TextDecoder.DecodeBase64Text("");
         
         /// <summary>
         /// String representation of Border Color
         /// </summary>
-        public string BorderColor = StringDecoder.Decode("");
+        public string BorderColor = TextDecoder.DecodeBase64Text("");
 
         /// <summary>
         /// String representation of Any
         /// </summary>
-        public string Any = StringDecoder.Decode("QQBuAHkA");
+        public string Any = TextDecoder.DecodeBase64Text("QQBuAHkA");
 
         /// <summary>
         /// Serves as a Constructor

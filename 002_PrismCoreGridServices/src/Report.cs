@@ -372,7 +372,7 @@ namespace Prism.Core.GridServices
 			{
 				// An appearance object that was already created is reset here. One that has never
 				// been created is left null, and the Appearance getter creates it later.
-				this.appearance.an();
+				this.appearance.Reset();
 			}
 		}
 
