@@ -148,17 +148,32 @@ namespace Prism.Core.GridServices
 		}
 
 		/// <summary>
-		/// Fills the matrix from the reader: the value of each record of the iterator (the cross
-		/// product of the dimensions' members, rows first) is the reader's cell for the same
-		/// members, or none; the records are then laid out and ExecutionFinished is raised.
+		/// Fills the matrix from the reader. The reader's member list of each row and column slicer
+		/// adds the members the slicer ranges lack; the value of each record of the iterator (the
+		/// cross product of the dimensions' member ranges, rows first) is then the reader's cell
+		/// for the same members, or none. The records are laid out and ExecutionFinished is raised.
 		/// </summary>
 		protected void RefreshComplete(IUalDataReader dataReader)
 		{
-			Hashtable cells = new Hashtable();
-			while (dataReader.Read())
+			ArrayList lists = new ArrayList();
+			int rowIndex = 0;
+			int columnIndex = 0;
+			for (int i = 0; i < this.matrix.DimensionRanges.Count; i++)
 			{
-				cells[RecordKey(dataReader.GetMembers())] = dataReader.GetValue();
+				DimensionRange dimensionRange = this.matrix.DimensionRanges[i];
+				MemberCollection members = (dimensionRange.Direction == LayoutDirection.vertical)
+					? dataReader.GetMembers(Axis.Rows, rowIndex++)
+					: dataReader.GetMembers(Axis.Columns, columnIndex++);
+				for (int m = 0; m < members.Count; m++)
+				{
+					this.matrix.AddMemberRange(dimensionRange.SlicerRanges[0], members[m]);
+				}
+				lists.Add(members);
 			}
+			Hashtable cells = new Hashtable();
+			IMember[] tuple = new IMember[lists.Count];
+			ReadCells(dataReader, lists, 0, tuple, cells);
+
 			this.matrix.IndexedRecords.Clear();
 			ArrayList values = new ArrayList();
 			if (this.HasRecords())
@@ -171,8 +186,8 @@ namespace Prism.Core.GridServices
 					{
 						record[i] = iterator.CurrentRecord[i].Member;
 					}
-					object value = cells[RecordKey(record)];
-					values.Add((value == null) ? null : this.CreateValueRange(value));
+					ResultValue value = cells[RecordKey(record)] as ResultValue;
+					values.Add((value == null || value.Value == null) ? null : this.CreateValueRange(value));
 					this.matrix.IndexedRecords.Add(record);
 				}
 			}
@@ -193,13 +208,35 @@ namespace Prism.Core.GridServices
 		}
 
 		/// <summary>
+		/// Reads the reader's cells, which come in the order of the cross product of the member
+		/// lists (the first list varying slowest), keyed by the members of each cell.
+		/// </summary>
+		private static void ReadCells(IUalDataReader dataReader, ArrayList lists, int depth, IMember[] tuple, Hashtable cells)
+		{
+			if (depth == lists.Count)
+			{
+				if (dataReader.Read())
+				{
+					cells[RecordKey(tuple)] = dataReader.Value;
+				}
+				return;
+			}
+			MemberCollection members = lists[depth] as MemberCollection;
+			for (int m = 0; m < members.Count; m++)
+			{
+				tuple[depth] = members[m];
+				ReadCells(dataReader, lists, depth + 1, tuple, cells);
+			}
+		}
+
+		/// <summary>
 		/// True when every dimension of the matrix has a member range, so the iterator has records.
 		/// </summary>
 		private bool HasRecords()
 		{
 			for (int i = 0; i < this.matrix.DimensionRanges.Count; i++)
 			{
-				if (this.matrix.DimensionRanges[i].SlicerRanges.Count == 0 || this.matrix.DimensionRanges[i].SlicerRanges[0].Children.Count == 0)
+				if (this.matrix.DimensionRanges[i].SlicerRanges[0].Children.Count == 0)
 				{
 					return false;
 				}

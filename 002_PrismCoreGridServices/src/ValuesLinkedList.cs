@@ -1,6 +1,5 @@
 namespace Prism.Core.GridServices
 {
-	using Prism.Core.GridServices.Fill;
 
 	public class ValuesLinkedList
 	{

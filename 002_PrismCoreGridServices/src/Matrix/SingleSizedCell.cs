@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Prism.Core.GridServices.Utilities;
 
 namespace Prism.Core.GridServices.Matrix 
 {
