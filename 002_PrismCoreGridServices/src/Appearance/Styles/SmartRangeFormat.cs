@@ -11,12 +11,7 @@ namespace Prism.Core.GridServices.Appearance.Styles
 	/// </summary>
 	public abstract class SmartRangeFormat : RangeFormat, ISmartRangeFormat
 	{
-		protected Prism.Core.GridServices.Appearance.Appearance appearance;
 		protected Report report;
-		/// <summary>
-		/// The theme element last applied, or null.
-		/// </summary>
-		protected IThemeElement themeElement;
 
 		/// <summary>
 		/// A smart format of the appearance's report; it is keyed by its kind, as it covers no
@@ -25,7 +20,6 @@ namespace Prism.Core.GridServices.Appearance.Styles
 		protected SmartRangeFormat(Prism.Core.GridServices.Appearance.Appearance appearance, RangeTypes type)
 			: base(null, null, type, null, false)
 		{
-			this.appearance = appearance;
 			this.report = appearance.Report;
 			this.start = this.GetType().Name;
 			this.end = this.start;
@@ -59,9 +53,12 @@ namespace Prism.Core.GridServices.Appearance.Styles
 			this.style.BackColor = color;
 		}
 
+		/// <summary>
+		/// The colour of the theme element becomes the back colour of the format's style.
+		/// </summary>
 		public void ApplyTheme(IThemeElement element)
 		{
-			this.themeElement = element;
+			this.ApplyThemeColor(element.Color);
 		}
 
 		#endregion
