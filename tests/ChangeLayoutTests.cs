@@ -29,12 +29,6 @@ namespace Prism.Tests
 			report.ExecutionFinished -= handler;
 		}
 
-		private double ValueAt(Report report, IMember row, IMember column)
-		{
-			IMatrixRange value = report.Matrix[SalesData.Find(report, row).Y, SalesData.Find(report, column).X];
-			return double.Parse(value.Value);
-		}
-
 		#region J4: layout
 
 		[Fact]
@@ -43,7 +37,7 @@ namespace Prism.Tests
 			PivotGrid pivot = this.data.FilledPivot();
 			Refreshed(pivot, delegate { pivot.InsertSet(pivot.ColumnPanel, this.data.Measures(), pivot.ColumnsSlicers[0], SlicerInsertMode.After, false); });
 			Assert.Equal(new IDimension[] { this.data.Year, this.data.Source.Measures }, new IDimension[] { pivot.ColumnsSlicers[0].Dimensionality, pivot.ColumnsSlicers[1].Dimensionality });
-			Assert.Equal(15, this.ValueAt(pivot, this.data.West, this.data.Y2025));
+			Assert.Equal(15, SalesData.ValueAt(pivot, this.data.West, this.data.Y2025));
 
 			pivot = this.data.FilledPivot();
 			Refreshed(pivot, delegate { pivot.InsertSet(pivot.ColumnPanel, this.data.Measures(), pivot.ColumnsSlicers[0], SlicerInsertMode.Before, false); });
@@ -57,12 +51,12 @@ namespace Prism.Tests
 			Set regions = pivot.FindSetByDimensionality(this.data.Region);
 			pivot.ReplaceSets(regions, new Set(new MemberCollection { this.data.North, this.data.West }, "Two", ""));
 			Assert.Equal(-1, SalesData.Find(pivot, this.data.South).X);
-			Assert.Equal(17, this.ValueAt(pivot, this.data.West, this.data.Y2026));
+			Assert.Equal(17, SalesData.ValueAt(pivot, this.data.West, this.data.Y2026));
 
 			Refreshed(pivot, delegate { pivot.SwitchAxes(); });
 			Assert.Equal(this.data.Year, pivot.RowSlicers[0].Dimensionality);
 			Assert.Equal(this.data.Region, pivot.ColumnsSlicers[0].Dimensionality);
-			Assert.Equal(11, this.ValueAt(pivot, this.data.Y2026, this.data.North));
+			Assert.Equal(11, SalesData.ValueAt(pivot, this.data.Y2026, this.data.North));
 
 			pivot.Restart();
 			Assert.Equal(0, pivot.Matrix.DimensionRanges.Count);
@@ -82,7 +76,7 @@ namespace Prism.Tests
 
 			Refreshed(pivot, delegate { pivot.ApplyFilterSet(original, filter); });
 			Assert.Equal(-1, SalesData.Find(pivot, this.data.West).X);
-			Assert.Equal(17, this.ValueAt(pivot, this.data.South, this.data.Y2025));
+			Assert.Equal(17, SalesData.ValueAt(pivot, this.data.South, this.data.Y2025));
 			Assert.Contains(filter, pivot.GetFiltersForDimension(this.data.Region));
 			Assert.Single(pivot.GetOriginalsForDimension(this.data.Region));
 			Assert.True(pivot.HasOriginalSetsForDimensionality(this.data.Region));
@@ -92,7 +86,7 @@ namespace Prism.Tests
 			Assert.Equal(-1, SalesData.Find(pivot, this.data.South).X);
 
 			Refreshed(pivot, delegate { pivot.ClearSetFilter(this.data.Region); });
-			Assert.Equal(15, this.ValueAt(pivot, this.data.West, this.data.Y2025));
+			Assert.Equal(15, SalesData.ValueAt(pivot, this.data.West, this.data.Y2025));
 			Assert.Empty(pivot.GetFiltersForDimension(this.data.Region));
 		}
 
@@ -106,8 +100,8 @@ namespace Prism.Tests
 			PivotGrid pivot = this.data.FilledPivot();
 			CalculatedMember total = null;
 			Refreshed(pivot, delegate { total = pivot.AddTotal(this.data.Region, AggregationTypes.Sum, "Total"); });
-			Assert.Equal(45, this.ValueAt(pivot, total, this.data.Y2025));
-			Assert.Equal(33, this.ValueAt(pivot, total, this.data.Y2026));
+			Assert.Equal(45, SalesData.ValueAt(pivot, total, this.data.Y2025));
+			Assert.Equal(33, SalesData.ValueAt(pivot, total, this.data.Y2026));
 
 			Assert.Same(total, pivot.RemoveTotal(this.data.Region, AggregationTypes.Sum));
 			Refreshed(pivot, delegate { pivot.InitiateAsyncBatchRefresh(); });
@@ -122,8 +116,8 @@ namespace Prism.Tests
 			pivot.BatchInsertSets(this.data.Source, new ArrayList { this.data.Regions() }, new ArrayList { measures }, new ArrayList());
 			CalculatedMember maximum = measures.Slicer.Aggregate(AggregationTypes.Max, "Max");
 			Refreshed(pivot, delegate { pivot.ApplyQuickFunctions(new IMember[] { this.data.Sales }, this.data.Source.Measures, new CalculatedMember[] { maximum }); });
-			Assert.Equal(24, this.ValueAt(pivot, this.data.North, this.data.Sales));
-			Assert.Equal(24, this.ValueAt(pivot, this.data.North, maximum));
+			Assert.Equal(24, SalesData.ValueAt(pivot, this.data.North, this.data.Sales));
+			Assert.Equal(24, SalesData.ValueAt(pivot, this.data.North, maximum));
 		}
 
 		#endregion
@@ -142,7 +136,7 @@ namespace Prism.Tests
 			bool refreshing = false;
 			Refreshed(pivot, delegate { refreshing = pivot.ShowMembers(new MemberCollection { this.data.South }); });
 			Assert.True(refreshing);
-			Assert.Equal(5, this.ValueAt(pivot, this.data.South, this.data.Y2026));
+			Assert.Equal(5, SalesData.ValueAt(pivot, this.data.South, this.data.Y2026));
 		}
 
 		[Fact]
@@ -152,7 +146,7 @@ namespace Prism.Tests
 			Assert.False(pivot.RemoveMembers(new IMember[] { this.data.South }, false));
 			Refreshed(pivot, delegate { pivot.InitiateAsyncBatchRefresh(); });
 			Assert.Equal(-1, SalesData.Find(pivot, this.data.South).X);
-			Assert.Equal(11, this.ValueAt(pivot, this.data.North, this.data.Y2026));
+			Assert.Equal(11, SalesData.ValueAt(pivot, this.data.North, this.data.Y2026));
 
 			Assert.True(pivot.RemoveMembers(new IMember[] { this.data.North, this.data.West }, false));
 			Assert.Empty(pivot.RowSlicers);

@@ -3,6 +3,7 @@ using System.Threading;
 using Prism.Core.GridServices;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
+using Prism.Libraries.QuestionComposition.UalClient;
 using Xunit;
 
 namespace Prism.Tests
@@ -72,6 +73,32 @@ namespace Prism.Tests
 			int row = SalesData.Find(pivot, data.West).Y;
 			int col = SalesData.Find(pivot, data.Y2026).X;
 			Assert.Equal("17", pivot.Matrix[row, col].Value);
+		}
+
+		[Fact]
+		public void SetsAddedOneByOneARemoteReaderAndAReExecutionFillTheSameGrid()
+		{
+			SalesData data = new SalesData();
+			PivotGrid pivot = new PivotGrid();
+			AutoResetEvent finished = new AutoResetEvent(false);
+			pivot.ExecutionFinished += delegate { finished.Set(); };
+			pivot.AddSet(data.Regions(), pivot.RowPanel);
+			Assert.True(finished.WaitOne(10000));
+			pivot.AddSet(data.Years(), pivot.ColumnPanel);
+			Assert.True(finished.WaitOne(10000));
+			Assert.Equal(13, SalesData.ValueAt(pivot, data.North, data.Y2025));
+
+			UalCommand command = new UalCommand();
+			command.Connection = data.Source.ParentConnection;
+			pivot.BatchRefreshFromRemoteReader(command.ExecuteReader(pivot.GenerateSetQuery()));
+			Assert.True(finished.WaitOne(10000));
+			Assert.Equal(5, SalesData.ValueAt(pivot, data.South, data.Y2026));
+			pivot.Execute(false);
+			Assert.True(finished.WaitOne(10000));
+			Assert.Equal(17, SalesData.ValueAt(pivot, data.West, data.Y2026));
+
+			PivotGrid deserialized = new PivotGrid();
+			Assert.Equal(3, deserialized.AddDeserializedSet(data.Regions(), deserialized.RowPanel).Children.Count);
 		}
 
 		[Fact]

@@ -91,5 +91,13 @@ namespace Prism.Tests
 			}
 			return new System.Drawing.Point(-1, -1);
 		}
+
+		/// <summary>
+		/// The number shown where the row member's row meets the column member's column.
+		/// </summary>
+		public static double ValueAt(Report report, IMember row, IMember column)
+		{
+			return double.Parse(report.Matrix[Find(report, row).Y, Find(report, column).X].Value);
+		}
 	}
 }

@@ -231,7 +231,8 @@ namespace Prism.Core.GridServices
 		}
 
 		/// <summary>
-		/// Places the panel by its anchors and restarts its sections there. A panel anchored below
+		/// Places the panel by its anchors and restarts its sections there, with no record placed
+		/// yet. A panel anchored below
 		/// another starts on that panel's last row, so the captions of its fields stand beside the
 		/// innermost members of the other panel.
 		/// </summary>
@@ -249,6 +250,7 @@ namespace Prism.Core.GridServices
 				section.Location.X = this.location.X;
 				section.Location.Y = this.location.Y;
 				section.RestartLayout();
+				section.RecordValues.Clear();
 			}
 		}
 	}

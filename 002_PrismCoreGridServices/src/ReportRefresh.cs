@@ -148,13 +148,16 @@ namespace Prism.Core.GridServices
 		}
 
 		/// <summary>
-		/// Fills the matrix from the reader. The reader's member list of each row and column slicer
-		/// adds the members the slicer ranges lack; the value of each record of the iterator (the
-		/// cross product of the dimensions' member ranges, rows first) is then the reader's cell
-		/// for the same members, or none. The records are laid out and ExecutionFinished is raised.
+		/// Fills the matrix from the reader, on ranges and a layout rebuilt afresh. The reader's
+		/// member list of each row and column slicer adds the members the slicer ranges lack; the
+		/// value of each record of the iterator (the cross product of the dimensions' member
+		/// ranges, rows first) is then the reader's cell for the same members, or none. The
+		/// records are laid out and ExecutionFinished is raised.
 		/// </summary>
 		protected void RefreshComplete(IUalDataReader dataReader)
 		{
+			this.layout.RefreshLayout();
+			this.matrix.RefreshRanges();
 			ArrayList lists = new ArrayList();
 			int rowIndex = 0;
 			int columnIndex = 0;
@@ -192,7 +195,6 @@ namespace Prism.Core.GridServices
 				}
 			}
 			this.matrix.Values = (ValueRange[])values.ToArray(typeof(ValueRange));
-			this.layout.RefreshLayout();
 			if (values.Count > 0)
 			{
 				this.incrementalIterator = this.matrix.GetIterator();
