@@ -19,7 +19,7 @@ namespace Prism.Tests
 		/// <summary>
 		/// Runs a call that refreshes the report in the background and waits for the refresh.
 		/// </summary>
-		private static void Refreshed(Report report, Action change)
+		internal static void Refreshed(Report report, Action change)
 		{
 			ManualResetEvent finished = new ManualResetEvent(false);
 			Report.ReportExecutionFinishedHandler handler = delegate { finished.Set(); };

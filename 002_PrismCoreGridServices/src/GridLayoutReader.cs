@@ -40,6 +40,17 @@ namespace Prism.Core.GridServices
         }
 
         /// <summary>
+        /// The slicer names ReadElement collected from the rows, or null.
+        /// </summary>
+        public string[] RowSlicerNames
+        {
+            get
+            {
+                return this.rowSlicerNames;
+            }
+        }
+
+        /// <summary>
         /// Reads, from the start element named tag to its end, the name of each Slicer element.
         /// </summary>
         protected string[] ReadSlicersNames(string tag, XmlTextReader reader)
