@@ -46,7 +46,7 @@ namespace Prism.Core.GridServices
             {
                 // Slicers are only accepted when exactly one is dragged; a multi-slicer drag is
                 // never droppable.
-                if ((dragData.Data as ISlicer[]).Length == 1)
+                if ((dragData.Data as Array).Length == 1)
                 {
                     slicer = (data as ISlicer);
                     dimension = slicer.Dimensionality;
@@ -224,8 +224,7 @@ namespace Prism.Core.GridServices
         {
             ReportDragEventArgs args = null;
             // xy keeps the raw pointer cell, while point is replaced by the nearest range
-            // position. The branches below mix the two, so swapping one for the other changes
-            // which edge is matched.
+            // position; the edge tests below use xy.
             Point xy = new Point(point.X, point.Y);
             point = matrix.FindNearestRangePosition(point.Y, point.X);
             IMatrixRange range = matrix.FindRangeFromPosition(point.Y, point.X);
@@ -238,7 +237,15 @@ namespace Prism.Core.GridServices
             }
             else if (dragData.Data is Set)
                 slicer = (dragData.Data as Set).Slicer;
-
+            else if (dragData.Data is object[])
+            {
+                // An object[] is read by its first element, as IsDropAllowed reads it.
+                object data = (dragData.Data as object[])[0];
+                if (data is Set)
+                    slicer = (data as Set).Slicer;
+                else if ((dragData.Data as object[]).Length == 1)
+                    slicer = data as ISlicer;
+            }
 
             DimensionRange dimensionRange = null;
 
@@ -455,15 +462,14 @@ namespace Prism.Core.GridServices
                                 return new ReportDragEventArgs(dragData, area.X, area.Y, area.Width, area.Height, SlicerInsertMode.After, dimensionRange.Direction);
 
                         }
-                        // This horizontal branch tests Width while comparing rows.
-                        if (area.Width == 2)
+                        if (area.Height == 2)
                         {
-                            if (point.Y == area.Y)
+                            if (xy.Y == area.Y)
                                 return new ReportDragEventArgs(dragData, area.X, area.Y, area.Width, area.Height, SlicerInsertMode.Before, dimensionRange.Direction);
-                            else if (point.Y == area.Y + area.Height - 1)
+                            else if (xy.Y == area.Y + area.Height - 1)
                                 return new ReportDragEventArgs(dragData, area.X, area.Y, area.Width, area.Height, SlicerInsertMode.After, dimensionRange.Direction);
                         }
-                        if (area.Width > 2)
+                        if (area.Height > 2)
                         {
                             if (xy.Y == area.Y)
                                 return new ReportDragEventArgs(dragData, area.X, area.Y, area.Width, area.Height, SlicerInsertMode.Before, dimensionRange.Direction);
@@ -579,8 +585,8 @@ namespace Prism.Core.GridServices
             }
 
             // The arguments are computed from the possibly snapped point and cell position, not
-            // the raw pointer.
-            ReportDragEventArgs args = GetDragArgs(point, cellPosition, dragData);
+            // the raw pointer; a refused drop raises nothing.
+            ReportDragEventArgs args = result ? GetDragArgs(point, cellPosition, dragData) : null;
 
             if (args != null && ReportDragDrop != null)
                 ReportDragDrop(range, args);
