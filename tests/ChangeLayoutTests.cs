@@ -59,7 +59,7 @@ namespace Prism.Tests
 			Assert.Equal(11, SalesData.ValueAt(pivot, this.data.Y2026, this.data.North));
 
 			pivot.Restart();
-			Assert.Equal(0, pivot.Matrix.DimensionRanges.Count);
+			Assert.True(pivot.Matrix.IsEmpty);
 			Assert.Empty(pivot.RowSlicers);
 		}
 
