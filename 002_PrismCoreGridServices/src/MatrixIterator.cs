@@ -57,6 +57,12 @@ namespace Prism.Core.GridServices
         protected bool currentRecordHasHiddenRowMembers = false;
 
         protected bool currentRecordHasHiddenColMembers = false;
+
+        /// <summary>
+        /// The records of the last refresh (IMember[]), walked in their order, which a sort may
+        /// have changed; null while the refresh is still listing them from the member ranges.
+        /// </summary>
+        protected ArrayList records = null;
         
         /// <summary>
         /// Constructor
@@ -112,6 +118,10 @@ namespace Prism.Core.GridServices
                 this.currentBucketCount[i] = this.bucketCount[i];
             }
 
+            if (matrix.IndexedRecords.Count > 0)
+            {
+                this.records = matrix.IndexedRecords;
+            }
         }
         /// <summary>
         /// Initializes the enumeration Queues. Each queue corresponds to the dimensionMember An initial Queue is built on the TopLevel MemberRanges of the all dimension memebers. Actual ValueRange is derived from picking individual elements
@@ -290,6 +300,10 @@ namespace Prism.Core.GridServices
                 }
                 return false;
             }
+            else if (this.records != null)
+            {
+                return this.MoveNextRecord();
+            }
             else
             {
                 for (int i = 0; i < this.dimensionEnumList.Length; i++)
@@ -324,6 +338,29 @@ namespace Prism.Core.GridServices
 
                 }
                 this.currentIndex++;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Moves to the next of the records, giving each member the member range of its dimension.
+        /// </summary>
+        protected bool MoveNextRecord()
+        {
+            if (this.currentIndex + 1 >= this.records.Count)
+            {
+                this.finished = true;
+                return this.MoveNext();
+            }
+            this.currentIndex++;
+            IMember[] members = this.records[this.currentIndex] as IMember[];
+            for (int i = 0; i < members.Length; i++)
+            {
+                this.currentRecord[i] = this.availableDimensionRanges[i].SlicerRanges[0].Children[members[i].UniqueName] as MemberRange;
+                if (!this.currentRecord[i].Visible)
+                {
+                    this.currentRecordHasHiddenRowMembers = true;
+                }
             }
             return true;
         }

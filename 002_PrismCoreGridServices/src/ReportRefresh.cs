@@ -192,8 +192,18 @@ namespace Prism.Core.GridServices
 				}
 			}
 			this.matrix.Values = (ValueRange[])values.ToArray(typeof(ValueRange));
+			this.LayOutRecords();
+			this.UnlockAfterExecution();
+			this.InitiateReportExecutionFinished();
+		}
+
+		/// <summary>
+		/// Lays the records out in their order, from the first.
+		/// </summary>
+		protected void LayOutRecords()
+		{
 			this.layout.RefreshLayout();
-			if (values.Count > 0)
+			if (this.matrix.Values.Length > 0)
 			{
 				this.incrementalIterator = this.matrix.GetIterator();
 				this.currentIncrementIndex = -1;
@@ -203,8 +213,34 @@ namespace Prism.Core.GridServices
 			{
 				this.TerminateMatrix();
 			}
-			this.UnlockAfterExecution();
-			this.InitiateReportExecutionFinished();
+		}
+
+		/// <summary>
+		/// Lays the records out again in the order a sort gave them: the ranges and the sections'
+		/// record keys are rebuilt as a refresh rebuilds them, with a member range for each member
+		/// of the records; the values stay. The attached grid data is filled again.
+		/// </summary>
+		internal void LayOutSortedRecords()
+		{
+			this.matrix.RefreshRanges();
+			for (int r = 0; r < this.matrix.IndexedRecords.Count; r++)
+			{
+				IMember[] record = this.matrix.IndexedRecords[r] as IMember[];
+				for (int i = 0; i < record.Length; i++)
+				{
+					this.matrix.AddMemberRange(this.matrix.DimensionRanges[i].SlicerRanges[0], record[i]);
+				}
+			}
+			for (int p = 0; p < this.layout.Body.Panels.Count; p++)
+			{
+				ReportPanel panel = this.layout.Body.Panels[p] as ReportPanel;
+				for (int s = 0; s < panel.Sections.Count; s++)
+				{
+					panel.Sections[s].AnalyzeSlicerHierarchy();
+				}
+			}
+			this.LayOutRecords();
+			this.RefreshAttachedGridDataOnly();
 		}
 
 		/// <summary>

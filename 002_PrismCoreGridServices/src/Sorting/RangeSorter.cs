@@ -601,7 +601,7 @@ namespace Prism.Core.GridServices.Sorting
     #region Sorting Methods
         /// <summary>
         /// Sorts all ranges based on client request to sort across all ranges
-        /// and when no custom sort is defined.
+        /// and when no custom sort is defined, then lays the records out again.
         /// </summary>
         public void SortAll()
         {
@@ -695,9 +695,9 @@ namespace Prism.Core.GridServices.Sorting
                             if (applyNumericSotring)
                             {
                                 if (sortInfo.Type.Equals(SortingType.AbsoluteAscending))
-                                    NumericSort(vertRange, sortInfo.ValuesTuple,NumericSortingType.Ascending);
+                                    NumericSort1(vertRange, sortInfo.ValuesTuple,NumericSortingType.Ascending);
                                 else if (sortInfo.Type.Equals(SortingType.AbsoluteDescending))
-                                    NumericSort(vertRange, sortInfo.ValuesTuple, NumericSortingType.Descending);
+                                    NumericSort1(vertRange, sortInfo.ValuesTuple, NumericSortingType.Descending);
                             }
                         }
                         else
@@ -735,10 +735,11 @@ namespace Prism.Core.GridServices.Sorting
             {
                 matrix.SortingInfoCollection.RemoveAt((int)indexesToRemove[i]);
             }
+            this._report.LayOutSortedRecords();
         }
 
         /// <summary>
-        /// Sorts the rows of the range by the values of the given tuple.
+        /// Sorts the rows of the range by the values of the given tuple and lays them out again.
         /// </summary>
         /// <param name="dRange">The DimensionRange to be sorted.</param>
         /// <param name="tuple">Tuple containing the values for sorting</param>
@@ -747,7 +748,7 @@ namespace Prism.Core.GridServices.Sorting
         {
             
             this.NumericSort1(dRange, tuple, order);
-
+            this._report.LayOutSortedRecords();
         }
 
         /// <summary>
