@@ -37,14 +37,14 @@ namespace Prism.Core.GridServices.Sorting {
 		private void ApplyResults(ArrayList horizontalGroups, int firstRecordIndexToChange, int endRecordIndexToChange) {
 			//--------------------------------------------
 			ArrayList oldRecords = new ArrayList();
-			ArrayList alSubList = null;
+			IList alSubList = null;
 			object[] subValues = new object[2];
 			//--------------------------------------------
 
 			int j = 0;
 
 			for (int i = 0; i < horizontalGroups.Count; i++) {
-				alSubList = horizontalGroups[i] as ArrayList;
+				alSubList = horizontalGroups[i] as IList;
 				for (int iIndex = 0; iIndex < alSubList.Count; iIndex++) {
 					subValues = alSubList[iIndex] as object[];
 					// The cast requires subValues[1] to be a boxed double; a float or int value
@@ -421,7 +421,6 @@ namespace Prism.Core.GridServices.Sorting {
 				IMember[] currentTuple = new IMember[caseNumberParent + 1];
 				IMember currentMemberInternal = null;
 				IMember parentMemberInternal = null;
-				ValueRange currentTupleRange = null;
 				List<object> headers = new List<object>();
 				ArrayList horizontalGroups = new ArrayList();
 				List<object[]> horizontalGroupsIn = new List<object[]>();
@@ -530,7 +529,7 @@ namespace Prism.Core.GridServices.Sorting {
 						// member in order; the first mismatch stops the scan. indexRangeTuple then
 						// counts how many matched.
 						if (i >= caseNumberExpected) {
-							if (tempRecords[i].UniqueName.Equals((tuple[indexRangeTuple] as MemberRange).Member.UniqueName)) {
+							if (tempRecords[i].UniqueName.Equals(tuple[indexRangeTuple].UniqueName)) {
 								indexRangeTuple++;
 							}
 							else {
@@ -545,8 +544,8 @@ namespace Prism.Core.GridServices.Sorting {
 					if (indexRangeTuple == tuple.Length) {
 						forced = true;
 						double defaultValue = matrixSortingInfo.Values[index];
-						// A zero cell value is used as 0; a row containing an empty member is
-						// placed at the far end for the chosen direction.
+						// A zero cell value is used as 0; a row containing an empty member, or a cell
+						// without a value (NaN), is placed at the far end for the chosen direction.
 						if (defaultValue == 0) {
 							initialValueCalculatedMembers = 0;
 						}
@@ -558,7 +557,7 @@ namespace Prism.Core.GridServices.Sorting {
 								initialValueCalculatedMembers = int.MinValue;
 							}
 						}
-						else if (string.IsNullOrEmpty(currentTupleRange.Value)) {
+						else if (double.IsNaN(defaultValue)) {
 							if (order.Equals(NumericSortingType.SmallestToBiggest)) {
 								initialValueCalculatedMembers = int.MaxValue;
 							}
@@ -656,9 +655,10 @@ namespace Prism.Core.GridServices.Sorting {
 				sortInfo = matrixSortingInfo.SortInfoCollection[tableau];
 
 				if (sortInfo.IsTextualSort) {
-					// Textual sorts for dimensions no longer in the matrix are marked for removal.
+					// Textual sorts for dimensions no longer in the matrix are skipped; the last pass
+					// marks them for removal.
 					if (!matrixSortingInfo.DimensionsTable.ContainsKey(sortInfo.DimensionForTextualSort.UniqueName)) {
-						indexesToRemove.Add(tableau);
+						continue;
 					}
 					else {
 						// Two textual sorts for the same dimension would make Add throw.
@@ -671,7 +671,6 @@ namespace Prism.Core.GridServices.Sorting {
 				}
 			}
 
-			DimensionRange dimRange = null;
 			GenericSortingInformation guessSortInfo = null;
 			bool mustSort = false;
 			bool flaginTime = false;
@@ -711,7 +710,7 @@ namespace Prism.Core.GridServices.Sorting {
 					else if (flaginTime) {
 						mustSort = true;
 					}
-					else if (dimRange.Direction == LayoutDirection.horizontal) {
+					else if (matrixSortingInfo.HorizontalDimensions.Contains(dim)) {
 						mustSort = true;
 					}
 					if (mustSort) {
@@ -738,7 +737,6 @@ namespace Prism.Core.GridServices.Sorting {
 			//Sorting dimesions which don't require textual sorting
 			for (int i = 0; i < matrixSortingInfo.SortInfoCollection.Count; i++) {
 				sortInfo = matrixSortingInfo.SortInfoCollection[i];
-				dim = matrixSortingInfo.Dimensions[i];
 				if (sortInfo.DimensionForTextualSort == null && sortInfo.IsNumericSort) {
 					autoSortInnerMeasures = false;
 				}
@@ -792,7 +790,8 @@ namespace Prism.Core.GridServices.Sorting {
 					}
 				}
 				else if (sortInfo.IsTextualSort) {
-					IDimension tmpDim = matrixSortingInfo.DimensionsTable[sortInfo.DimensionForTextualSort.UniqueName];
+					IDimension tmpDim = null;
+					matrixSortingInfo.DimensionsTable.TryGetValue(sortInfo.DimensionForTextualSort.UniqueName, out tmpDim);
 
 					if (tmpDim == null) {
 						//no sorting in this case

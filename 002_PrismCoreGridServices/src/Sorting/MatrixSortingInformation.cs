@@ -78,10 +78,37 @@ namespace Prism.Core.GridServices.Sorting
         /// <param name="slicers">All the slicers that were used to producethe result set.</param>
         public MatrixSortingInformation(List<double> values, Dictionary<string, ISlicer> slicers)
         {
-            // Only values and slicers are set here; every other list and dictionary stays null
-            // until assigned inside this class, since their setters are private.
+            // Only values and slicers are set here; the constructor below fills what a sort reads.
             this.Values = values;
             this.Slicers = slicers;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="MatrixSortingInformation"/> class for a sort:
+        /// the dimensions, their table and the members of their slicers (by dimension unique name)
+        /// come from the dimensions of the two axes, and the sort list starts empty.
+        /// </summary>
+        /// <param name="records">The rows of the result set: the vertical dimensions' members, then the horizontal ones'.</param>
+        /// <param name="values">The value of each row.</param>
+        /// <param name="slicers">The member slicer of each dimension, by dimension unique name.</param>
+        /// <param name="verticalDimensions">The dimensions laid out vertically, outer first.</param>
+        /// <param name="horizontalDimensions">The dimensions laid out horizontally, outer first.</param>
+        public MatrixSortingInformation(List<IMember[]> records, List<double> values, Dictionary<string, ISlicer> slicers, List<IDimension> verticalDimensions, List<IDimension> horizontalDimensions)
+            : this(values, slicers)
+        {
+            this.Records = records;
+            this.VerticalDimensions = verticalDimensions;
+            this.HorizontalDimensions = horizontalDimensions;
+            this.Dimensions = new List<IDimension>(verticalDimensions);
+            this.Dimensions.AddRange(horizontalDimensions);
+            this.DimensionsTable = new Dictionary<string, IDimension>();
+            this.SlicerMembers = new Dictionary<string, List<IMember>>();
+            foreach (IDimension dimension in this.Dimensions)
+            {
+                this.DimensionsTable.Add(dimension.UniqueName, dimension);
+                this.SlicerMembers.Add(dimension.UniqueName, ((MemberSlicer)slicers[dimension.UniqueName]).Members);
+            }
+            this.SortInfoCollection = new List<GenericSortingInformation>();
         }
     }
 }
