@@ -156,7 +156,6 @@ namespace Prism.Core.GridServices
 		/// </summary>
 		protected void RefreshComplete(IUalDataReader dataReader)
 		{
-			this.layout.RefreshLayout();
 			this.matrix.RefreshRanges();
 			ArrayList lists = new ArrayList();
 			int rowIndex = 0;
@@ -232,14 +231,6 @@ namespace Prism.Core.GridServices
 				for (int i = 0; i < record.Length; i++)
 				{
 					this.matrix.AddMemberRange(this.matrix.DimensionRanges[i].SlicerRanges[0], record[i]);
-				}
-			}
-			for (int p = 0; p < this.layout.Body.Panels.Count; p++)
-			{
-				ReportPanel panel = this.layout.Body.Panels[p] as ReportPanel;
-				for (int s = 0; s < panel.Sections.Count; s++)
-				{
-					panel.Sections[s].AnalyzeSlicerHierarchy();
 				}
 			}
 			this.LayOutRecords();
