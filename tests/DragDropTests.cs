@@ -24,7 +24,7 @@ namespace Prism.Tests
 		}
 
 		[Fact]
-		public void ADropOnTheRowPanelGoesBeforeOrAfterTheMemberUnderIt()
+		public void ADropOnTheRowPanelGoesBeforeInPlaceOfOrAfterTheMemberUnderIt()
 		{
 			PivotGrid pivot = this.Listened(this.data.FilledPivot());
 			Point south = SalesData.Find(pivot, this.data.South);
@@ -33,6 +33,9 @@ namespace Prism.Tests
 			Assert.True(pivot.IsDropAllowed(south, CellPositions.LeftTop, regions));
 			pivot.InitiateDragOver(south, CellPositions.LeftTop, regions);
 			Assert.Equal(SlicerInsertMode.BeforeMember, this.over.DragOverMode);
+			Assert.Equal(new Rectangle(south.X, south.Y, 1, 1), this.over.DragOverRect);
+			pivot.InitiateDragOver(south, CellPositions.LeftMiddle, regions);
+			Assert.Equal(SlicerInsertMode.ReplaceMember, this.over.DragOverMode);
 			Assert.Equal(new Rectangle(south.X, south.Y, 1, 1), this.over.DragOverRect);
 
 			pivot.InitiateDragDrop(south, CellPositions.LeftBottom, regions);

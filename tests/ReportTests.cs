@@ -90,8 +90,10 @@ namespace Prism.Tests
 
 			UalCommand command = new UalCommand();
 			command.Connection = data.Source.ParentConnection;
+			// After the asynchronous refreshes of AddSet, this one still fills the grid before it returns.
 			pivot.BatchRefreshFromRemoteReader(command.ExecuteReader(pivot.GenerateSetQuery()));
-			Assert.True(finished.WaitOne(10000));
+			Assert.True(finished.WaitOne(0));
+			Assert.False(pivot.IsLockedForExecution);
 			Assert.Equal(5, SalesData.ValueAt(pivot, data.South, data.Y2026));
 			pivot.Execute(false);
 			Assert.True(finished.WaitOne(10000));
@@ -119,6 +121,7 @@ namespace Prism.Tests
 				records++;
 			}
 			Assert.Equal(6, records);
+			Assert.Equal(6, pivot.Matrix.GetIterator().Count);
 
 			Assert.Equal(data.Region, ((Set)pivot.RowSets[0]).Dimensionality);
 			Assert.Equal(data.Year, ((Set)pivot.ColumnSets[0]).Dimensionality);

@@ -249,7 +249,7 @@ namespace Prism.Core.GridServices
                 int count = 1;
                 for (int i = 0; i < this.bucketCount.Length; i++)
                 {
-                    count *= this.bucketCount[i];
+                    count *= this.originalBucketCount[i];
                 }
                 return count;
             }

@@ -111,9 +111,9 @@ namespace Prism.Core.GridServices
 
         /// <summary>
         /// Worker for batch insertion. It places row, column and background sets into a freshly
-        /// built query. Before the Refresh call it snapshots the original sets, filter sets and
-        /// expandable ranges, and after the refresh it adds them back to the matrix. Calculations
-        /// are then reloaded per axis.
+        /// built query. Before the Clear call it snapshots the original sets, filter sets and
+        /// expandable ranges, and after it adds them back to the matrix. Calculations are then
+        /// reloaded per axis, and the rebuilt layout is executed.
         /// </summary>
         protected void AsyncBatchInsertSets(DataSource dataSource, Set[] rowSets, Set[] colSets, Set[] backgroundSets)
         {

@@ -350,7 +350,7 @@ namespace Prism.Core.GridServices
                                             if (cellPosition == CellPositions.LeftTop || cellPosition == CellPositions.CenterTop || cellPosition == CellPositions.RightTop)
                                                 return new ReportDragEventArgs(dragData, area.Left, memberArea.Y, area.Width, 1, SlicerInsertMode.BeforeMember, dimensionRange.Direction);
                                             if (cellPosition == CellPositions.LeftMiddle || cellPosition == CellPositions.CenterMiddle || cellPosition == CellPositions.RightMiddle)
-                                                return new ReportDragEventArgs(dragData, area.Left, memberArea.Y + memberArea.Height, area.Width, 1, SlicerInsertMode.ReplaceMember, dimensionRange.Direction);
+                                                return new ReportDragEventArgs(dragData, area.Left, memberArea.Y, area.Width, 1, SlicerInsertMode.ReplaceMember, dimensionRange.Direction);
                                             if (cellPosition == CellPositions.LeftBottom || cellPosition == CellPositions.CenterBottom || cellPosition == CellPositions.RightBottom)
                                                 return new ReportDragEventArgs(dragData, area.Left, memberArea.Y, area.Width, 1, SlicerInsertMode.AfterMember, dimensionRange.Direction);
                                         }

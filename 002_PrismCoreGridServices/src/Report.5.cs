@@ -789,7 +789,7 @@ namespace Prism.Core.GridServices
 		/// </summary>
 		public void BatchRefresh()
 		{
-			BatchInsertSets(this.Query.DataSource, this.RowSets, this.ColumnSets, this.BackgroundSets);
+			BatchInsertSetsSynchronously(this.Query.DataSource, this.RowSets, this.ColumnSets, this.BackgroundSets);
 		}
 
 		/// <summary>
