@@ -49,8 +49,9 @@ namespace Prism.Tests
 		{
 			PivotGrid pivot = this.data.FilledPivot();
 			Set regions = pivot.FindSetByDimensionality(this.data.Region);
-			pivot.ReplaceSets(regions, new Set(new MemberCollection { this.data.North, this.data.West }, "Two", ""));
+			pivot.ReplaceSets(regions, new Set(new MemberCollection { this.data.West, this.data.North }, "Two", ""));
 			Assert.Equal(-1, SalesData.Find(pivot, this.data.South).X);
+			Assert.True(SalesData.Find(pivot, this.data.West).Y < SalesData.Find(pivot, this.data.North).Y);
 			Assert.Equal(17, SalesData.ValueAt(pivot, this.data.West, this.data.Y2026));
 
 			Refreshed(pivot, delegate { pivot.SwitchAxes(); });
@@ -71,6 +72,7 @@ namespace Prism.Tests
 		public void AFilterShowsItsMembersUntilItIsCleared()
 		{
 			PivotGrid pivot = this.data.FilledPivot();
+			Refreshed(pivot, delegate { pivot.AddTotal(this.data.Region, AggregationTypes.Sum, "Total"); });
 			Set original = pivot.FindSetByDimensionality(this.data.Region);
 			Set filter = new Set(new MemberCollection { this.data.North, this.data.South }, "Filter", "");
 
@@ -88,6 +90,8 @@ namespace Prism.Tests
 			Refreshed(pivot, delegate { pivot.ClearSetFilter(this.data.Region); });
 			Assert.Equal(15, SalesData.ValueAt(pivot, this.data.West, this.data.Y2025));
 			Assert.Empty(pivot.GetFiltersForDimension(this.data.Region));
+			// The total handed back to the restored set adds up all its members again.
+			Assert.Equal(45, SalesData.ValueAt(pivot, pivot.FindSetByDimensionality(this.data.Region).CalculationsBelow[0], this.data.Y2025));
 		}
 
 		#endregion

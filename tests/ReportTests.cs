@@ -57,6 +57,14 @@ namespace Prism.Tests
 					Assert.Equal(data.Sum(region, year), double.Parse(value.Value));
 				}
 			}
+
+			// A year with a value for South alone still takes its member's place, before North's years.
+			Member y2024 = data.Year.AddMember("2024", "2024", null);
+			data.Source.AddFact(new Member[] { data.South, y2024 }, 4);
+			PivotGrid sparse = new PivotGrid();
+			sparse.BatchInsertSets(data.Source, new ArrayList { data.Regions() }, new ArrayList { new Set(new MemberCollection { y2024, data.Y2025 }, "Years", "") }, new ArrayList { data.Measures() });
+			Assert.True(SalesData.Find(sparse, y2024).X < SalesData.Find(sparse, data.Y2025).X);
+			Assert.Equal(4, SalesData.ValueAt(sparse, data.South, y2024));
 		}
 
 		[Fact]

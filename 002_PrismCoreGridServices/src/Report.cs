@@ -810,18 +810,19 @@ namespace Prism.Core.GridServices
 				this.matrix.FilterSets.Remove(sets[i]);
 			}
 
-			// The stored original takes on the current set's totals, replaces it in the sets, and
-			// is then removed from OriginalSets, so the dimension counts as unfiltered again.
+			// The stored original takes on the current set's totals, each rebuilt on its own slicer,
+			// replaces it in the sets, and is then removed from OriginalSets, so the dimension
+			// counts as unfiltered again.
 			Prism.Libraries.QuestionComposition.Data.Sets.Set oldSet = this.Matrix.OriginalSets.FindSetByDimensionality(dimension);
 			oldSet.CalculationsBelow.Clear();
 			oldSet.CalculationsAbove.Clear();
 			for (int i = 0; i < existingSet.CalculationsBelow.Count; i++)
 			{
-				oldSet.CalculationsBelow.Add(existingSet.CalculationsBelow[i]);
+				oldSet.CalculationsBelow.Add(oldSet.Slicer.Aggregate(existingSet.CalculationsBelow[i].AggregationType, existingSet.CalculationsBelow[i].Caption));
 			}
 			for (int i = 0; i < existingSet.CalculationsAbove.Count; i++)
 			{
-				oldSet.CalculationsAbove.Add(existingSet.CalculationsAbove[i]);
+				oldSet.CalculationsAbove.Add(oldSet.Slicer.Aggregate(existingSet.CalculationsAbove[i].AggregationType, existingSet.CalculationsAbove[i].Caption));
 			}
 
 			this.matrix.Sets.Replace(existingSet, oldSet);

@@ -149,7 +149,8 @@ namespace Prism.Core.GridServices
 
 		/// <summary>
 		/// Fills the matrix from the reader, on ranges and a layout rebuilt afresh. The reader's
-		/// member list of each row and column slicer adds the members the slicer ranges lack; the
+		/// member list of each row and column slicer adds the members the slicer ranges lack and
+		/// orders them; the
 		/// value of each record of the iterator (the cross product of the dimensions' member
 		/// ranges, rows first) is then the reader's cell for the same members, or none. The
 		/// records are laid out and ExecutionFinished is raised.
@@ -166,9 +167,14 @@ namespace Prism.Core.GridServices
 				MemberCollection members = (dimensionRange.Direction == LayoutDirection.vertical)
 					? dataReader.GetMembers(Axis.Rows, rowIndex++)
 					: dataReader.GetMembers(Axis.Columns, columnIndex++);
+				MatrixRangeCollection memberRanges = dimensionRange.SlicerRanges[0].Children;
 				for (int m = 0; m < members.Count; m++)
 				{
+					// The answer's members come first, in its order; the ranges of those it lacks follow.
 					this.matrix.AddMemberRange(dimensionRange.SlicerRanges[0], members[m]);
+					IMatrixRange memberRange = memberRanges[members[m].UniqueName];
+					memberRanges.Remove(memberRange);
+					memberRanges.Insert(m, memberRange);
 				}
 				lists.Add(members);
 			}
@@ -207,6 +213,7 @@ namespace Prism.Core.GridServices
 			this.layout.RefreshLayout();
 			if (this.matrix.Values.Length > 0)
 			{
+				this.LayOutColumns();
 				this.incrementalIterator = this.matrix.GetIterator();
 				this.currentIncrementIndex = -1;
 				this.IncrementalRefresh();
@@ -214,6 +221,51 @@ namespace Prism.Core.GridServices
 			else
 			{
 				this.TerminateMatrix();
+			}
+		}
+
+		/// <summary>
+		/// Lays the columns out before the records, in the order the records first name them, so
+		/// a column takes its members' place and not that of the first row with a value in it. As
+		/// in the records' layout, a column with no value is left out when empty values are ignored.
+		/// </summary>
+		private void LayOutColumns()
+		{
+			PanelRange rowPanelRange = this.matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
+			PanelRange colPanelRange = this.matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
+			if (colPanelRange == null || colPanelRange.DimensionRanges.Count == 0 || rowPanelRange.DimensionRanges.Count == 0)
+			{
+				return;
+			}
+			int colPosition = rowPanelRange.DimensionRanges.Count;
+			ArrayList columns = new ArrayList();
+			Hashtable records = new Hashtable();
+			IMatrixIterator iterator = this.matrix.GetIterator();
+			while (iterator.MoveNext())
+			{
+				StringBuilder key = new StringBuilder();
+				for (int i = colPosition; i < iterator.CurrentRecord.Length; i++)
+				{
+					key.Append(iterator.CurrentRecord[i].Member.UniqueName).Append('\n');
+				}
+				if (!records.ContainsKey(key.ToString()))
+				{
+					columns.Add(key.ToString());
+					records[key.ToString()] = null;
+				}
+				if (records[key.ToString()] == null && !iterator.CurrentRecordHasHiddenColMembers
+					&& (iterator.CurrentValue != null || !this.matrix.IgnoreEmptyValues))
+				{
+					records[key.ToString()] = new object[] { iterator.CurrentRecord, iterator.CurrentIndex };
+				}
+			}
+			for (int i = 0; i < columns.Count; i++)
+			{
+				object[] record = records[columns[i]] as object[];
+				if (record != null)
+				{
+					this.UpdateMatrix((MemberRange[])record[0], (int)record[1], false, 0, colPosition, false, false, null, colPanelRange);
+				}
 			}
 		}
 
