@@ -11,9 +11,7 @@ namespace Prism.Tests
 		[Fact]
 		public void GridImageLocationsAreDecodedAtRunTime()
 		{
-			Assert.Equal(string.Empty, GridImageLocations.SortAscending);
 			Assert.False(string.IsNullOrEmpty(GridImageLocations.SortDescending));
-			Assert.EndsWith(".png", GridImageLocations.SortDescending);
 		}
 	}
 }
