@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Sets;
@@ -84,7 +85,10 @@ namespace Prism.Core.GridServices
 					this.availableSlicers.Add(includedSlicers[i]);
 				}
 			}
-			int index = sections.FindIndex(s => s.Slicers.Contains(existingSlicer));
+			int index = sections.FindIndex(delegate(QuerySection s)
+			{
+				return s.Slicers.Contains(existingSlicer);
+			});
 			if (index == -1)
 			{
 				sections.Add(section);
@@ -164,8 +168,12 @@ namespace Prism.Core.GridServices
 
 		internal void RemoveSlicer(ISlicer slicer)
 		{
-			this.ualQuery.Rows.RemoveAll(s => s.Slicers.Contains(slicer));
-			this.ualQuery.Columns.RemoveAll(s => s.Slicers.Contains(slicer));
+			Predicate<QuerySection> holdsSlicer = delegate(QuerySection s)
+			{
+				return s.Slicers.Contains(slicer);
+			};
+			this.ualQuery.Rows.RemoveAll(holdsSlicer);
+			this.ualQuery.Columns.RemoveAll(holdsSlicer);
 			this.availableSlicers.Remove(slicer);
 		}
 
