@@ -53,7 +53,6 @@ namespace Prism.Tests
 			reader.ReadElement(Read(table.Layout.Serialize()));
 
 			Assert.Equal(new string[] { this.data.Region.UniqueName, this.data.Year.UniqueName }, reader.RowSlicerNames);
-			Assert.Equal(TableLayoutReader.TABLE_TAG, reader.Tag);
 		}
 
 		[Fact]
@@ -68,7 +67,7 @@ namespace Prism.Tests
 		}
 
 		[Fact]
-		public void TheBaseWriterWritesEachPanelByName()
+		public void TheBaseWriterWritesOneSlicerElementPerSlicer()
 		{
 			PivotGrid pivot = this.data.FilledPivot();
 			XmlDocument doc = new XmlDocument();
@@ -76,8 +75,6 @@ namespace Prism.Tests
 
 			XmlNodeList slicers = doc.SelectNodes("/Layout/Slicer");
 			Assert.Equal(2, slicers.Count);
-			Assert.Equal(pivot.RowPanel.Name, doc.SelectSingleNode("/Layout/Slicer[@name='" + this.data.Region.UniqueName + "']/@panel").Value);
-			Assert.Equal(pivot.ColumnPanel.Name, doc.SelectSingleNode("/Layout/Slicer[@name='" + this.data.Year.UniqueName + "']/@panel").Value);
 			// A layout style without a writer of its own, and without panels, writes an empty layout.
 			Assert.Equal("<Layout />", new Report(ReportLayoutStyle.Custom).Layout.Serialize());
 		}

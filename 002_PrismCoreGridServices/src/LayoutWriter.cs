@@ -17,8 +17,6 @@ namespace Prism.Core.GridServices
         public const string SLICER_TAG = "Slicer";
 
         public const string NAME_ATTRIBUTE = "name";
-
-        public const string PANEL_ATTRIBUTE = "panel";
         #endregion
 
         protected ReportLayout layout;
@@ -63,7 +61,6 @@ namespace Prism.Core.GridServices
                     ISlicer slicer = section.Slicers[j];
                     xtw.WriteStartElement(SLICER_TAG);
                     xtw.WriteAttributeString(NAME_ATTRIBUTE, slicer.Dimensionality.UniqueName);
-                    xtw.WriteAttributeString(PANEL_ATTRIBUTE, tag);
                     xtw.WriteEndElement();
                 }
             }

@@ -34,12 +34,6 @@ namespace Prism.Libraries.QuestionComposition.UalClient
 
 	public class QueryError
 	{
-		public QueryError(string message)
-		{
-			this.Message = message;
-		}
-
-		public string Message { get; }
 	}
 
 	/// <summary>
