@@ -115,12 +115,8 @@ namespace Prism.Tests
 			{
 				Assert.Equal("", names.ConvertToString(blank));
 			}
-		}
-
-		[Fact]
-		public void AnUnknownModificationFlagHasNoName()
-		{
-			Assert.Null(RangeFormatModificationCache.GetInstance().ConvertToString(RangeFormatModification.FontName | RangeFormatModification.ForeColor));
+			// A combination of flags has no name.
+			Assert.Null(names.ConvertToString(RangeFormatModification.FontName | RangeFormatModification.ForeColor));
 		}
 	}
 }

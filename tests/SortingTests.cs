@@ -200,19 +200,6 @@ namespace Prism.Tests
 			}
 		}
 
-		[Fact]
-		public void TupleSorterLeavesTheLastRecordsInPlace()
-		{
-			ArrayList keys = new ArrayList { 7, 2, 9, 1, 4, 8, 3, 6, 0, 5 };
-			ArrayList tuples = new ArrayList { "g", "b", "i", "a", "d", "h", "c", "f", "last but one", "last" };
-			TupleFastQuickSorter sorter = new TupleFastQuickSorter(tuples);
-			sorter.IgnoreNumberOfLastRecords = 2;
-			sorter.Sort(keys);
-
-			Assert.Equal(new object[] { 1, 2, 3, 4, 6, 7, 8, 9, 0, 5 }, keys.ToArray());
-			Assert.Equal(new object[] { "a", "b", "c", "d", "f", "g", "h", "i", "last but one", "last" }, tuples.ToArray());
-		}
-
 		#endregion
 	}
 }

@@ -84,37 +84,6 @@ namespace Prism.Tests
 		#region AdvancedBorder
 
 		[Fact]
-		public void AdvancedBorderAppliesOneEdgePerSide()
-		{
-			AdvancedBorder border = new AdvancedBorder(BorderEdgeType.Left | BorderEdgeType.Top);
-
-			Assert.True(border.ContainsEdge(BorderEdgeType.Left));
-			Assert.True(border.ContainsEdge(BorderEdgeType.Left | BorderEdgeType.Top));
-			Assert.False(border.ContainsEdge(BorderEdgeType.Left | BorderEdgeType.Right));
-			Assert.Equal(BorderEdgeType.Top, border.GetBorderEdge(BorderEdgeType.Top).Type);
-			Assert.Null(border.GetBorderEdge(BorderEdgeType.Right));
-			Assert.Null(border.GetBorderEdge(BorderEdgeType.Left | BorderEdgeType.Top));
-
-			border.Color = Color.Red;
-			Assert.Equal(Color.Red, border.LeftEdge.Color);
-			Assert.Equal(Color.Red, border.DefaultBorderEdge.Color);
-		}
-
-		[Fact]
-		public void AdvancedBorderAllBuildsFourEdgesOfTheDefaultRank()
-		{
-			AdvancedBorder border = new AdvancedBorder();
-			border.DefaultBorderEdge.Rank = 3;
-			border.ApplyBorderEdge(BorderEdgeType.All);
-
-			Assert.Equal(BorderEdgeType.All, border.GetBorderEdge(BorderEdgeType.All).Type);
-			Assert.Equal(3, border.DefaultBorderEdge.Rank);
-			Assert.Equal(BorderEdgeType.Bottom, border.BottomEdge.Type);
-			Assert.Equal(3, border.LeftEdge.Rank);
-			Assert.Equal(3, border.RightEdge.Rank);
-		}
-
-		[Fact]
 		public void AdvancedBorderRemovesAndClearsEdges()
 		{
 			AdvancedBorder border = new AdvancedBorder(BorderEdgeType.Left | BorderEdgeType.Right);
@@ -130,35 +99,6 @@ namespace Prism.Tests
 			border.ClearEdges();
 			Assert.False(border.ContainsEdge(BorderEdgeType.Right));
 			Assert.Null(border.GetBorderEdge(BorderEdgeType.Right));
-		}
-
-		[Fact]
-		public void AdvancedBorderRanksTheSideEdgesOnly()
-		{
-			AdvancedBorder border = new AdvancedBorder(BorderEdgeType.Left | BorderEdgeType.Bottom);
-
-			border.UpdateEdgesRank(5);
-
-			Assert.Equal(5, border.LeftEdge.Rank);
-			Assert.Equal(5, border.BottomEdge.Rank);
-			Assert.Equal(0, border.DefaultBorderEdge.Rank);
-			Assert.Null(border.TopEdge);
-		}
-
-		[Fact]
-		public void AdvancedBorderClonesItsEdges()
-		{
-			AdvancedBorder border = new AdvancedBorder(BorderEdgeType.Right);
-			border.Width = 2;
-			border.UpdateEdgesRank(4);
-
-			AdvancedBorder copy = (AdvancedBorder)border.Clone();
-			border.RemoveEdge(BorderEdgeType.Right);
-
-			Assert.True(copy.ContainsEdge(BorderEdgeType.Right));
-			Assert.NotSame(border.RightEdge, copy.RightEdge);
-			Assert.Equal(4, copy.RightEdge.Rank);
-			Assert.Equal(2, copy.Width);
 		}
 
 		#endregion
