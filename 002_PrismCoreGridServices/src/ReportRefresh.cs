@@ -150,10 +150,9 @@ namespace Prism.Core.GridServices
 		/// <summary>
 		/// Fills the matrix from the reader, on ranges and a layout rebuilt afresh. The reader's
 		/// member list of each row and column slicer adds the members the slicer ranges lack and
-		/// orders them; the
-		/// value of each record of the iterator (the cross product of the dimensions' member
-		/// ranges, rows first) is then the reader's cell for the same members, or none. The
-		/// records are laid out and ExecutionFinished is raised.
+		/// orders them; the value of each record of the iterator (the cross product of the
+		/// dimensions' member ranges, rows first) is then the reader's cell for the same members,
+		/// or none. The records are laid out and ExecutionFinished is raised.
 		/// </summary>
 		protected void RefreshComplete(IUalDataReader dataReader)
 		{
@@ -243,20 +242,21 @@ namespace Prism.Core.GridServices
 			IMatrixIterator iterator = this.matrix.GetIterator();
 			while (iterator.MoveNext())
 			{
-				StringBuilder key = new StringBuilder();
+				StringBuilder builder = new StringBuilder();
 				for (int i = colPosition; i < iterator.CurrentRecord.Length; i++)
 				{
-					key.Append(iterator.CurrentRecord[i].Member.UniqueName).Append('\n');
+					builder.Append(iterator.CurrentRecord[i].Member.UniqueName).Append('\n');
 				}
-				if (!records.ContainsKey(key.ToString()))
+				string key = builder.ToString();
+				if (!records.ContainsKey(key))
 				{
-					columns.Add(key.ToString());
-					records[key.ToString()] = null;
+					columns.Add(key);
+					records[key] = null;
 				}
-				if (records[key.ToString()] == null && !iterator.CurrentRecordHasHiddenColMembers
+				if (records[key] == null && !iterator.CurrentRecordHasHiddenColMembers
 					&& (iterator.CurrentValue != null || !this.matrix.IgnoreEmptyValues))
 				{
-					records[key.ToString()] = new object[] { iterator.CurrentRecord, iterator.CurrentIndex };
+					records[key] = new object[] { iterator.CurrentRecord, iterator.CurrentIndex };
 				}
 			}
 			for (int i = 0; i < columns.Count; i++)
