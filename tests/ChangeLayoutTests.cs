@@ -144,6 +144,17 @@ namespace Prism.Tests
 		}
 
 		[Fact]
+		public void AHiddenColumnMemberLeavesTheGridWhenEmptyValuesAreShown()
+		{
+			PivotGrid pivot = this.data.FilledPivot();
+			pivot.Matrix.IgnoreEmptyValues = false;
+			pivot.HideMembers(new MemberCollection { this.data.Y2025 });
+			Refreshed(pivot, delegate { pivot.InitiateAsyncBatchRefresh(); });
+			Assert.Equal(-1, SalesData.Find(pivot, this.data.Y2025).X);
+			Assert.Equal(11, SalesData.ValueAt(pivot, this.data.North, this.data.Y2026));
+		}
+
+		[Fact]
 		public void RemovedMembersLeaveTheirSlicerUnlessNothingElseRemains()
 		{
 			PivotGrid pivot = this.data.FilledPivot();

@@ -289,6 +289,7 @@ namespace Prism.Core.GridServices
         {
        
             this.currentRecordHasHiddenRowMembers = false;
+            this.currentRecordHasHiddenColMembers = false;
             this.currentRecord = new MemberRange[this.dimensionEnumList.Length];
             if (this.finished)
             {
@@ -316,7 +317,7 @@ namespace Prism.Core.GridServices
             
                     if (!this.currentRecord[i].Visible)
                     {
-                        this.currentRecordHasHiddenRowMembers = true;
+                        this.MarkHiddenMember(i);
                     }
 
                      this.currentBucketCount[i]--;
@@ -359,10 +360,25 @@ namespace Prism.Core.GridServices
                 this.currentRecord[i] = this.availableDimensionRanges[i].SlicerRanges[0].Children[members[i].UniqueName] as MemberRange;
                 if (!this.currentRecord[i].Visible)
                 {
-                    this.currentRecordHasHiddenRowMembers = true;
+                    this.MarkHiddenMember(i);
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// A hidden member of a column dimension hides the record's column; any other hides its row.
+        /// </summary>
+        protected void MarkHiddenMember(int dimension)
+        {
+            if (this.availableDimensionRanges[dimension].Direction == LayoutDirection.horizontal)
+            {
+                this.currentRecordHasHiddenColMembers = true;
+            }
+            else
+            {
+                this.currentRecordHasHiddenRowMembers = true;
+            }
         }
 
         public void Reset()
