@@ -42,6 +42,13 @@ namespace Prism.Tests
 			pivot = this.data.FilledPivot();
 			Refreshed(pivot, delegate { pivot.InsertSet(pivot.ColumnPanel, this.data.Measures(), pivot.ColumnsSlicers[0], SlicerInsertMode.Before, false); });
 			Assert.Equal(this.data.Source.Measures, pivot.ColumnsSlicers[0].Dimensionality);
+
+			// Members inserted into a dimension keep their order.
+			pivot = new PivotGrid();
+			pivot.BatchInsertSets(this.data.Source, new ArrayList { new Set(new MemberCollection { this.data.North }, "North", "") }, new ArrayList { this.data.Years() }, new ArrayList { this.data.Measures() });
+			System.Drawing.Point north = SalesData.Find(pivot, this.data.North);
+			Refreshed(pivot, delegate { pivot.InsertSetIntoDimension(new Set(new MemberCollection { this.data.South, this.data.West }, "Two", ""), (MemberRange)pivot.Matrix[north.Y, north.X], SlicerInsertMode.After); });
+			Assert.True(SalesData.Find(pivot, this.data.South).Y < SalesData.Find(pivot, this.data.West).Y);
 		}
 
 		[Fact]

@@ -75,9 +75,9 @@ namespace Prism.Core.GridServices
                 {
                     if (!set.Slicer.Parameters[0].Value.ContainsUniqueId(members[i].UniqueID))
                     {
-                        // Every new member is inserted at the same index. Several new members
-                        // therefore end up in reverse order relative to members.
-                        set.Slicer.Parameters[0].Value.Insert(index, new IAssignable[] { members[i] });
+                        // Each new member goes after the one inserted before it, so several new
+                        // members keep their order.
+                        set.Slicer.Parameters[0].Value.Insert(index++, new IAssignable[] { members[i] });
                         isChanged = true;
                     }
                 }
