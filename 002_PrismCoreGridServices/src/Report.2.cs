@@ -58,7 +58,7 @@ namespace Prism.Core.GridServices
             // A leading EmptyMember range occupies a child slot with no counterpart in the member
             // list, so the range index is shifted down by one. Example: mRange at child index 3
             // behind an EmptyMember maps to member index 2, or 3 in After mode.
-            if (sr.Children.Count > 0 && ((MemberRange)sr.Children[0]).Member is EmptyMember) index--;
+            if (!isAggr && sr.Children.Count > 0 && ((MemberRange)sr.Children[0]).Member is EmptyMember) index--;
 
             if (!isAggr)
                 if (insertMode.Equals(SlicerInsertMode.After) || insertMode.Equals(SlicerInsertMode.AfterMember))
