@@ -65,6 +65,12 @@ namespace Prism.Tests
 			sparse.BatchInsertSets(data.Source, new ArrayList { data.Regions() }, new ArrayList { new Set(new MemberCollection { y2024, data.Y2025 }, "Years", "") }, new ArrayList { data.Measures() });
 			Assert.True(SalesData.Find(sparse, y2024).X < SalesData.Find(sparse, data.Y2025).X);
 			Assert.Equal(4, SalesData.ValueAt(sparse, data.South, y2024));
+
+			// With no data source given, the sets supply it; null entries are skipped.
+			PivotGrid unconnected = new PivotGrid();
+			unconnected.BatchInsertSets(null, new ArrayList { null, data.Regions() }, new ArrayList { data.Years() }, new ArrayList { null, data.Measures() });
+			Assert.Equal(13, SalesData.ValueAt(unconnected, data.North, data.Y2025));
+
 		}
 
 		[Fact]

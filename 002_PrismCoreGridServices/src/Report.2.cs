@@ -149,14 +149,13 @@ namespace Prism.Core.GridServices
             QuerySection qSection = new QuerySection();
             Prism.Libraries.QuestionComposition.Data.Query newQuery = null;
 
-            // When the current query has no data source, the first non-empty of the row, column
-            // and background arrays supplies it. Index 0 is read as is, so a null first entry
-            // would give a null data source.
+            // When the current query has no data source, the first set of the row, column and
+            // background arrays supplies it; an array whose first entry is null is passed over.
             if (Query.UalQuery.DataSource == null)
             {
-                if (rowSets.Length > 0) ds = rowSets[0].DataSource;
-                else if (colSets.Length > 0) ds = colSets[0].DataSource;
-                else if (backgroundSets.Length > 0) ds = backgroundSets[0].DataSource;
+                if (rowSets.Length > 0 && rowSets[0] != null) ds = rowSets[0].DataSource;
+                else if (colSets.Length > 0 && colSets[0] != null) ds = colSets[0].DataSource;
+                else if (backgroundSets.Length > 0 && backgroundSets[0] != null) ds = backgroundSets[0].DataSource;
 
                 newQuery = new Prism.Libraries.QuestionComposition.Data.Query(ds);
             }
@@ -334,8 +333,7 @@ namespace Prism.Core.GridServices
 
                 for (int i = 0; i < backgroundSets.Length; i++)
                 {
-                    // Unlike the loop above, this loop does not check for null, so null entries in
-                    // backgroundSets reach Slicer here.
+                    if (backgroundSets[i] == null) continue;
                     newQuery.Scope.Add(backgroundSets[i].Slicer);
                     matrix.BackgoundSets.Add(backgroundSets[i]);
                 }
@@ -347,8 +345,10 @@ namespace Prism.Core.GridServices
 
             Clear();
 
+            // A query still unconnected here was handed no data source: it takes the one the sets
+            // supplied above.
             if (!query.IsConnected)
-                query.ConnectToDataSource(dataSource);
+                query.ConnectToDataSource(newQuery.DataSource);
 
             // Original sets are re-added only after the new sets. This lets later lookups by
             // dimensionality prefer the originals.
