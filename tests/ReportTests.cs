@@ -2,7 +2,9 @@ using System.Collections;
 using System.Threading;
 using Prism.Core.GridServices;
 using Prism.Libraries.QuestionComposition.Data;
+using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Sets;
+using Prism.Libraries.QuestionComposition.Data.Slicers;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Xunit;
 
@@ -70,6 +72,23 @@ namespace Prism.Tests
 			PivotGrid unconnected = new PivotGrid();
 			unconnected.BatchInsertSets(null, new ArrayList { null, data.Regions() }, new ArrayList { data.Years() }, new ArrayList { null, data.Measures() });
 			Assert.Equal(13, SalesData.ValueAt(unconnected, data.North, data.Y2025));
+
+
+			// A filled grid's slicer holds its totals, above and below, in its member list too: a
+			// grid filled from it, on either axis, queries them as totals only.
+			Set regions = data.Regions();
+			CalculatedMember total = regions.Slicer.Aggregate(AggregationTypes.Sum, "Total");
+			regions.CalculationsAbove.Add(regions.Slicer.Aggregate(AggregationTypes.Max, "Max"));
+			regions.CalculationsBelow.Add(total);
+			PivotGrid totalled = new PivotGrid();
+			totalled.BatchInsertSets(data.Source, new ArrayList { regions }, new ArrayList { data.Years() }, new ArrayList { data.Measures() });
+			Set copied = new Set((ISlicer)totalled.RowSlicers[0].DeepClone());
+			PivotGrid copy = new PivotGrid();
+			copy.BatchInsertSets(data.Source, new ArrayList { new Set(totalled.RowSlicers[0]) }, new ArrayList { data.Years() }, new ArrayList { data.Measures() });
+			Assert.Equal(45, SalesData.ValueAt(copy, total, data.Y2025));
+			copy = new PivotGrid();
+			copy.BatchInsertSets(data.Source, new ArrayList { data.Years() }, new ArrayList { copied }, new ArrayList { data.Measures() });
+			Assert.Equal(45, SalesData.ValueAt(copy, data.Y2025, total));
 
 		}
 

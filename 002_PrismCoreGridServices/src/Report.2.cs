@@ -195,17 +195,15 @@ namespace Prism.Core.GridServices
                                 mSlicer = s.Slicer as MemberSlicer;
                             }
 
-                            // Calculation members are removed from the slicer's member list so
-                            // they are not queried as ordinary members. Only the Above list is
-                            // cleaned when it is non-empty. The Below list is cleaned only when
-                            // Above is empty.
+                            // Calculation members, above and below, are removed from the slicer's
+                            // member list so they are not queried as ordinary members.
                             if (rowSets[k].CalculationsAbove.Count > 0)
                             {
                                 for (int i = 0; i < rowSets[k].CalculationsAbove.Count; i++)
                                     if (rowSets[k].Slicer.Parameters[0].Value.ContainsUniqueId(rowSets[k].CalculationsAbove[i].UniqueID))
                                         rowSets[k].Slicer.Parameters[0].Value.RemoveByUniqueId(rowSets[k].CalculationsAbove[i].UniqueID);
                             }
-                            else if (rowSets[k].CalculationsBelow.Count > 0)
+                            if (rowSets[k].CalculationsBelow.Count > 0)
                             {
                                 for (int i = 0; i < rowSets[k].CalculationsBelow.Count; i++)
                                     if (rowSets[k].Slicer.Parameters[0].Value.ContainsUniqueId(rowSets[k].CalculationsBelow[i].UniqueID))
@@ -275,7 +273,7 @@ namespace Prism.Core.GridServices
                                     if (colSets[k].Slicer.Parameters[0].Value.ContainsUniqueId(colSets[k].CalculationsAbove[i].UniqueID))
                                         colSets[k].Slicer.Parameters[0].Value.RemoveByUniqueId(colSets[k].CalculationsAbove[i].UniqueID);
                             }
-                            else if (colSets[k].CalculationsBelow.Count > 0)
+                            if (colSets[k].CalculationsBelow.Count > 0)
                             {
                                 for (int i = 0; i < colSets[k].CalculationsBelow.Count; i++)
                                     if (colSets[k].Slicer.Parameters[0].Value.ContainsUniqueId(colSets[k].CalculationsBelow[i].UniqueID))
