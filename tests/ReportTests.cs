@@ -5,6 +5,7 @@ using Prism.Libraries.QuestionComposition.Data;
 using Prism.Libraries.QuestionComposition.Data.Calculations;
 using Prism.Libraries.QuestionComposition.Data.Sets;
 using Prism.Libraries.QuestionComposition.Data.Slicers;
+using Prism.Libraries.QuestionComposition.Data.Slicers.Selection;
 using Prism.Libraries.QuestionComposition.UalClient;
 using Xunit;
 
@@ -73,7 +74,6 @@ namespace Prism.Tests
 			unconnected.BatchInsertSets(null, new ArrayList { null, data.Regions() }, new ArrayList { data.Years() }, new ArrayList { null, data.Measures() });
 			Assert.Equal(13, SalesData.ValueAt(unconnected, data.North, data.Y2025));
 
-
 			// A filled grid's slicer holds its totals, above and below, in its member list too: a
 			// grid filled from it, on either axis, queries them as totals only.
 			Set regions = data.Regions();
@@ -90,6 +90,12 @@ namespace Prism.Tests
 			copy.BatchInsertSets(data.Source, new ArrayList { data.Years() }, new ArrayList { copied }, new ArrayList { data.Measures() });
 			Assert.Equal(45, SalesData.ValueAt(copy, data.Y2025, total));
 
+			// Without row sets, a column set that is not member-based still hands its total to the panel.
+			Set years = new Set(new DescendantsSlicer(data.Years().Slicer, data.Y2025.ParentLevel), "Years");
+			years.CalculationsBelow.Add(years.Slicer.Aggregate(AggregationTypes.Sum, "Total"));
+			PivotGrid columnsOnly = new PivotGrid();
+			columnsOnly.BatchInsertSets(data.Source, new ArrayList(), new ArrayList { years }, new ArrayList { data.Measures() });
+			Assert.Equal(years.CalculationsBelow, columnsOnly.ColumnsSlicers[0].CalculationsBelow);
 		}
 
 		[Fact]

@@ -286,16 +286,12 @@ namespace Prism.Core.GridServices
                             mSlicer = new MemberSlicer(colSets[k].Slicer.Dimensionality, lvlReadOnlyCllection);
                             mSlicer.Caption = colSets[k].Caption;
 
-                            // Calculations of a column set that is not member-based are copied
-                            // only when row sets were also supplied.
-                            if (rowSets.Length > 0)
-                            {
-                                for (int i = 0; i < colSets[k].Slicer.CalculationsAbove.Count; i++)
-                                    mSlicer.CalculationsAbove.Add(colSets[k].Slicer.CalculationsAbove[i]);
+                            // As for rows, the empty MemberSlicer carries the set's calculations.
+                            for (int i = 0; i < colSets[k].Slicer.CalculationsAbove.Count; i++)
+                                mSlicer.CalculationsAbove.Add(colSets[k].Slicer.CalculationsAbove[i]);
 
-                                for (int i = 0; i < colSets[k].Slicer.CalculationsBelow.Count; i++)
-                                    mSlicer.CalculationsBelow.Add(colSets[k].Slicer.CalculationsBelow[i]);
-                            }
+                            for (int i = 0; i < colSets[k].Slicer.CalculationsBelow.Count; i++)
+                                mSlicer.CalculationsBelow.Add(colSets[k].Slicer.CalculationsBelow[i]);
                         }
 
                         al2.Add(mSlicer);
