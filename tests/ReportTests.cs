@@ -34,6 +34,9 @@ namespace Prism.Tests
 			Report report = new Report(ReportLayoutStyle.Pivot, new SalesData().Source);
 			Assert.True(report.Query.IsConnected);
 			Assert.Equal(2, report.Matrix.PanelRanges.Count);
+			report.Layout.Style = ReportLayoutStyle.Tabular;
+			Assert.Equal("TablePanel", ((ReportPanel)report.Layout.Body.Panels[0]).Name);
+			Assert.Equal(1, report.Layout.Body.Panels.Count);
 		}
 
 		[Fact]

@@ -133,6 +133,8 @@ namespace Prism.Core.GridServices
 		/// </summary>
 		public void SetLayoutStyle()
 		{
+			// The panels and value section templates of the previous style are dropped.
+			this.body = new ReportBody(this.report);
 			this.body.Direction = LayoutDirection.vertical;
 
 			switch(this.style)
