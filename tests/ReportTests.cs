@@ -112,6 +112,7 @@ namespace Prism.Tests
 
 			PivotGrid deserialized = new PivotGrid();
 			Assert.Equal(3, deserialized.AddDeserializedSet(data.Regions(), deserialized.RowPanel).Children.Count);
+			Assert.Equal(data.Region, deserialized.GenerateSetQuery().Rows[0].Slicers[0].Dimensionality);
 		}
 
 		[Fact]

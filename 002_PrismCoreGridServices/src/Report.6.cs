@@ -52,7 +52,9 @@ namespace Prism.Core.GridServices
 					dr = panel.Children[j] as DimensionRange;
 					
 					section = new Prism.Libraries.QuestionComposition.Data.QuerySection();
-					section.Slicers.Add((table[dr.Dimensionality.UniqueName] as Prism.Libraries.QuestionComposition.Data.Sets.Set).Slicer);
+					Prism.Libraries.QuestionComposition.Data.Sets.Set set = table[dr.Dimensionality.UniqueName] as Prism.Libraries.QuestionComposition.Data.Sets.Set;
+					// A dimension placed without a set, as a deserialized slicer is, queries its slicer range's slicer.
+					section.Slicers.Add((set != null) ? set.Slicer : this.matrix.SlicerRanges.FindSlicerRangeByDimensionality(dr.Dimensionality).Slicer);
 					if(this.matrix.ExpandableMemberRangeCollections.ContainsKey(dr.Dimensionality.UniqueName))
 					{
 						section.MembersToDrill = this.matrix.ExpandableMemberRangeCollections[dr.Dimensionality.UniqueName] as MemberRangeCollection;
