@@ -141,6 +141,7 @@ namespace Prism.Tests
 			Assert.Equal(data.Region, query.Rows[0].Slicers[0].Dimensionality);
 			Assert.Equal(data.Year, query.Columns[0].Slicers[0].Dimensionality);
 			Assert.Equal(data.Sales, ((Prism.Libraries.QuestionComposition.Data.Slicers.MemberSlicer)query.Scope[0]).Members[0]);
+			Assert.Equal(LayoutDirection.horizontal, new MemberRange(data.Y2025, LayoutDirection.horizontal).Clone().Direction);
 		}
 	}
 }

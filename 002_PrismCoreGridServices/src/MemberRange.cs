@@ -345,8 +345,8 @@ namespace Prism.Core.GridServices
         public MemberRange Clone()
         {
             // Shares the member, level range and slicer range; children, cells and size are not
-            // copied.
-            return new MemberRange(member,levelRange, slicerRange);
+            // copied. A range built without a slicer range keeps its direction.
+            return (slicerRange != null) ? new MemberRange(member,levelRange, slicerRange) : new MemberRange(member, direction);
         }
         #endregion
     }
