@@ -159,6 +159,7 @@ namespace Prism.Tests
 		{
 			PivotGrid pivot = this.data.FilledPivot();
 			Assert.False(pivot.RemoveMembers(new IMember[] { this.data.South }, false));
+			Assert.Equal(pivot.Matrix.IndexedRecords.Count, pivot.Matrix.Values.Length);
 			Refreshed(pivot, delegate { pivot.InitiateAsyncBatchRefresh(); });
 			Assert.Equal(-1, SalesData.Find(pivot, this.data.South).X);
 			Assert.Equal(11, SalesData.ValueAt(pivot, this.data.North, this.data.Y2026));

@@ -598,6 +598,7 @@ namespace Prism.Core.GridServices
                 matrix.IndexedRecords.RemoveAt((int)discardedIndices[i]);
 
             //Ensure the matrix range stores a the new values
+            Array.Resize(ref newValues, newValueIdx + 1);
             matrix.Values = newValues;
             #endregion
 
