@@ -282,6 +282,8 @@ namespace Prism.Core.GridServices
                 this.query.UpdateBackground(background);
                 for (int i = 0; i < background.Length; i++)
                 {
+                    if (background[i] == null)
+                        continue;
                     q.Scope.Add(background[i].Slicer);
                     matrix.BackgoundSets.Add(background[i]); 
                 }
