@@ -523,7 +523,7 @@ namespace Prism.Core.GridServices
                     {
                         // With grouping, a cell is new only when its member unique name differs
                         // from the one currently open for that slicer.
-                        this.newMemberRangeInRecord[index] = !this.currentRangeInSlicer[index].Member.UniqueName.Equals((mr.Member).UniqueName);
+                        this.newMemberRangeInRecord[index] = mr != null && !this.currentRangeInSlicer[index].Member.UniqueName.Equals((mr.Member).UniqueName);
                         previousModified = this.newMemberRangeInRecord[index];
                     }
                 }
