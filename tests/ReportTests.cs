@@ -37,6 +37,9 @@ namespace Prism.Tests
 			Report report = new Report(ReportLayoutStyle.Pivot, new SalesData().Source);
 			Assert.True(report.Query.IsConnected);
 			Assert.Equal(2, report.Matrix.PanelRanges.Count);
+			report.Layout.Style = ReportLayoutStyle.Tabular;
+			Assert.Equal("TablePanel", ((ReportPanel)report.Layout.Body.Panels[0]).Name);
+			Assert.Equal(1, report.Layout.Body.Panels.Count);
 		}
 
 		[Fact]
@@ -140,6 +143,7 @@ namespace Prism.Tests
 
 			PivotGrid deserialized = new PivotGrid();
 			Assert.Equal(3, deserialized.AddDeserializedSet(data.Regions(), deserialized.RowPanel).Children.Count);
+			Assert.Equal(data.Region, deserialized.GenerateSetQuery().Rows[0].Slicers[0].Dimensionality);
 		}
 
 		[Fact]
@@ -168,6 +172,7 @@ namespace Prism.Tests
 			Assert.Equal(data.Region, query.Rows[0].Slicers[0].Dimensionality);
 			Assert.Equal(data.Year, query.Columns[0].Slicers[0].Dimensionality);
 			Assert.Equal(data.Sales, ((Prism.Libraries.QuestionComposition.Data.Slicers.MemberSlicer)query.Scope[0]).Members[0]);
+			Assert.Equal(LayoutDirection.horizontal, new MemberRange(data.Y2025, LayoutDirection.horizontal).Clone().Direction);
 		}
 	}
 }

@@ -282,6 +282,8 @@ namespace Prism.Core.GridServices
                 this.query.UpdateBackground(background);
                 for (int i = 0; i < background.Length; i++)
                 {
+                    if (background[i] == null)
+                        continue;
                     q.Scope.Add(background[i].Slicer);
                     matrix.BackgoundSets.Add(background[i]); 
                 }
@@ -598,6 +600,7 @@ namespace Prism.Core.GridServices
                 matrix.IndexedRecords.RemoveAt((int)discardedIndices[i]);
 
             //Ensure the matrix range stores a the new values
+            Array.Resize(ref newValues, newValueIdx + 1);
             matrix.Values = newValues;
             #endregion
 
