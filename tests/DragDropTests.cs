@@ -15,11 +15,12 @@ namespace Prism.Tests
 		private readonly SalesData data = new SalesData();
 		private ReportDragEventArgs over;
 		private ReportDragEventArgs dropped;
+		private object target;
 
 		private PivotGrid Listened(PivotGrid pivot)
 		{
 			pivot.DragOver += delegate(object sender, ReportDragEventArgs e) { this.over = e; };
-			pivot.DragDrop += delegate(object sender, ReportDragEventArgs e) { this.dropped = e; };
+			pivot.DragDrop += delegate(object sender, ReportDragEventArgs e) { this.dropped = e; this.target = sender; };
 			return pivot;
 		}
 
@@ -57,6 +58,9 @@ namespace Prism.Tests
 			pivot.InitiateDragOver(value, CellPositions.LeftTop, new DragData(new object[] { this.data.Measures().Slicer }));
 			Assert.Equal(SlicerInsertMode.After, this.over.DragOverMode);
 			Assert.Equal(LayoutDirection.horizontal, this.over.Direction);
+			// Below the grid, a left position drops onto the column member above it.
+			pivot.InitiateDragDrop(new Point(value.X, pivot.GetCurrentPopulationRect().Bottom), CellPositions.LeftTop, new DragData(this.data.Years()));
+			Assert.Equal(this.data.Y2026, (this.target as MemberRange).Member);
 
 			pivot = this.Listened(new PivotGrid());
 			pivot.BatchInsertSets(this.data.Source, new ArrayList { this.data.Regions() }, new ArrayList(), new ArrayList { this.data.Measures() });

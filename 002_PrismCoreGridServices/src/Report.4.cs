@@ -557,8 +557,8 @@ namespace Prism.Core.GridServices
             {
                 range = null;
                 // When the point lies in a dimension range, the first member of its first slicer
-                // range stands in as the drop target. Otherwise the point is snapped to the
-                // nearest panel, once per dimension range checked.
+                // range stands in as the drop target. Otherwise, once no dimension range holds
+                // it, the point is snapped to the nearest panel.
                 for (int i = 0; i < matrix.DimensionRanges.Count; i++)
                 {
                     if ((matrix.DimensionRanges[i] as DimensionRange).GetRectangle().Contains(point))
@@ -568,7 +568,7 @@ namespace Prism.Core.GridServices
                     }
                     else
                     {
-                        if (range == null)
+                        if (i == matrix.DimensionRanges.Count - 1)
                         {
                            
                             PanelRange panelRange = matrix.FindNearestPanelRangeFromPosition(point.Y, point.X, cellPosition, out point);
