@@ -149,10 +149,7 @@ namespace Prism.Core.GridServices
 									else
 									{
 										cell = new SingleSizedCell(LayoutDirection.horizontal, bounds.X, bounds.Y);
-										// The dictionary receives a second, separate single sized
-										// cell, so the text position set below lands on the local
-										// instance and not on the stored one.
-										memberRange.Cells.Add(bounds.X, new SingleSizedCell(LayoutDirection.horizontal, bounds.X, bounds.Y));
+										memberRange.Cells.Add(bounds.X, cell);
 									}
 									// The text is placed one row below the position of the level's
 									// field range, in the column where the member starts.
@@ -378,7 +375,7 @@ namespace Prism.Core.GridServices
 									else
 									{
 										cell = new SingleSizedCell(LayoutDirection.horizontal, bounds.X, bounds.Y);
-										memberRange.Cells.Add(bounds.X, new SingleSizedCell(LayoutDirection.horizontal, bounds.X, bounds.Y));
+										memberRange.Cells.Add(bounds.X, cell);
 									}
 									cell.DisplayedTextPosition = new Point(bounds.X, memberRange.LevelRange.FieldRange.Position + 1);
 								}
