@@ -165,6 +165,19 @@ namespace Prism.Tests
 
 			Assert.True(pivot.RemoveMembers(new IMember[] { this.data.North, this.data.West }, false));
 			Assert.Empty(pivot.RowSlicers);
+
+			// A collection passed again after Clear removes the slicer of the ranges it holds now.
+			pivot = this.data.FilledPivot();
+			MatrixRangeCollection ranges = new MatrixRangeCollection();
+			ranges.Add(pivot.Matrix.SlicerRanges.FindSlicerRangeByDimensionality(this.data.Region).Children[this.data.South.UniqueName]);
+			Assert.False(pivot.RemoveMembers(ranges, false));
+			ranges.Clear();
+			SlicerRange years = pivot.Matrix.SlicerRanges.FindSlicerRangeByDimensionality(this.data.Year);
+			ranges.Add(years.Children[this.data.Y2025.UniqueName]);
+			ranges.Add(years.Children[this.data.Y2026.UniqueName]);
+			Assert.True(pivot.RemoveMembers(ranges, false));
+			Assert.Empty(pivot.ColumnsSlicers);
+			Assert.Single(pivot.RowSlicers);
 		}
 
 		#endregion

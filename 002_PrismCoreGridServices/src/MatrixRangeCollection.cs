@@ -416,10 +416,11 @@ namespace Prism.Core.GridServices
 
         /// <summary>
         /// Assumes every entry is a MemberRange and clears children depth-first before clearing
-        /// this level; it does not set contentChanged.
+        /// this level.
         /// </summary>
         public void ClearSubTree()
         {
+            contentChanged = true;
             MemberRange current = null;
             for (int i = 0; i < list.Count; i++)
             {
@@ -442,14 +443,13 @@ namespace Prism.Core.GridServices
         }
 
         /// <summary>
-        /// Rebuilt only when null or empty; once filled, later changes to the collection are not
-        /// reflected here.
+        /// Rebuilt when null or empty, or when the collection has changed since the last build.
         /// </summary>
         public DimensionRangeCollection DimensionRanges
         {
             get
             {
-                if (dRanges == null || dRanges.Count == 0)
+                if (dRanges == null || dRanges.Count == 0 || contentChanged)
                 {
                     this.UpdateDimensionAndLevelCollections();
                 }
@@ -461,7 +461,7 @@ namespace Prism.Core.GridServices
         {
             get
             {
-                if (lRanges == null || lRanges.Count == 0)
+                if (lRanges == null || lRanges.Count == 0 || contentChanged)
                 {
                     this.UpdateDimensionAndLevelCollections();
                 }
@@ -487,13 +487,14 @@ namespace Prism.Core.GridServices
 
         #region Protected Methods
         /// <summary>
-        /// Merges into the existing collections and skips keys already present; only member ranges
-        /// contribute.
+        /// Merges into the existing collections and skips keys already present, or starts them
+        /// anew when the collection has changed; only member ranges contribute.
         /// </summary>
         protected void UpdateDimensionAndLevelCollections()
         {
-            if (dRanges == null) { dRanges = new DimensionRangeCollection(); }
-            if (lRanges == null) { lRanges = new LevelRangeCollection(); }
+            if (dRanges == null || contentChanged) { dRanges = new DimensionRangeCollection(); }
+            if (lRanges == null || contentChanged) { lRanges = new LevelRangeCollection(); }
+            contentChanged = false;
             for (int i = 0; i < list.Count; i++)
             {
                 if (list[i] is MemberRange)
