@@ -109,6 +109,11 @@ namespace Prism.Tests
 
 			PivotGrid deserialized = new PivotGrid();
 			Assert.Equal(3, deserialized.AddDeserializedSet(data.Regions(), deserialized.RowPanel).Children.Count);
+			// Fields hidden before the next set leave the row panel's header row out of its count.
+			Assert.Equal(1, deserialized.RowPanel.Sections[0].HeaderRows.CountVisibleRows);
+			deserialized.HideAllFields = true;
+			deserialized.AddDeserializedSet(data.Years(), deserialized.ColumnPanel);
+			Assert.Equal(0, deserialized.RowPanel.Sections[0].HeaderRows.CountVisibleRows);
 		}
 
 		[Fact]

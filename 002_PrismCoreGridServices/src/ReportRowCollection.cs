@@ -12,7 +12,7 @@ namespace Prism.Core.GridServices
 		protected  List<ReportRow> list = new List<ReportRow>();
 		private Dictionary<string, ReportRow> rowsByKey = new Dictionary<string, ReportRow>();
 		/// <summary>
-		/// -1 means not yet counted; once set, the count is reused and never reset by this class.
+		/// -1 means not yet counted; adding, removing, clearing, hiding or showing rows resets it.
 		/// </summary>
 		protected int countVisibleRows = -1;
 		protected int countAvailableFields = -1;
@@ -100,6 +100,7 @@ namespace Prism.Core.GridServices
 			{
 				this[i].Visible = false;
 			}
+			countVisibleRows = countAvailableFields = -1;
 		}
 
 		public void ShowHeaders()
@@ -108,6 +109,7 @@ namespace Prism.Core.GridServices
 			{
 				this[i].Visible = true;
 			}
+			countVisibleRows = countAvailableFields = -1;
 		}
 
 		public int IndexOf(ReportRow row)
@@ -124,6 +126,7 @@ namespace Prism.Core.GridServices
 				// row is already in list.
 				rowsByKey.Add(row.Key, row);
 			}
+			countVisibleRows = countAvailableFields = -1;
 		}
 
 		public void Remove(ReportRow row)
@@ -133,6 +136,7 @@ namespace Prism.Core.GridServices
 			{
 				rowsByKey.Remove(row.Key);
 			}
+			countVisibleRows = countAvailableFields = -1;
 		}
 
 		public void ClearCells()
@@ -149,6 +153,7 @@ namespace Prism.Core.GridServices
 		{
 			list.Clear();
 			rowsByKey.Clear();
+			countVisibleRows = countAvailableFields = -1;
 		}
 	}
 }
