@@ -119,13 +119,13 @@ namespace Prism.Core.GridServices
 
 		public void Add(ReportRow row)
 		{
-			list.Add(row);
 			if (row.Key != null && row.Key.Length > 0)
 			{
-				// Dictionary.Add throws ArgumentException on a duplicate key, but only after the
-				// row is already in list.
+				// Dictionary.Add throws ArgumentException on a duplicate key, before the row is
+				// put in list.
 				rowsByKey.Add(row.Key, row);
 			}
+			list.Add(row);
 			countVisibleRows = countAvailableFields = -1;
 		}
 
