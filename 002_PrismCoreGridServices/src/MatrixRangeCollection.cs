@@ -264,14 +264,14 @@ namespace Prism.Core.GridServices
         }
 
         /// <summary>
-        /// A duplicate or null key throws from the dictionary after the range is already appended
-        /// to the list, leaving the two out of step.
+        /// A duplicate or null key throws from the dictionary before the range is appended to the
+        /// list, so the two stay in step.
         /// </summary>
         public virtual void Add(IMatrixRange range)
         {
             contentChanged = true;
-            list.Add(range);
             table.Add(range.Key, range);
+            list.Add(range);
         }
 
         public virtual void AddRange(MatrixRangeCollection ranges)
