@@ -326,7 +326,8 @@ namespace Prism.Core.GridServices
         }
 
         /// <summary>
-        /// Collects every index holding an equal range, then removes them in ascending order.
+        /// Collects every index holding an equal range, then removes them in descending order, so
+        /// each removal leaves the indexes still to be removed in place.
         /// </summary>
         public virtual void Remove(IMatrixRange range)
         {
@@ -339,7 +340,7 @@ namespace Prism.Core.GridServices
                     toRemoveIndexs.Add(i);
                 }
             }
-            for (int i = 0; i < toRemoveIndexs.Count; i++)
+            for (int i = toRemoveIndexs.Count - 1; i >= 0; i--)
             {
                 list.RemoveAt((int)toRemoveIndexs[i]);
             }
@@ -361,7 +362,7 @@ namespace Prism.Core.GridServices
                     toRemoveIndexs.Add(i);
                 }
             }
-            for (int i = 0; i < toRemoveIndexs.Count; i++)
+            for (int i = toRemoveIndexs.Count - 1; i >= 0; i--)
             {
                 list.RemoveAt((int)toRemoveIndexs[i]);
             }
@@ -384,7 +385,7 @@ namespace Prism.Core.GridServices
                             toRemoveIndexs.Add(j);
                         }
                     }
-                    for (int k = 0; k < toRemoveIndexs.Count; k++)
+                    for (int k = toRemoveIndexs.Count - 1; k >= 0; k--)
                     {
                         list.RemoveAt((int)toRemoveIndexs[k]);
                     }
@@ -405,7 +406,7 @@ namespace Prism.Core.GridServices
                     toRemoveIndexs.Add(i);
                 }
             }
-            for (int i = 0; i < toRemoveIndexs.Count; i++)
+            for (int i = toRemoveIndexs.Count - 1; i >= 0; i--)
             {
                 list.RemoveAt((int)toRemoveIndexs[i]);
             }
