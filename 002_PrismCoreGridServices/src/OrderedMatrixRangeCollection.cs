@@ -32,11 +32,11 @@ namespace Prism.Core.GridServices
         }
 
         /// <summary>
-        /// An unknown key gives a null entry, and the cast to int then throws.
+        /// An unknown key gives -1.
         /// </summary>
         public override int IndexOf(IMatrixRange range)
         {
-            return (int)(orderTable[range.Key]);
+            return orderTable.ContainsKey(range.Key) ? (int)(orderTable[range.Key]) : -1;
         }
 
     }
