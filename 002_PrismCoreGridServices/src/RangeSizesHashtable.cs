@@ -92,6 +92,10 @@ namespace Prism.Core.GridServices
 				{
 					firstRangeRect = NullRect;
 				}
+				if (lastRangeRect.Equals(value))
+				{
+					lastRangeRect = NullRect;
+				}
 			}
 
 			base.Remove(key);
