@@ -64,12 +64,12 @@ namespace Prism.Core.GridServices
         /// <param name="value">rectangle value</param>
 		public void Add(Object key, System.Drawing.Rectangle value)
 		{
-			 if (firstRangeRect.X == -1)
+			 if (firstRangeRect.X == -1 && this.Count == 0)
 			{
 				firstRangeRect  = value;
 			}
 
-			if (firstRangeRect.Equals(NullRect))
+			if (firstRangeRect.Equals(NullRect) && this.Count == 0)
 			{
 				firstRangeRect = value;
 			}
