@@ -135,6 +135,10 @@ namespace Prism.Core.GridServices.Matrix
                 {
                     this.firstCell = null;
                 }
+                if (this.lastCell != null && this.lastCell.Equals(cell))
+                {
+                    this.lastCell = null;
+                }
                 //actual removal
                 base.Remove(key);
             }
