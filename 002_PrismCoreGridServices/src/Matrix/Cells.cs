@@ -113,12 +113,12 @@ namespace Prism.Core.GridServices.Matrix
         }
 
         /// <summary>
-        /// Simple wrapper for hashtable remove
+        /// Simple wrapper for Remove(int), so the first and last cell are kept up to date
         /// </summary>
         /// <param name="key"></param>
         public override void Remove(object key)
         {
-            base.Remove((object)((int)key));
+            this.Remove((int)key);
         }
 
 
