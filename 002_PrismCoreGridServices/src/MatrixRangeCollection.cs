@@ -264,14 +264,14 @@ namespace Prism.Core.GridServices
         }
 
         /// <summary>
-        /// A duplicate or null key throws from the dictionary after the range is already appended
-        /// to the list, leaving the two out of step.
+        /// A duplicate or null key throws from the dictionary before the range is appended to the
+        /// list, so the two stay in step.
         /// </summary>
         public virtual void Add(IMatrixRange range)
         {
             contentChanged = true;
-            list.Add(range);
             table.Add(range.Key, range);
+            list.Add(range);
         }
 
         public virtual void AddRange(MatrixRangeCollection ranges)
@@ -326,7 +326,8 @@ namespace Prism.Core.GridServices
         }
 
         /// <summary>
-        /// Collects every index holding an equal range, then removes them in ascending order.
+        /// Collects every index holding an equal range, then removes them in descending order, so
+        /// each removal leaves the indexes still to be removed in place.
         /// </summary>
         public virtual void Remove(IMatrixRange range)
         {
@@ -339,7 +340,7 @@ namespace Prism.Core.GridServices
                     toRemoveIndexs.Add(i);
                 }
             }
-            for (int i = 0; i < toRemoveIndexs.Count; i++)
+            for (int i = toRemoveIndexs.Count - 1; i >= 0; i--)
             {
                 list.RemoveAt((int)toRemoveIndexs[i]);
             }
@@ -361,7 +362,7 @@ namespace Prism.Core.GridServices
                     toRemoveIndexs.Add(i);
                 }
             }
-            for (int i = 0; i < toRemoveIndexs.Count; i++)
+            for (int i = toRemoveIndexs.Count - 1; i >= 0; i--)
             {
                 list.RemoveAt((int)toRemoveIndexs[i]);
             }
@@ -384,7 +385,7 @@ namespace Prism.Core.GridServices
                             toRemoveIndexs.Add(j);
                         }
                     }
-                    for (int k = 0; k < toRemoveIndexs.Count; k++)
+                    for (int k = toRemoveIndexs.Count - 1; k >= 0; k--)
                     {
                         list.RemoveAt((int)toRemoveIndexs[k]);
                     }
@@ -405,7 +406,7 @@ namespace Prism.Core.GridServices
                     toRemoveIndexs.Add(i);
                 }
             }
-            for (int i = 0; i < toRemoveIndexs.Count; i++)
+            for (int i = toRemoveIndexs.Count - 1; i >= 0; i--)
             {
                 list.RemoveAt((int)toRemoveIndexs[i]);
             }
@@ -416,10 +417,11 @@ namespace Prism.Core.GridServices
 
         /// <summary>
         /// Assumes every entry is a MemberRange and clears children depth-first before clearing
-        /// this level; it does not set contentChanged.
+        /// this level.
         /// </summary>
         public void ClearSubTree()
         {
+            contentChanged = true;
             MemberRange current = null;
             for (int i = 0; i < list.Count; i++)
             {
@@ -442,14 +444,13 @@ namespace Prism.Core.GridServices
         }
 
         /// <summary>
-        /// Rebuilt only when null or empty; once filled, later changes to the collection are not
-        /// reflected here.
+        /// Rebuilt when null or empty, or when the collection has changed since the last build.
         /// </summary>
         public DimensionRangeCollection DimensionRanges
         {
             get
             {
-                if (dRanges == null || dRanges.Count == 0)
+                if (dRanges == null || dRanges.Count == 0 || contentChanged)
                 {
                     this.UpdateDimensionAndLevelCollections();
                 }
@@ -461,7 +462,7 @@ namespace Prism.Core.GridServices
         {
             get
             {
-                if (lRanges == null || lRanges.Count == 0)
+                if (lRanges == null || lRanges.Count == 0 || contentChanged)
                 {
                     this.UpdateDimensionAndLevelCollections();
                 }
@@ -487,13 +488,14 @@ namespace Prism.Core.GridServices
 
         #region Protected Methods
         /// <summary>
-        /// Merges into the existing collections and skips keys already present; only member ranges
-        /// contribute.
+        /// Merges into the existing collections and skips keys already present, or starts them
+        /// anew when the collection has changed; only member ranges contribute.
         /// </summary>
         protected void UpdateDimensionAndLevelCollections()
         {
-            if (dRanges == null) { dRanges = new DimensionRangeCollection(); }
-            if (lRanges == null) { lRanges = new LevelRangeCollection(); }
+            if (dRanges == null || contentChanged) { dRanges = new DimensionRangeCollection(); }
+            if (lRanges == null || contentChanged) { lRanges = new LevelRangeCollection(); }
+            contentChanged = false;
             for (int i = 0; i < list.Count; i++)
             {
                 if (list[i] is MemberRange)

@@ -64,12 +64,12 @@ namespace Prism.Core.GridServices
         /// <param name="value">rectangle value</param>
 		public void Add(Object key, System.Drawing.Rectangle value)
 		{
-			 if (firstRangeRect.X == -1)
+			 if (firstRangeRect.X == -1 && this.Count == 0)
 			{
 				firstRangeRect  = value;
 			}
 
-			if (firstRangeRect.Equals(NullRect))
+			if (firstRangeRect.Equals(NullRect) && this.Count == 0)
 			{
 				firstRangeRect = value;
 			}
@@ -91,6 +91,10 @@ namespace Prism.Core.GridServices
 				if (firstRangeRect.Equals(value))
 				{
 					firstRangeRect = NullRect;
+				}
+				if (lastRangeRect.Equals(value))
+				{
+					lastRangeRect = NullRect;
 				}
 			}
 

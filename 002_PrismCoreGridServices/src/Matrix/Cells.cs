@@ -113,12 +113,12 @@ namespace Prism.Core.GridServices.Matrix
         }
 
         /// <summary>
-        /// Simple wrapper for hashtable remove
+        /// Simple wrapper for Remove(int), so the first and last cell are kept up to date
         /// </summary>
         /// <param name="key"></param>
         public override void Remove(object key)
         {
-            base.Remove((object)((int)key));
+            this.Remove((int)key);
         }
 
 
@@ -134,6 +134,10 @@ namespace Prism.Core.GridServices.Matrix
                 if (this.firstCell != null && this.firstCell.Equals(cell))
                 {
                     this.firstCell = null;
+                }
+                if (this.lastCell != null && this.lastCell.Equals(cell))
+                {
+                    this.lastCell = null;
                 }
                 //actual removal
                 base.Remove(key);
