@@ -133,9 +133,9 @@ namespace Prism.Core.GridServices.Sorting
                 {
                     valueRange = _report.Matrix.FindRangeFromPosition(row, slicerNumber + innerBoundary);
                     if (valueRange == null)
-                        values[count++] = header.MinimumValue;
+                        values[count++] = Convert.ChangeType(header.MinimumValue, values.GetType().GetElementType());
                     else
-                        values[count++] = float.Parse((valueRange as ValueRange).Value);
+                        values[count++] = Convert.ChangeType(float.Parse((valueRange as ValueRange).Value), values.GetType().GetElementType());
                 }
             }
             else if (direction == LayoutDirection.horizontal)
@@ -145,9 +145,9 @@ namespace Prism.Core.GridServices.Sorting
                 {
                     valueRange = _report.Matrix.FindRangeFromPosition(slicerNumber + innerBoundary, col);
                     if (valueRange == null)
-                        values[count++] = header.MinimumValue;
+                        values[count++] = Convert.ChangeType(header.MinimumValue, values.GetType().GetElementType());
                     else
-                        values[count++] = float.Parse((valueRange as ValueRange).Value);
+                        values[count++] = Convert.ChangeType(float.Parse((valueRange as ValueRange).Value), values.GetType().GetElementType());
                 }
             }
             return values;
