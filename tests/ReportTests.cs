@@ -130,6 +130,9 @@ namespace Prism.Tests
 			}
 			Assert.Equal(6, records);
 			Assert.Equal(6, pivot.Matrix.GetIterator().Count);
+			IMatrixIterator unread = pivot.Matrix.GetIterator();
+			unread.Close();
+			Assert.True(unread.IsClosed);
 
 			Assert.Equal(data.Region, ((Set)pivot.RowSets[0]).Dimensionality);
 			Assert.Equal(data.Year, ((Set)pivot.ColumnSets[0]).Dimensionality);

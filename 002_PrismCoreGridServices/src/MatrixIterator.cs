@@ -400,7 +400,8 @@ namespace Prism.Core.GridServices
             this.isClosed = true;
             for (int i = 0; i < this.dimensionQueues.Length; i++)
             {
-                this.currentRecord[i] = null;
+                if (this.currentRecord != null)
+                    this.currentRecord[i] = null;
                 this.dimensionEnumList[i] = null;
                 this.dimensionQueues[i].Clear();
                 this.dimensionQueues[i] = null;
