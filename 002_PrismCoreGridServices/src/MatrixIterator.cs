@@ -309,9 +309,11 @@ namespace Prism.Core.GridServices
             {
                 for (int i = 0; i < this.dimensionEnumList.Length; i++)
                 {
-                    if (this.currentIndex == -1)
+                    if (this.currentIndex == -1 && !dimensionEnumList[i].MoveNext())
                     {
-                        dimensionEnumList[i].MoveNext();
+                        // A dimension without members leaves no record to build.
+                        this.finished = true;
+                        return this.MoveNext();
                     }
                     this.currentRecord[i] = dimensionEnumList[i].Current as MemberRange;
             
