@@ -131,8 +131,8 @@ namespace Prism.Core.GridServices
 		CalculatedMeasures		= 512,
 		Measures                = 1024,
 		Smart					= 2048,
-		Header					= 5096,
-		Body					= 10192,
+		Header					= 4096,
+		Body					= 8192,
 		None					= 0
 	}
 	#endregion
@@ -211,7 +211,7 @@ namespace Prism.Core.GridServices
 	public enum FixedAnchor : int
 	{
 		horizontal=0,
-		vertical=0,
+		vertical=1,
 	}
 	#endregion
     #region    GridSelectionStrategyMode
