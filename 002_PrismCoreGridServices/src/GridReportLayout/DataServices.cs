@@ -42,6 +42,9 @@ namespace GridReportLayout
             this.slicerRanges = slicerRanges;
             dimensionRanges = dRanges;
             this.sets = sets;
+            this.reportLayout = reportLayout;
+            this.indexedRecords = indexedRecords;
+            this.values = values;
             dimensionRangesByName = new Dictionary<string, DimensionRange>(dRanges.Count);
 
             bool verticalFound = false;
