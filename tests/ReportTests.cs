@@ -21,6 +21,8 @@ namespace Prism.Tests
 			Assert.Equal(LayoutDirection.vertical, pivot.RowPanel.Direction);
 			Assert.Equal(LayoutDirection.horizontal, pivot.ColumnPanel.Direction);
 			Assert.Equal(2, pivot.Matrix.PanelRanges.Count);
+			// An empty horizontal panel is as high as its empty height.
+			Assert.Equal(pivot.ColumnPanel.EmptyHeight, pivot.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal).Height);
 			Assert.NotNull(pivot.Styles[StylesFactory.STYLE_DEFAULT_TEXT]);
 
 			ListboxGrid list = new ListboxGrid();

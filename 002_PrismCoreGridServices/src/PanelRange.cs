@@ -11,8 +11,8 @@ namespace Prism.Core.GridServices
 		{
 			_reportPanel = panel;
 			this.Direction = panel.Direction;
-			// The vertical width and size both use EmptyWidth; the horizontal branch sets height
-			// from EmptyWidth but size from EmptyHeight.
+			// The vertical width and size both use EmptyWidth; the horizontal height and size
+			// both use EmptyHeight.
 			if( direction == LayoutDirection.vertical )
 			{
 				width = panel.EmptyWidth;
@@ -20,7 +20,7 @@ namespace Prism.Core.GridServices
 			}
 			else
 			{
-				height = panel.EmptyWidth;
+				height = panel.EmptyHeight;
 				size = panel.EmptyHeight;
 			}
 		}
@@ -36,7 +36,7 @@ namespace Prism.Core.GridServices
             }
             else
             {
-                height = panel.EmptyWidth;
+                height = panel.EmptyHeight;
                 size = panel.EmptyHeight;
             }
         }
