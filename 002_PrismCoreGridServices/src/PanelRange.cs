@@ -88,9 +88,9 @@ namespace Prism.Core.GridServices
 
 		public bool ContainsPosition( int row, int col )
 		{
-			// Both bounds are inclusive, so a position one past the width or height still counts.
-			if ( row >= _reportPanel.Location.Y && row <= ( _reportPanel.Location.Y + _reportPanel.Height) &&
-				col >= _reportPanel.Location.X && col <= ( _reportPanel.Location.X + _reportPanel.Width ) )
+			// The upper bounds are exclusive, so a position one past the width or height is outside.
+			if ( row >= _reportPanel.Location.Y && row < ( _reportPanel.Location.Y + _reportPanel.Height) &&
+				col >= _reportPanel.Location.X && col < ( _reportPanel.Location.X + _reportPanel.Width ) )
 			{
 				return true;
 			}
