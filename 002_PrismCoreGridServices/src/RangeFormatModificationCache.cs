@@ -124,6 +124,10 @@ namespace Prism.Core.GridServices
             {
                 return RangeFormatModificationCache.GetInstance().BorderColor;
             }
+            else if (modification == RangeFormatModification.Borders)
+            {
+                return RangeFormatModificationCache.GetInstance().Borders;
+            }
             else if (modification == RangeFormatModification.FontName)
             {
                 return RangeFormatModificationCache.GetInstance().FontName;
