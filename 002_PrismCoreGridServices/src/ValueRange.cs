@@ -52,6 +52,7 @@ namespace Prism.Core.GridServices
 			}
 			set {
 				base.Value = value;
+				this.isCachedValue = false;
 			}
 		}
 
