@@ -18,6 +18,7 @@ namespace Prism.Core.GridServices.Appearance.Styles
 			PanelRange rowHeaders		= report.Matrix.FindPanelRangeByDirection(LayoutDirection.vertical);
 			PanelRange columnHeaders	= report.Matrix.FindPanelRangeByDirection(LayoutDirection.horizontal);
 			int headerFields			= 0;
+			this.outline				= Rectangle.Empty;
 
 			if (rowHeaders.HeaderRows.CountVisibleRows > 0) {
 				ReportRow row = rowHeaders.HeaderRows[0];
