@@ -11,8 +11,8 @@ namespace Prism.Core.GridServices
 		{
 			_reportPanel = panel;
 			this.Direction = panel.Direction;
-			// The vertical width and size both use EmptyWidth; the horizontal branch sets height
-			// from EmptyWidth but size from EmptyHeight.
+			// The vertical width and size both use EmptyWidth; the horizontal height and size
+			// both use EmptyHeight.
 			if( direction == LayoutDirection.vertical )
 			{
 				width = panel.EmptyWidth;
@@ -20,7 +20,7 @@ namespace Prism.Core.GridServices
 			}
 			else
 			{
-				height = panel.EmptyWidth;
+				height = panel.EmptyHeight;
 				size = panel.EmptyHeight;
 			}
 		}
@@ -36,7 +36,7 @@ namespace Prism.Core.GridServices
             }
             else
             {
-                height = panel.EmptyWidth;
+                height = panel.EmptyHeight;
                 size = panel.EmptyHeight;
             }
         }
@@ -88,9 +88,9 @@ namespace Prism.Core.GridServices
 
 		public bool ContainsPosition( int row, int col )
 		{
-			// Both bounds are inclusive, so a position one past the width or height still counts.
-			if ( row >= _reportPanel.Location.Y && row <= ( _reportPanel.Location.Y + _reportPanel.Height) &&
-				col >= _reportPanel.Location.X && col <= ( _reportPanel.Location.X + _reportPanel.Width ) )
+			// The upper bounds are exclusive, so a position one past the width or height is outside.
+			if ( row >= _reportPanel.Location.Y && row < ( _reportPanel.Location.Y + _reportPanel.Height) &&
+				col >= _reportPanel.Location.X && col < ( _reportPanel.Location.X + _reportPanel.Width ) )
 			{
 				return true;
 			}
