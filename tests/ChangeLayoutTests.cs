@@ -69,6 +69,18 @@ namespace Prism.Tests
 			pivot.Restart();
 			Assert.True(pivot.Matrix.IsEmpty);
 			Assert.Empty(pivot.RowSlicers);
+
+			// A set that holds its totals, above and below, in its member list replaces another and
+			// queries them as totals only.
+			Set totalled = this.data.Regions();
+			CalculatedMember total = totalled.Slicer.Aggregate(AggregationTypes.Sum, "Total");
+			totalled.CalculationsAbove.Add(totalled.Slicer.Aggregate(AggregationTypes.Max, "Max"));
+			totalled.CalculationsBelow.Add(total);
+			PivotGrid source = new PivotGrid();
+			source.BatchInsertSets(this.data.Source, new ArrayList { totalled }, new ArrayList { this.data.Years() }, new ArrayList { this.data.Measures() });
+			pivot = this.data.FilledPivot();
+			pivot.ReplaceSets(pivot.FindSetByDimensionality(this.data.Region), new Set(source.RowSlicers[0]));
+			Assert.Equal(45, SalesData.ValueAt(pivot, total, this.data.Y2025));
 		}
 
 		#endregion

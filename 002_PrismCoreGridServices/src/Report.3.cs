@@ -64,16 +64,16 @@ namespace Prism.Core.GridServices
             Query q = null;
 
             // The data source comes from the first row set, then the first column set, then the
-            // first background set. If all three arrays are empty, ds stays null and the Query is
-            // built on null.
+            // first background set; an array whose first entry is null is passed over. If none
+            // supplies one, ds stays null and the Query is built on null.
             if (this.Query.UalQuery.DataSource == null)
             {
                 //Get the data source to use
-                if (rows.Length > 0)
+                if (rows.Length > 0 && rows[0] != null)
                     ds = rows[0].DataSource;
-                else if (columns.Length > 0)
+                else if (columns.Length > 0 && columns[0] != null)
                     ds = columns[0].DataSource;
-                else if (background.Length > 0)
+                else if (background.Length > 0 && background[0] != null)
                     ds = background[0].DataSource;            
 
                 q = new Query(ds);
@@ -131,13 +131,11 @@ namespace Prism.Core.GridServices
                             //  to place this set as a column slicer. 
                             if (rows[i].CalculationsAbove.Count > 0)
                             {
-                                // Only the above list is cleared when it has entries; the below
-                                // list is cleared only when the above list is empty.
                                 for (int ii = 0; ii < rows[i].CalculationsAbove.Count; ii++)
                                     if (rows[i].Slicer.Parameters[0].Value.ContainsUniqueId(rows[i].CalculationsAbove[ii].UniqueID))
                                         rows[i].Slicer.Parameters[0].Value.RemoveByUniqueId(rows[i].CalculationsAbove[ii].UniqueID); 
                             }
-                            else if (rows[i].CalculationsBelow.Count > 0)
+                            if (rows[i].CalculationsBelow.Count > 0)
                             {
                                 for (int ii=0; ii < rows[i].CalculationsBelow.Count; ii++)
                                     if (rows[i].Slicer.Parameters[0].Value.ContainsUniqueId(rows[i].CalculationsBelow[ii].UniqueID))
@@ -222,7 +220,7 @@ namespace Prism.Core.GridServices
                                         if (columns[i].Slicer.Parameters[0].Value.ContainsUniqueId(columns[i].CalculationsAbove[ii].UniqueID))
                                             columns[i].Slicer.Parameters[0].Value.RemoveByUniqueId(columns[i].CalculationsAbove[ii].UniqueID);
                                 }
-                                else if (columns[i].CalculationsBelow.Count > 0)
+                                if (columns[i].CalculationsBelow.Count > 0)
                                 {
                                     for (int ii = 0; ii < columns[i].CalculationsBelow.Count; ii++)
                                         if (columns[i].Slicer.Parameters[0].Value.ContainsUniqueId(columns[i].CalculationsBelow[ii].UniqueID))
@@ -234,16 +232,11 @@ namespace Prism.Core.GridServices
                             slicer = new MemberSlicer(columns[i].Slicer.Dimensionality, levels);
                             slicer.Caption = columns[i].Caption;
 
-                            // Calculations are copied onto a column's derived slicer only when row
-                            // sets exist.
-                            if (rows.Length > 0)
-                            {
-                                // add any calculations that are assigned to the slicer
-                                for (int ii = 0; ii < columns[i].Slicer.CalculationsAbove.Count; ii++)
-                                    slicer.CalculationsAbove.Add(columns[i].Slicer.CalculationsAbove[ii]);
-                                for (int ii = 0; ii < columns[i].Slicer.CalculationsBelow.Count; ii++)
-                                    slicer.CalculationsBelow.Add(columns[i].Slicer.CalculationsBelow[ii]);
-                            }
+                            // add any calculations that are assigned to the slicer
+                            for (int ii = 0; ii < columns[i].Slicer.CalculationsAbove.Count; ii++)
+                                slicer.CalculationsAbove.Add(columns[i].Slicer.CalculationsAbove[ii]);
+                            for (int ii = 0; ii < columns[i].Slicer.CalculationsBelow.Count; ii++)
+                                slicer.CalculationsBelow.Add(columns[i].Slicer.CalculationsBelow[ii]);
                         }
                         columnSets.Add(slicer); 
 
@@ -312,9 +305,9 @@ namespace Prism.Core.GridServices
             isRefreshed = false; 
             this.Clear();
 
-            //Ensure the query object is connected
+            //Ensure the query object is connected, to the data source the sets supplied when none was given
             if (!this.Query.IsConnected)
-                this.query.ConnectToDataSource(source); 
+                this.query.ConnectToDataSource(q.DataSource); 
 
             // distribute the retrieved sets where necessary
             for (int i = 0; i < oSets.Count; i++)
