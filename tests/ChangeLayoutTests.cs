@@ -177,6 +177,7 @@ namespace Prism.Tests
 		public void RemovedMembersLeaveTheirSlicerUnlessNothingElseRemains()
 		{
 			PivotGrid pivot = this.data.FilledPivot();
+			Assert.False(pivot.RemoveMembers(new IMember[] { this.data.Year.AddMember("2024", "2024", null) }, false));
 			Assert.False(pivot.RemoveMembers(new IMember[] { this.data.South }, false));
 			Assert.Equal(pivot.Matrix.IndexedRecords.Count, pivot.Matrix.Values.Length);
 			Refreshed(pivot, delegate { pivot.InitiateAsyncBatchRefresh(); });

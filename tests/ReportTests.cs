@@ -175,6 +175,7 @@ namespace Prism.Tests
 			IMatrixIterator unread = pivot.Matrix.GetIterator();
 			unread.Close();
 			Assert.True(unread.IsClosed);
+			Assert.False(new PivotGrid().Matrix.GetIterator().MoveNext());
 
 			Assert.Equal(data.Region, ((Set)pivot.RowSets[0]).Dimensionality);
 			Assert.Equal(data.Year, ((Set)pivot.ColumnSets[0]).Dimensionality);

@@ -307,6 +307,12 @@ namespace Prism.Core.GridServices
             }
             else
             {
+                // A matrix without dimensions has no record.
+                if (this.dimensionEnumList.Length == 0)
+                {
+                    this.finished = true;
+                    return this.MoveNext();
+                }
                 for (int i = 0; i < this.dimensionEnumList.Length; i++)
                 {
                     if (this.currentIndex == -1 && !dimensionEnumList[i].MoveNext())

@@ -520,8 +520,8 @@ namespace Prism.Core.GridServices
         }
 
         /// <summary>
-        /// Members with no child range in their slicer range are skipped without notice. The
-        /// dimension of the first member picks the slicer range.
+        /// Members with no child range in their slicer range are skipped without notice; when none
+        /// is left, nothing is removed. The dimension of the first member picks the slicer range.
         /// </summary>
         public bool RemoveMembers(IMember[] members, bool batchMode)
         {
@@ -541,6 +541,8 @@ namespace Prism.Core.GridServices
         
         public bool RemoveMembers(MatrixRangeCollection memberRanges, bool batchMode)
         {
+            if (memberRanges.Count == 0)
+                return false;
             isRefreshed = false; 
 
             #region Remove the expanded reocrds from the matrix
