@@ -7,7 +7,7 @@ using Xunit;
 namespace Prism.Tests
 {
 	/// <summary>
-	/// J11 (rest): the styles and formats of the ranges of a filled grid, kept across a refresh.
+	/// The styles and formats of the ranges of a filled grid, kept across a refresh.
 	/// </summary>
 	public class AppearanceTests
 	{

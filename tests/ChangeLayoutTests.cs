@@ -10,7 +10,7 @@ using Xunit;
 namespace Prism.Tests
 {
 	/// <summary>
-	/// J4-J7: a filled grid changed through the report's calls and refilled.
+	/// A filled grid changed through the report's calls and refilled.
 	/// </summary>
 	public class ChangeLayoutTests
 	{
@@ -29,7 +29,7 @@ namespace Prism.Tests
 			report.ExecutionFinished -= handler;
 		}
 
-		#region J4: layout
+		#region layout
 
 		[Fact]
 		public void InsertSetPutsTheNewDimensionBeforeOrAfterTheExistingOne()
@@ -85,7 +85,7 @@ namespace Prism.Tests
 
 		#endregion
 
-		#region J5: filters
+		#region filters
 
 		[Fact]
 		public void AFilterShowsItsMembersUntilItIsCleared()
@@ -115,7 +115,7 @@ namespace Prism.Tests
 
 		#endregion
 
-		#region J6: totals
+		#region totals
 
 		[Fact]
 		public void ATotalAggregatesTheMembersOfItsDimension()
@@ -145,7 +145,7 @@ namespace Prism.Tests
 
 		#endregion
 
-		#region J7: hidden and removed members
+		#region hidden and removed members
 
 		[Fact]
 		public void HiddenMembersLeaveTheGridUntilShown()

@@ -8,7 +8,7 @@ using Xunit;
 namespace Prism.Tests
 {
 	/// <summary>
-	/// J9: sets and slicers dragged over a filled pivot (regions on the rows, years on the columns).
+	/// Sets and slicers dragged over a filled pivot (regions on the rows, years on the columns).
 	/// </summary>
 	public class DragDropTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 namespace Prism.Tests
 {
 	/// <summary>
-	/// J10: grid data attached to a filled pivot, populated from its matrix by the report.
+	/// Grid data attached to a filled pivot, populated from its matrix by the report.
 	/// </summary>
 	public class GridDataTests
 	{

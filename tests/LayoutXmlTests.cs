@@ -7,7 +7,7 @@ using Xunit;
 namespace Prism.Tests
 {
 	/// <summary>
-	/// J12: layouts and values of filled grids saved as XML and read back.
+	/// Layouts and values of filled grids saved as XML and read back.
 	/// </summary>
 	public class LayoutXmlTests
 	{

@@ -12,7 +12,7 @@ using Xunit;
 namespace Prism.Tests
 {
 	/// <summary>
-	/// J1-J3: a grid of each layout style, filled from a data source and read back.
+	/// A grid of each layout style, filled from a data source and read back.
 	/// </summary>
 	public class ReportTests
 	{
@@ -40,7 +40,7 @@ namespace Prism.Tests
 			Assert.True(report.Query.IsConnected);
 			Assert.Equal(2, report.Matrix.PanelRanges.Count);
 			report.Layout.Style = ReportLayoutStyle.Tabular;
-			Assert.Equal("TablePanel", ((ReportPanel)report.Layout.Body.Panels[0]).Name);
+			Assert.Equal("TablePanel", report.Layout.Body.Panels[0].Name);
 			Assert.Equal(1, report.Layout.Body.Panels.Count);
 		}
 

@@ -6,7 +6,7 @@ namespace Prism.Tests
 	public class ResourcesTests
 	{
 		/// <summary>
-		/// J14: the image locations are decoded by the code's own TextDecoder when the class loads.
+		/// The image locations are decoded by the code's own TextDecoder when the class loads.
 		/// </summary>
 		[Fact]
 		public void GridImageLocationsAreDecodedAtRunTime()

@@ -11,7 +11,7 @@ using Xunit;
 namespace Prism.Tests
 {
 	/// <summary>
-	/// J8: the sorters on a filled report and on a result set, and the tuple sorter under them.
+	/// The sorters on a filled report and on a result set, and the tuple sorter under them.
 	/// </summary>
 	public class SortingTests
 	{
@@ -177,7 +177,7 @@ namespace Prism.Tests
 		#region TupleFastQuickSorter
 
 		/// <summary>
-		/// J8: the tuple sorter orders the keys and moves each key's tuple along with it.
+		/// The tuple sorter orders the keys and moves each key's tuple along with it.
 		/// </summary>
 		[Fact]
 		public void TupleSorterKeepsTheTuplesInStepWithTheKeys()

@@ -7,7 +7,7 @@ using Xunit;
 namespace Prism.Tests
 {
 	/// <summary>
-	/// J11: the style sets of the three factories, and the edges of an AdvancedBorder.
+	/// The style sets of the three factories, and the edges of an AdvancedBorder.
 	/// </summary>
 	public class StylesTests
 	{

@@ -7,7 +7,7 @@ namespace Prism.Tests
 	public class TimerTests
 	{
 		/// <summary>
-		/// J13: the report's timer measures a short sleep, and a keyed duration adds up over two runs
+		/// The report's timer measures a short sleep, and a keyed duration adds up over two runs
 		/// (under Mono through the Kernel32 stand-in).
 		/// </summary>
 		[Fact]
