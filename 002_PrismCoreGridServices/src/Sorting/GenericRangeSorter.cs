@@ -152,7 +152,7 @@ namespace Prism.Core.GridServices.Sorting {
 			for (int i = 0; i < newMemberSequence.Count; i++) {
 				// Duplicate unique names make Dictionary.Add throw, so slicer members must be
 				// unique per dimension.
-				lookupTable.Add(((IAssignable)newMemberSequence[i] as IMember).UniqueName, i + memberCount);
+				lookupTable.Add((newMemberSequence[i] as IMember).UniqueName, i + memberCount);
 			}
 			return lookupTable;
 		}
@@ -161,7 +161,7 @@ namespace Prism.Core.GridServices.Sorting {
 		/// </summary>
 		/// <param name="dimension">Dimension to sort</param>
 		/// <returns></returns>
-		internal Dictionary<string, object> GetUniqueNameList2(IDimension dimension) {
+		internal Dictionary<string, object> GetUniqueNameListByDate(IDimension dimension) {
 			//-----------------------------------------------
 			Dictionary<string, object> lookupTable = new Dictionary<string, object>();
 			List<IMember> members = matrixSortingInfo.SlicerMembers[dimension.UniqueName];
@@ -220,7 +220,7 @@ namespace Prism.Core.GridServices.Sorting {
 			// the captions themselves are the sort keys.
 			if (typeOrder.Equals(TextualSortingType.None)) {
 				if (d is ITimeDimension && (d as ITimeDimension).HasDateTimeMembers) {
-					lookupTable = GetUniqueNameList2(d);
+					lookupTable = GetUniqueNameListByDate(d);
 				}
 				else {
 					lookupTable = GetUniqueNameList(d);
@@ -364,16 +364,16 @@ namespace Prism.Core.GridServices.Sorting {
 						headerzz.Add(lookupTable[currentMember.UniqueName]);
 					}
 					else if (currentMember is EmptyMember) {
-						// The same text as SmallestStringValue; it is used as the caption of an
+						// SmallestStringValue is used as the caption of an
 						// empty member so that it compares as the smallest text.
-						headerzz.Add("AC57053E-CBB2-48d3-BD5F-03CD083D2EA9");
+						headerzz.Add(SmallestStringValue);
 					}
 					else if (currentMember is CalculatedMember && (currentMember as CalculatedMember).IsAggregation) {
-						// In the descending textual orders an aggregation gets the same text as
+						// In the descending textual orders an aggregation gets
 						// BiggestStringValue; in other orders no header is added for it.
 						if (typeOrder.Equals(TextualSortingType.Alphabetical_DescendingOrder) 
 							|| typeOrder.Equals(TextualSortingType.Antialphabetical_DescendingOrder)) {
-							headerzz.Add("6518AC7C-D4DD-4e14-A512-3783D4A0FFD2");
+							headerzz.Add(BiggestStringValue);
 						}
 					}
 					else {
@@ -726,10 +726,10 @@ namespace Prism.Core.GridServices.Sorting {
 				if (d != null && matrixSortingInfo.HorizontalDimensions.Count > 0) {
 					if (numericClient.ValuesTuple != null && numericClient.ValuesTuple.Length == matrixSortingInfo.HorizontalDimensions.Count) {
 						if (numericClient.Type.Equals(SortingType.Descending)) {
-							NumericSort((IDimension)d, numericClient.ValuesTuple, NumericSortingType.BiggestToSmallest);
+							NumericSort(d, numericClient.ValuesTuple, NumericSortingType.BiggestToSmallest);
 						}
 						else if (numericClient.Type.Equals(SortingType.Ascending)) {
-							NumericSort((IDimension)d, numericClient.ValuesTuple, NumericSortingType.SmallestToBiggest);
+							NumericSort(d, numericClient.ValuesTuple, NumericSortingType.SmallestToBiggest);
 						}
 					}
 				}
@@ -748,7 +748,7 @@ namespace Prism.Core.GridServices.Sorting {
 					autoSortTime = false;
 				}
 
-				bool thisNumericSortWasUsed = false;
+				bool mustRemove = false;
 				if (sortInfo.IsNumericSort) {
 					IDimension dimy = null;
 					if (matrixSortingInfo.VerticalDimensions.Count > 0) {
@@ -758,14 +758,14 @@ namespace Prism.Core.GridServices.Sorting {
 					// With no vertical dimension the numeric sort cannot apply, so it is queued
 					// for removal.
 					if (dimy == null) {
-						thisNumericSortWasUsed = true;
+						mustRemove = true;
 					}
 					else if (matrixSortingInfo.HorizontalDimensions.Count > 0) {
 						if (sortInfo.ValuesTuple != null && sortInfo.ValuesTuple.Length == matrixSortingInfo.HorizontalDimensions.Count) {
 							bool acceptable = false;
 							// The sort is accepted only if the first tuple member's parent
 							// dimension is still on the horizontal axis.
-							string uniqueNameOfVirtualMember = ((IMemberExpression)sortInfo.ValuesTuple[0]).ParentDimension.UniqueName;
+							string uniqueNameOfVirtualMember = sortInfo.ValuesTuple[0].ParentDimension.UniqueName;
 							//check each horizontal membe uniqueName against the
 							for (int j = 0; j < matrixSortingInfo.HorizontalDimensions.Count; j++) {
 								if (uniqueNameOfVirtualMember == matrixSortingInfo.HorizontalDimensions[j].UniqueName) {
@@ -782,10 +782,10 @@ namespace Prism.Core.GridServices.Sorting {
 							}
 						}
 						else {
-							thisNumericSortWasUsed = true;
+							mustRemove = true;
 						}
 					}
-					if (thisNumericSortWasUsed) {
+					if (mustRemove) {
 						indexesToRemove.Add(i);
 					}
 				}
@@ -837,7 +837,7 @@ namespace Prism.Core.GridServices.Sorting {
 				}
 				// Members are matched by reference identity of their Key objects, not by value
 				// equality, so two equal keys held in different objects count as different.
-				if ((object)array1[i].Key != (object)array2[i].Key) {
+				if (array1[i].Key != array2[i].Key) {
 					return false;
 				}
 			}

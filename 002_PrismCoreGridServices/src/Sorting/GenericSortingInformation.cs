@@ -66,8 +66,7 @@ namespace Prism.Core.GridServices.Sorting
         {
             // The copy shares the same values array and dimension object with this instance, so
             // changing an element of one array is seen through both.
-            GenericSortingInformation copy = new GenericSortingInformation(this.type, this.valuesTuple, this.dimensionForTextualSort, this.direction);
-            return copy;
+            return new GenericSortingInformation(this.type, this.valuesTuple, this.dimensionForTextualSort, this.direction);
         }
     }
 }

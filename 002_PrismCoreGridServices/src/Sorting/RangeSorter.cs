@@ -181,46 +181,46 @@ namespace Prism.Core.GridServices.Sorting
         /// <summary>
         /// Sorts a segment of records by the default member order.
         /// </summary>
-        internal void DefaultTextSortNext(ArrayList records, ArrayList map, ArrayList sortRecords2, int index, int length, int numberOfCalculationsInSightPath)
+        internal void DefaultTextSortNext(ArrayList records, ArrayList map, ArrayList sortKeys, int index, int length, int numberOfCalculationsInSightPath)
         {
             TupleNumericComparableComparer comparer = new TupleNumericComparableComparer(NumericSortingType.Default);
             TupleSwap swap = new TupleSwap(map);
             TupleFastQuickSorter sorter = new TupleFastQuickSorter(comparer, swap, map);
             sorter.IgnoreNumberOfLastRecords = 0;
-            sorter.Sort(sortRecords2);
+            sorter.Sort(sortKeys);
             CopyBack(records, map, index, length);
         }
 
         /// <summary>
         /// Sorts a segment of records by the captions of the members.
         /// </summary>
-        internal void TextSortNext(ArrayList records, ArrayList map, ArrayList sortRecords2, int index, int length, TextualSortingType order, int numberOfCalculationsInSightPath)
+        internal void TextSortNext(ArrayList records, ArrayList map, ArrayList sortKeys, int index, int length, TextualSortingType order, int numberOfCalculationsInSightPath)
         {
             TupleTextComparableComparer comparer = new TupleTextComparableComparer(order);
             TupleSwap swap = new TupleSwap(map);
             TupleFastQuickSorter sorter = new TupleFastQuickSorter(comparer, swap, map);
             sorter.IgnoreNumberOfLastRecords = 0;
-            sorter.Sort(sortRecords2);
+            sorter.Sort(sortKeys);
             CopyBack(records, map, index, length);
         }
 
         /// <summary>
         /// Sorts a segment of records by the dates of the members.
         /// </summary>
-        internal void DateTextSortNext(ArrayList records, ArrayList map, ArrayList sortRecords2, int index, int length, TextualSortingType order, int numberOfCalculationsInSightPath)
+        internal void DateTextSortNext(ArrayList records, ArrayList map, ArrayList sortKeys, int index, int length, TextualSortingType order, int numberOfCalculationsInSightPath)
         {
             DateComparableComparer comparer = new DateComparableComparer(order);
             TupleSwap swap = new TupleSwap(map);
             TupleFastQuickSorter sorter = new TupleFastQuickSorter(comparer, swap, map);
             sorter.IgnoreNumberOfLastRecords = numberOfCalculationsInSightPath;
-            sorter.Sort(sortRecords2);
+            sorter.Sort(sortKeys);
             CopyBack(records, map, index, length);
         }
 
         /// <summary>
         /// Sorts a segment of records by the numeric values.
         /// </summary>
-        internal void NumericSortNext(ArrayList records, ArrayList map, ArrayList sortRecords2, int index, int length, NumericSortingType order, int numberOfCalculationsInSightPath)
+        internal void NumericSortNext(ArrayList records, ArrayList map, ArrayList sortKeys, int index, int length, NumericSortingType order, int numberOfCalculationsInSightPath)
         {
             IDimension innerDimension = _report.Matrix.FindInnerVerticalDimension();
             if (innerDimension == null)
@@ -233,7 +233,7 @@ namespace Prism.Core.GridServices.Sorting
             TupleSwap swap = new TupleSwap(map);
             TupleFastQuickSorter sorter = new TupleFastQuickSorter(comparer, swap, map);
             sorter.IgnoreNumberOfLastRecords = numberOfCalculationsInSightPath;
-            sorter.Sort(sortRecords2);
+            sorter.Sort(sortKeys);
             CopyBack(records, map, index, length);
         }
 
@@ -253,24 +253,24 @@ namespace Prism.Core.GridServices.Sorting
             {
                 if ((sr.Children[i] as MemberRange).Member is EmptyMember)
                 {
-                    orderLookUp.Add(((sr.Children[i] as MemberRange).Member as IMetadataElement).UniqueName, -1);
+                    orderLookUp.Add((sr.Children[i] as MemberRange).Member.UniqueName, -1);
                 }
 
                 else if ((sr.Children[i] as MemberRange).Member is CalculatedMember)
                 {
                     if (((sr.Children[i] as MemberRange).Member as CalculatedMember).IsAggregation)
                     {
-                        calculations.Add((sr.Children[i] as MemberRange).Member as IAssignable);
+                        calculations.Add((sr.Children[i] as MemberRange).Member);
                         numberOfCalculations++;
                     }
                     else
                     {
-                        orderLookUp.Add(((sr.Children[i] as MemberRange).Member as IMetadataElement).UniqueName, i - numberOfCalculations);
+                        orderLookUp.Add((sr.Children[i] as MemberRange).Member.UniqueName, i - numberOfCalculations);
                     }
                 }
                 else
                 {
-                    orderLookUp.Add(((sr.Children[i] as MemberRange).Member as IMetadataElement).UniqueName, i - numberOfCalculations);
+                    orderLookUp.Add((sr.Children[i] as MemberRange).Member.UniqueName, i - numberOfCalculations);
                 }
             }
 
@@ -300,22 +300,22 @@ namespace Prism.Core.GridServices.Sorting
             {
                 if ((sr.Children[i] as MemberRange).Member is EmptyMember)
                 {
-                    orderLookUp.Add(((sr.Children[i] as MemberRange).Member as IMetadataElement).UniqueName, -1);
+                    orderLookUp.Add((sr.Children[i] as MemberRange).Member.UniqueName, -1);
                 }
                 else if ((sr.Children[i] as MemberRange).Member is CalculatedMember)
                 {
                     if (((sr.Children[i] as MemberRange).Member as CalculatedMember).IsAggregation)
                     {
-                        calculations.Add((sr.Children[i] as MemberRange).Member as IAssignable);
+                        calculations.Add((sr.Children[i] as MemberRange).Member);
                     }
                     else
                     {
-                        memberList.Add((dimRange.SlicerRanges[0].Children[i] as MemberRange).Member as IMember);
+                        memberList.Add((dimRange.SlicerRanges[0].Children[i] as MemberRange).Member);
                     }
                 }
                 else
                 {
-                    memberList.Add((dimRange.SlicerRanges[0].Children[i] as MemberRange).Member as IMember);
+                    memberList.Add((dimRange.SlicerRanges[0].Children[i] as MemberRange).Member);
                 }
             }
             DateComparableComparer comparableComparer = new DateComparableComparer(TextualSortingType.AlphabeticalAscending);
@@ -573,11 +573,11 @@ namespace Prism.Core.GridServices.Sorting
                         for (int k = 0; k < horPanel.DimensionRanges.Count; k++)
                         {
                             dimRange = horPanel.DimensionRanges[k] as DimensionRange;
-                            if ((object)dimRange.Dimensionality == (object)firstDimension)
+                            if (dimRange.Dimensionality == firstDimension)
                                 isFound = true;
                             if (isFound)
                             {
-                                if (matched >= tupleDimensions.Count || (object)dimRange.Dimensionality != tupleDimensions[matched])
+                                if (matched >= tupleDimensions.Count || dimRange.Dimensionality != tupleDimensions[matched])
                                     break;
                                 matched++;
                             }
@@ -677,7 +677,7 @@ namespace Prism.Core.GridServices.Sorting
             for (i = 0; i < matrix.SortingInfoCollection.Count; i++)
             {
                 sortInfo = matrix.SortingInfoCollection[i];
-                bool isAppropriateRangeForNumericSorting = false;
+                bool mustRemove = false;
                 if (sortInfo.IsNumericSort)
                 {
                     DimensionRange vertRange = null;
@@ -685,7 +685,7 @@ namespace Prism.Core.GridServices.Sorting
                         vertRange = verPanel.DimensionRanges[verPanel.DimensionRanges.Count - 1] as DimensionRange;
                     if (vertRange == null)
                     {
-                        isAppropriateRangeForNumericSorting = true;
+                        mustRemove = true;
                     }
                     else if (horPanel != null)
                     {
@@ -695,17 +695,17 @@ namespace Prism.Core.GridServices.Sorting
                             if (applyNumericSotring)
                             {
                                 if (sortInfo.Type.Equals(SortingType.AbsoluteAscending))
-                                    NumericSort1(vertRange, sortInfo.ValuesTuple,NumericSortingType.Ascending);
+                                    NumericSortRecords(vertRange, sortInfo.ValuesTuple,NumericSortingType.Ascending);
                                 else if (sortInfo.Type.Equals(SortingType.AbsoluteDescending))
-                                    NumericSort1(vertRange, sortInfo.ValuesTuple, NumericSortingType.Descending);
+                                    NumericSortRecords(vertRange, sortInfo.ValuesTuple, NumericSortingType.Descending);
                             }
                         }
                         else
                         {
-                            isAppropriateRangeForNumericSorting = true;
+                            mustRemove = true;
                         }
                     }
-                    if (isAppropriateRangeForNumericSorting)
+                    if (mustRemove)
                         indexesToRemove.Add(i);
                 }
                 else if (sortInfo.IsTextualSort)
@@ -747,7 +747,7 @@ namespace Prism.Core.GridServices.Sorting
         public void NumericSort(DimensionRange dRange, MatrixRangeCollection tuple, NumericSortingType order)
         {
             
-            this.NumericSort1(dRange, tuple, order);
+            this.NumericSortRecords(dRange, tuple, order);
             this._report.LayOutSortedRecords();
         }
 
@@ -757,7 +757,7 @@ namespace Prism.Core.GridServices.Sorting
         /// <param name="dRange">The DimensionRange to be sorted.</param>
         /// <param name="tuple">Tuple containing the values for sorting</param>
         /// <param name="order">Order of sorting</param>
-        internal void NumericSort1(DimensionRange dRange, MatrixRangeCollection tuple, NumericSortingType order)
+        internal void NumericSortRecords(DimensionRange dRange, MatrixRangeCollection tuple, NumericSortingType order)
         {
             if (_report.Matrix.ApplyNumericRowSorting)
             {
@@ -789,8 +789,8 @@ namespace Prism.Core.GridServices.Sorting
                 IMember currentMember = null;
                 ValueRange valueRange = null;
                 ArrayList sortRecords = new ArrayList();
-                ArrayList sortRecords3 = new ArrayList();
-                ArrayList sortRecords4 = new ArrayList();
+                ArrayList map = new ArrayList();
+                ArrayList group = new ArrayList();
                 Hashtable memberSet = new Hashtable();
                 int t2 = 0;
                 int t3 = 0;
@@ -805,7 +805,7 @@ namespace Prism.Core.GridServices.Sorting
                         if (!memberSet.ContainsKey(memberBeingSorted.UniqueName))
                         {
                             memberSet.Add(memberBeingSorted.UniqueName, memberBeingSorted);
-                            sortRecords3.Add(sortRecords4);
+                            map.Add(group);
                             float value = 0f;
 
                             if (memberBeingSorted is CalculatedMember && (memberBeingSorted as CalculatedMember).IsAggregation)
@@ -824,7 +824,7 @@ namespace Prism.Core.GridServices.Sorting
                             sortRecords.Add(value);
                         }
                         
-                        NumericSortNext(allResults, sortRecords3, sortRecords, t2, t3, order,numberOfCalculationsInSightPath);
+                        NumericSortNext(allResults, map, sortRecords, t2, t3, order,numberOfCalculationsInSightPath);
                         return;
                     }
                     else if (index > allResults.Count)
@@ -855,10 +855,10 @@ namespace Prism.Core.GridServices.Sorting
                     }
                     else
                     {
-                        NumericSortNext(allResults, sortRecords3, sortRecords, t2, t3, order,numberOfCalculationsInSightPath);
+                        NumericSortNext(allResults, map, sortRecords, t2, t3, order,numberOfCalculationsInSightPath);
                         t2 = index;
                         t3 = 1;
-                        sortRecords3 = new ArrayList();
+                        map = new ArrayList();
                         sortRecords = new ArrayList();
                         memberSet = new Hashtable();
                         for (int i = 0; i <= lastBeginningOfRow; i++)
@@ -866,7 +866,7 @@ namespace Prism.Core.GridServices.Sorting
                             valuesSorting[i] = valuesSortingMeasure[i];
                         }
                         memberBeingSorted = currentMember;
-                        sortRecords4.Clear();
+                        group.Clear();
 
                     }
                     bool hasEmptyMember = false;
@@ -878,17 +878,17 @@ namespace Prism.Core.GridServices.Sorting
                         }
                         if (i >= lastEndOfRow)
                         {
-                            if (!(values[i] as IMetadataElement).UniqueName.Equals((tuple[toIncrement] as MemberRange).Member.UniqueName))
+                            if (!values[i].UniqueName.Equals((tuple[toIncrement] as MemberRange).Member.UniqueName))
                             {
                                 break;
                             }
                             toIncrement++;
                         }
                     }
-                    bool lastRowConditionFailed = false;
+                    bool matchesTuple = false;
                     if (toIncrement == tuple.Count)
                     {
-                        lastRowConditionFailed = true;
+                        matchesTuple = true;
                         valueRange = _report.Matrix.Values[index];
                         if (valueRange == null)
                             valueOfMeasure = 0;
@@ -899,7 +899,7 @@ namespace Prism.Core.GridServices.Sorting
                             else if (order.Equals(NumericSortingType.Descending))
                                 valueOfMeasure = int.MaxValue;
                         }
-                        else if ((valueRange as ValueRange).Value == null || (valueRange as ValueRange).Value == string.Empty)
+                        else if (valueRange.Value == null || valueRange.Value == string.Empty)
                         {
                             if (order.Equals(NumericSortingType.Ascending))
                                 valueOfMeasure = int.MinValue;
@@ -907,24 +907,24 @@ namespace Prism.Core.GridServices.Sorting
                                 valueOfMeasure = int.MaxValue;
                         }
                         else 
-                            valueOfMeasure = float.Parse((valueRange as ValueRange).UnMaskedValue);
+                            valueOfMeasure = float.Parse(valueRange.UnMaskedValue);
                     }
 
                     object[] objArr = new object[2];
                     objArr[0] = values;
                     valueRange = _report.Matrix.Values[index];
                     objArr[1] = valueRange;
-                    if (sortRecords4 == null)
-                        sortRecords4 = new ArrayList();
+                    if (group == null)
+                        group = new ArrayList();
                     if (memberBeingSorted != currentMember)
                     {
                         memberBeingSorted = currentMember;
-                        sortRecords4 = new ArrayList();
+                        group = new ArrayList();
                     }
-                    sortRecords4.Add(objArr);
+                    group.Add(objArr);
                     if (!memberSet.ContainsKey(memberBeingSorted.UniqueName))
                     {
-                        sortRecords3.Add(sortRecords4);
+                        map.Add(group);
                         memberSet.Add(memberBeingSorted.UniqueName, memberBeingSorted);
                         float value = 0f;
                         bool lowestDimRangeIsCalculation = false;
@@ -945,7 +945,7 @@ namespace Prism.Core.GridServices.Sorting
                         sortRecords.Add(value);
                     }
 
-                    if (lastRowConditionFailed)
+                    if (matchesTuple)
                     {
                         sortRecords[sortRecords.Count - 1] = valueOfMeasure;
                     }
@@ -974,8 +974,8 @@ namespace Prism.Core.GridServices.Sorting
                 int lastEndOfRow = indexofBeginningOfRow < values.Length - 1 ? indexofBeginningOfRow + 1 : values.Length - 1;
                 ValueRange valueRange = null;
                 ArrayList sortRecords = new ArrayList();
-                ArrayList sortRecords3 = new ArrayList();
-                ArrayList sortRecords4 = new ArrayList();
+                ArrayList map = new ArrayList();
+                ArrayList group = new ArrayList();
                 int t2 = 0;
                 int t3 = 0;
                 bool lastPosition = true;
@@ -985,7 +985,7 @@ namespace Prism.Core.GridServices.Sorting
                 {
                     if (allResults.Count == index)
                     {
-                        NumericSortNext(allResults, sortRecords3, sortRecords, t2, t3, order, numberOfCalculationsInSightPath);
+                        NumericSortNext(allResults, map, sortRecords, t2, t3, order, numberOfCalculationsInSightPath);
                         return;
                     }
                     else if (index > allResults.Count)
@@ -997,7 +997,7 @@ namespace Prism.Core.GridServices.Sorting
                     t3++;
                     if (previousValues != null && !IsEqual(previousValues, values, 0, indexofBeginningOfRow))
                     {
-                        sortRecords4 = new ArrayList();
+                        group = new ArrayList();
                     }
 
                     bool hasEmptyMember = false;
@@ -1010,7 +1010,7 @@ namespace Prism.Core.GridServices.Sorting
                         }
                         if (i >= lastEndOfRow)
                         {
-                            if (!(values[i] as IMetadataElement).UniqueName.Equals((tuple[toIncrement] as MemberRange).Member.UniqueName))
+                            if (!values[i].UniqueName.Equals((tuple[toIncrement] as MemberRange).Member.UniqueName))
                             {
                                 break;
                             }
@@ -1047,10 +1047,10 @@ namespace Prism.Core.GridServices.Sorting
                     objArr[0] = values;
                     valueRange = _report.Matrix.Values[index];
                     objArr[1] = valueRange;
-                    sortRecords4.Add(objArr);
+                    group.Add(objArr);
                     if (matchesTuple)
                     {
-                        sortRecords3.Add(sortRecords4);
+                        map.Add(group);
                         sortRecords.Add(valueOfMeasure);
                     }
                     index++;
