@@ -26,9 +26,9 @@ namespace Prism.Core.GridServices
             // currently evaluated members, so its first parameter can be read as a member list
             // below. The target set is then looked up among the original sets first, falling back
             // to the current sets.
-            if (!(((Set)iSet).Slicer is MemberSlicer))
+            if (!(iSet.Slicer is MemberSlicer))
             {
-                iSet = new Set(((Set)iSet).GetMembers(MemberEvaluationMethods.Update, true), iSet.Caption, iSet.Description);
+                iSet = new Set(iSet.GetMembers(MemberEvaluationMethods.Update, true), iSet.Caption, iSet.Description);
 
                 if (Matrix.OriginalSets.ContainsDimensionality(iSet.Dimensionality))
                     set = Matrix.OriginalSets.FindSetByDimensionality(iSet.Dimensionality);
@@ -64,7 +64,7 @@ namespace Prism.Core.GridServices
                 if (insertMode.Equals(SlicerInsertMode.After) || insertMode.Equals(SlicerInsertMode.AfterMember))
                     index++;
 
-            AssignableReadOnlyDictionary members = ((Set)iSet).Slicer.Parameters[0].Value.AsReadOnlyDictionary;
+            AssignableReadOnlyDictionary members = iSet.Slicer.Parameters[0].Value.AsReadOnlyDictionary;
             bool isChanged = false;
 
             // Members are inserted only into a MemberSlicer. Members whose UniqueID is already
@@ -126,7 +126,7 @@ namespace Prism.Core.GridServices
             ReportPanel ownerPanel;
 
             ownerPanel = RowPanel;
-            LevelReadOnlyCollection lvlReadOnlyCllection = null;
+            LevelReadOnlyCollection levels = null;
             MemberSlicer mSlicer = null;
 
             SetCollection newSets = new SetCollection();
@@ -143,8 +143,8 @@ namespace Prism.Core.GridServices
             // they are restored only for dimensions that still have a set.
             ArrayList expList = new ArrayList();
             for (int i = 0; i < matrix.DimensionRanges.Count; i++)
-                if (matrix.ExpandableMemberRangeCollections.ContainsKey(((matrix.DimensionRanges[i]) as DimensionRange).Dimensionality.UniqueName))
-                    expList.Add(matrix.ExpandableMemberRangeCollections[((matrix.DimensionRanges[i]) as DimensionRange).Dimensionality.UniqueName]);
+                if (matrix.ExpandableMemberRangeCollections.ContainsKey(matrix.DimensionRanges[i].Dimensionality.UniqueName))
+                    expList.Add(matrix.ExpandableMemberRangeCollections[matrix.DimensionRanges[i].Dimensionality.UniqueName]);
 
             QuerySection qSection = new QuerySection();
             Prism.Libraries.QuestionComposition.Data.Query newQuery = null;
@@ -162,8 +162,8 @@ namespace Prism.Core.GridServices
             else
                 newQuery = new Prism.Libraries.QuestionComposition.Data.Query(Query.UalQuery.DataSource);
 
-            ArrayList al1 = new ArrayList();
-            ArrayList al2 = new ArrayList();
+            ArrayList rowSlicers = new ArrayList();
+            ArrayList columnSlicers = new ArrayList();
 
             // Row sets are placed only when the layout has at least one panel, and column sets
             // only when it has at least two. Otherwise those sets are silently dropped.
@@ -172,7 +172,7 @@ namespace Prism.Core.GridServices
                 {
                     if (rowSets[k] != null)
                     {
-                        lvlReadOnlyCllection = rowSets[k].Slicer.GetLevels();
+                        levels = rowSets[k].Slicer.GetLevels();
 
                         mSlicer = null;
 
@@ -215,7 +215,7 @@ namespace Prism.Core.GridServices
                             // For a row set that is not member-based, an empty MemberSlicer over
                             // its levels carries the set's calculations, so they can be loaded
                             // onto the panel later.
-                            mSlicer = new MemberSlicer(rowSets[k].Slicer.Dimensionality, lvlReadOnlyCllection);
+                            mSlicer = new MemberSlicer(rowSets[k].Slicer.Dimensionality, levels);
 
                             for (int i = 0; i < rowSets[k].Slicer.CalculationsAbove.Count; i++)
                                 mSlicer.CalculationsAbove.Add(rowSets[k].Slicer.CalculationsAbove[i]);
@@ -226,7 +226,7 @@ namespace Prism.Core.GridServices
                             mSlicer.Caption = rowSets[k].Caption;
                         }
 
-                        al1.Add(mSlicer);
+                        rowSlicers.Add(mSlicer);
 
                         qSection = new QuerySection();
                         qSection.Slicers.Add(rowSets[k].Slicer);
@@ -247,7 +247,7 @@ namespace Prism.Core.GridServices
 
                     if (colSets[k] != null)
                     {
-                        lvlReadOnlyCllection = colSets[k].Slicer.GetLevels();
+                        levels = colSets[k].Slicer.GetLevels();
 
                         mSlicer = null;
 
@@ -283,7 +283,7 @@ namespace Prism.Core.GridServices
                         }
                         else
                         {
-                            mSlicer = new MemberSlicer(colSets[k].Slicer.Dimensionality, lvlReadOnlyCllection);
+                            mSlicer = new MemberSlicer(colSets[k].Slicer.Dimensionality, levels);
                             mSlicer.Caption = colSets[k].Caption;
 
                             // As for rows, the empty MemberSlicer carries the set's calculations.
@@ -294,7 +294,7 @@ namespace Prism.Core.GridServices
                                 mSlicer.CalculationsBelow.Add(colSets[k].Slicer.CalculationsBelow[i]);
                         }
 
-                        al2.Add(mSlicer);
+                        columnSlicers.Add(mSlicer);
 
                         qSection = new QuerySection();
                         qSection.Slicers.Add(colSets[k].Slicer);
@@ -370,10 +370,10 @@ namespace Prism.Core.GridServices
 
             // Ranges and layout are refreshed after each slicer's calculations are loaded, so
             // every later slicer sees the ranges produced by the earlier ones.
-            for (int i = 0; i < al1.Count; i++)
+            for (int i = 0; i < rowSlicers.Count; i++)
             {
-                ownerPanel.LoadCalculations(al1[i] as ISlicer);
-                query.AddCalculations(al1[i] as ISlicer, Axis.Rows);
+                ownerPanel.LoadCalculations(rowSlicers[i] as ISlicer);
+                query.AddCalculations(rowSlicers[i] as ISlicer, Axis.Rows);
 
                 matrix.RefreshRanges();
 
@@ -382,10 +382,10 @@ namespace Prism.Core.GridServices
 
             ownerPanel = ColumnPanel;
 
-            for (int i = 0; i < al2.Count; i++)
+            for (int i = 0; i < columnSlicers.Count; i++)
             {
-                ownerPanel.LoadCalculations(al2[i] as ISlicer);
-                query.AddCalculations(al2[i] as ISlicer, Axis.Columns);
+                ownerPanel.LoadCalculations(columnSlicers[i] as ISlicer);
+                query.AddCalculations(columnSlicers[i] as ISlicer, Axis.Columns);
 
                 matrix.RefreshRanges();
 

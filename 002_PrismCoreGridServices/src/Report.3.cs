@@ -55,8 +55,8 @@ namespace Prism.Core.GridServices
             // Expanded member ranges are also saved before Clear() and restored by dimension
             // afterwards, so members that were drilled open stay open after the refresh.
             for (int i=0; i < matrix.DimensionRanges.Count; i++)
-                if (matrix.ExpandableMemberRangeCollections.ContainsKey((matrix.DimensionRanges[i] as DimensionRange).Dimensionality.UniqueName)) 
-                    memberRangeCollections.Add(matrix.ExpandableMemberRangeCollections[(matrix.DimensionRanges[i] as DimensionRange).Dimensionality.UniqueName]); 
+                if (matrix.ExpandableMemberRangeCollections.ContainsKey(matrix.DimensionRanges[i].Dimensionality.UniqueName)) 
+                    memberRangeCollections.Add(matrix.ExpandableMemberRangeCollections[matrix.DimensionRanges[i].Dimensionality.UniqueName]); 
 
 
             // set up the query sections
@@ -387,38 +387,38 @@ namespace Prism.Core.GridServices
             bool isRow = false;
             bool isCol = false;
 
-            int _rowIdx = -1;
+            int index = -1;
             for (int i = 0; i < rows.Count; i++)
             {
                 if ((rows[i] as Set).Dimensionality.Equals(existingSet.Dimensionality))
                 {
                     isRow = true;
-                    _rowIdx = i;
+                    index = i;
                     break;
                 }
             }
 
             if (isRow)
             {
-                rows.RemoveAt(_rowIdx);
-                rows.Insert(_rowIdx, newSet);
+                rows.RemoveAt(index);
+                rows.Insert(index, newSet);
             }
             else
             {
-                _rowIdx = -1;
+                index = -1;
                 for (int i = 0; i < cols.Count; i++)
                 {
                     if ((cols[i] as Set).Dimensionality.Equals(existingSet.Dimensionality))
                     {
                         isCol = true;
-                        _rowIdx = i;
+                        index = i;
                         break;
                     }
                 }
                 if (isCol)
                 {
-                    cols.RemoveAt(_rowIdx);
-                    cols.Insert(_rowIdx, newSet);
+                    cols.RemoveAt(index);
+                    cols.Insert(index, newSet);
                 }
             }
 

@@ -35,7 +35,7 @@ namespace Prism.Core.GridServices
             if (dragData.Data is Array)
                 data = (dragData.Data as object[])[0];
             else if (dragData.Data is Set)
-                data = (dragData.Data as Set);
+                data = dragData.Data;
             
             if (data is Set)
             {
@@ -127,7 +127,7 @@ namespace Prism.Core.GridServices
                 int i;
                 for (i = 0; i < matrix.DimensionRanges.Count; i++)
                 {
-                    dimensionRange = matrix.DimensionRanges[i] as DimensionRange;
+                    dimensionRange = matrix.DimensionRanges[i];
                     System.Drawing.Rectangle area = dimensionRange.GetRectangle();
 
                     if (area.Contains(point))
@@ -146,7 +146,7 @@ namespace Prism.Core.GridServices
 
                         for (i = 0; i < matrix.DimensionRanges.Count; i++)
                         {
-                            dimensionRange = matrix.DimensionRanges[i] as DimensionRange;
+                            dimensionRange = matrix.DimensionRanges[i];
 
                             if (dimensionRange.GetRectangle().Contains(point))
                                 break;
@@ -263,11 +263,11 @@ namespace Prism.Core.GridServices
             {
                 for (int i = 0; i < matrix.DimensionRanges.Count; i++)
                 {
-                    System.Drawing.Rectangle area = (matrix.DimensionRanges[i] as DimensionRange).GetRectangle();
+                    System.Drawing.Rectangle area = matrix.DimensionRanges[i].GetRectangle();
 
                     if (area.Contains(xy))
                     {
-                        dimensionRange = matrix.DimensionRanges[i] as DimensionRange;
+                        dimensionRange = matrix.DimensionRanges[i];
                         break;
                     }
                 }
@@ -286,7 +286,7 @@ namespace Prism.Core.GridServices
 
                         for (int i = 0; i < matrix.DimensionRanges.Count; i++)
                         {
-                            dimensionRange = matrix.DimensionRanges[i] as DimensionRange;
+                            dimensionRange = matrix.DimensionRanges[i];
                             
                             if (dimensionRange.GetRectangle().Contains(clonedPoint))
                                 break;
@@ -561,9 +561,9 @@ namespace Prism.Core.GridServices
                 // it, the point is snapped to the nearest panel.
                 for (int i = 0; i < matrix.DimensionRanges.Count; i++)
                 {
-                    if ((matrix.DimensionRanges[i] as DimensionRange).GetRectangle().Contains(point))
+                    if (matrix.DimensionRanges[i].GetRectangle().Contains(point))
                     {
-                        range = ((matrix.DimensionRanges[i] as DimensionRange).SlicerRanges[0].Children[0]) as MemberRange;
+                        range = (matrix.DimensionRanges[i].SlicerRanges[0].Children[0]) as MemberRange;
                         break;
                     }
                     else
@@ -605,7 +605,7 @@ namespace Prism.Core.GridServices
                 return ReportMergeState.Finished;
 
             string memberRangeUniqueName = memberRange.Key;
-            string gridRowUniqueName = ((IMetadataElement)gridDataRow).UniqueName;
+            string gridRowUniqueName = gridDataRow.UniqueName;
 
             // Matching names move the merge into the combined iterator-and-reader state. From
             // Reader, a row already among the slicer range's children instead requests new member

@@ -209,8 +209,7 @@ namespace Prism.Core.GridServices
 
 						if (section.Direction == LayoutDirection.vertical)
 						{
-							Point slicerStart = slicerRange.StartingPoint;
-							bounds = new Rectangle(new Point(slicerStart.X, slicerRange.StartingPoint.Y), new Size(slicerRange.Width, section.Location.Y + section.Height - slicerRange.StartingPoint.Y));
+							bounds = new Rectangle(new Point(slicerRange.StartingPoint.X, slicerRange.StartingPoint.Y), new Size(slicerRange.Width, section.Location.Y + section.Height - slicerRange.StartingPoint.Y));
 							// Remove runs only when the key is absent, so it never removes
 							// anything; the add that follows cannot collide with an existing key.
 							if (!slicerRange.Cells.ContainsKey(slicerRange.StartingPoint.Y))
@@ -221,8 +220,7 @@ namespace Prism.Core.GridServices
 						}
 						else
 						{
-							Point slicerStart = slicerRange.StartingPoint;
-							bounds = new Rectangle(new Point(slicerStart.X, slicerRange.StartingPoint.Y), new Size(section.Location.X + section.Width - slicerRange.StartingPoint.X, slicerRange.Height));
+							bounds = new Rectangle(new Point(slicerRange.StartingPoint.X, slicerRange.StartingPoint.Y), new Size(section.Location.X + section.Width - slicerRange.StartingPoint.X, slicerRange.Height));
 							if (!slicerRange.Cells.ContainsKey(slicerRange.StartingPoint.X))
 							{
 								slicerRange.Cells.Remove(slicerRange.StartingPoint.X);
@@ -428,8 +426,7 @@ namespace Prism.Core.GridServices
 
 						if (section.Direction == LayoutDirection.vertical)
 						{
-							Point slicerStart = slicerRange.StartingPoint;
-							bounds = new Rectangle(new Point(slicerStart.X, slicerRange.StartingPoint.Y), new Size(slicerRange.Width, section.Location.Y + section.Height - slicerRange.StartingPoint.Y));
+							bounds = new Rectangle(new Point(slicerRange.StartingPoint.X, slicerRange.StartingPoint.Y), new Size(slicerRange.Width, section.Location.Y + section.Height - slicerRange.StartingPoint.Y));
 							if (!slicerRange.Cells.ContainsKey(slicerRange.StartingPoint.Y))
 							{
 								slicerRange.Cells.Remove(slicerRange.StartingPoint.Y);
@@ -438,8 +435,7 @@ namespace Prism.Core.GridServices
 						}
 						else
 						{
-							Point slicerStart = slicerRange.StartingPoint;
-							bounds = new Rectangle(new Point(slicerStart.X, slicerRange.StartingPoint.Y), new Size(section.Location.X + section.Width - slicerRange.StartingPoint.X, slicerRange.Height));
+							bounds = new Rectangle(new Point(slicerRange.StartingPoint.X, slicerRange.StartingPoint.Y), new Size(section.Location.X + section.Width - slicerRange.StartingPoint.X, slicerRange.Height));
 							if (!slicerRange.Cells.ContainsKey(slicerRange.StartingPoint.X))
 							{
 								slicerRange.Cells.Remove(slicerRange.StartingPoint.X);

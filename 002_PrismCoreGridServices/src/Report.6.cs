@@ -26,7 +26,7 @@ namespace Prism.Core.GridServices
 		{
 			for(int i = 0; i < this.matrix.DimensionRanges.Count; i++)
 			{
-				if((this.matrix.DimensionRanges[i] as DimensionRange).Dimensionality == iDimension)
+				if(this.matrix.DimensionRanges[i].Dimensionality == iDimension)
 				{
 					return i;
 				}
@@ -116,9 +116,9 @@ namespace Prism.Core.GridServices
 				System.Collections.ArrayList rowSets = new System.Collections.ArrayList();
 				for(int i = 0; i < this.matrix.DimensionRanges.Count; i++)
 				{
-					if((this.matrix.DimensionRanges[i] as DimensionRange).SlicerRanges[0].Direction == LayoutDirection.vertical)
+					if(this.matrix.DimensionRanges[i].SlicerRanges[0].Direction == LayoutDirection.vertical)
 					{
-						Prism.Libraries.QuestionComposition.Data.IDimension rowDimension = (this.matrix.DimensionRanges[i] as DimensionRange).Dimensionality;
+						Prism.Libraries.QuestionComposition.Data.IDimension rowDimension = this.matrix.DimensionRanges[i].Dimensionality;
 						Prism.Libraries.QuestionComposition.Data.Sets.Set set = this.FindSetByDimensionality(rowDimension);
 						if(set != null)
 						{
@@ -163,9 +163,9 @@ namespace Prism.Core.GridServices
 				System.Collections.ArrayList columnSets = new System.Collections.ArrayList();
 				for(int i = 0; i < this.matrix.DimensionRanges.Count; i++)
 				{
-					if((this.matrix.DimensionRanges[i] as DimensionRange).SlicerRanges[0].Direction == LayoutDirection.horizontal)
+					if(this.matrix.DimensionRanges[i].SlicerRanges[0].Direction == LayoutDirection.horizontal)
 					{					
-						Prism.Libraries.QuestionComposition.Data.IDimension columnDimension = (this.matrix.DimensionRanges[i] as DimensionRange).Dimensionality;
+						Prism.Libraries.QuestionComposition.Data.IDimension columnDimension = this.matrix.DimensionRanges[i].Dimensionality;
 						Prism.Libraries.QuestionComposition.Data.Sets.Set set = this.FindSetByDimensionality(columnDimension);
 						if(set != null)
 						{
@@ -220,11 +220,11 @@ namespace Prism.Core.GridServices
 			/*Description: build basic dimension set */
 			Prism.Libraries.QuestionComposition.Data.Slicers.MemberSlicer m = dimSet.Slicer as Prism.Libraries.QuestionComposition.Data.Slicers.MemberSlicer;
 			int[] removalIndexes = new int[measures.Length];
-			Prism.Libraries.QuestionComposition.Data.IMember[] qFunctionClone = quickFunctions;
+			Prism.Libraries.QuestionComposition.Data.IMember[] quickFunctionMembers = quickFunctions;
 			string[] removedMeasures = new string[measures.Length];
 			for(int i = 0; i < measures.Length; i++)
 			{
-				removedMeasures[i] = qFunctionClone[i].Key as string;
+				removedMeasures[i] = quickFunctionMembers[i].Key as string;
 				removalIndexes[i] = m.Parameters[0].Value.AsReadOnlyDictionary.IndexOf(measures[i]);
 			}
 			int endIndex = m.Parameters[0].Value.AsReadOnlyDictionary.Count;
@@ -232,15 +232,15 @@ namespace Prism.Core.GridServices
 			{
 				if(removalIndexes[i] == endIndex)
 				{
-					m.Parameters[0].Value.Append(qFunctionClone[i]);
+					m.Parameters[0].Value.Append(quickFunctionMembers[i]);
 				}
 				else
 				{
-					m.Parameters[0].Value.Insert(removalIndexes[i] + 1, qFunctionClone[i]);
+					m.Parameters[0].Value.Insert(removalIndexes[i] + 1, quickFunctionMembers[i]);
 				}
 			}
 			this.InitiateAsyncBatchRefresh();
-			return qFunctionClone;
+			return quickFunctionMembers;
 
 		}
 		

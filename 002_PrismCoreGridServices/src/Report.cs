@@ -482,7 +482,7 @@ namespace Prism.Core.GridServices
 				// the cast and throws on the property access.
 				for (int i=0; i < this.matrix.DimensionRanges.Count; i++)
 				{
-					DimensionRange dimensionRange = this.matrix.DimensionRanges[i] as DimensionRange;
+					DimensionRange dimensionRange = this.matrix.DimensionRanges[i];
 					if (dimensionRange.MultipleFieldsPerDimension)
 					{
 						return true;
@@ -864,7 +864,7 @@ namespace Prism.Core.GridServices
 			{
 				// Only the first set whose dimension matches is checked. It counts as filtered
 				// when its slicer is not its own root slicer.
-				slicer = (this.Matrix.Sets[i] as Prism.Libraries.QuestionComposition.Data.Sets.Set).Slicer;
+				slicer = this.Matrix.Sets[i].Slicer;
 				if (slicer.Dimensionality == dimension)
 				{
 					ISlicer root = SlicerBase.GetRootSlicer(slicer);

@@ -255,8 +255,8 @@ namespace Prism.Core.GridServices
 						for(h = 0; h < (template.HorizontalAnchor as ReportPanel).Sections.Count;h++)
 						{
 							ReportValuesSection section = new ReportValuesSection(this.body);
-							section.VerticalAnchor = (template.VerticalAnchor as ReportPanel).Sections[j] as ReportSection;
-							section.HorizontalAnchor = (template.HorizontalAnchor as ReportPanel).Sections[h] as ReportSection;
+							section.VerticalAnchor = (template.VerticalAnchor as ReportPanel).Sections[j];
+							section.HorizontalAnchor = (template.HorizontalAnchor as ReportPanel).Sections[h];
 							section.AnchorMode = AnchorModes.both;
 							this.body.ValuesSections.Add(section);
 						}

@@ -26,23 +26,23 @@ namespace Prism.Core.GridServices
 				{
 					return countAvailableFields;
 				}
-				int num = 0;
+				int count = 0;
 				ReportRow reportRow = null;
 				for (int i = 0; i < list.Count; i++)
 				{
 					reportRow = list[i];
 					if (reportRow.Visible)
 					{
-						for (int i1 = 0; i1 < reportRow.Count; i1++)
+						for (int j = 0; j < reportRow.Count; j++)
 						{
-							if (reportRow[i1].Visible)
+							if (reportRow[j].Visible)
 							{
-								num++;
+								count++;
 							}
 						}
 					}
 				}
-				countAvailableFields = num;
+				countAvailableFields = count;
 				return countAvailableFields;
 			}
 		}
@@ -55,15 +55,15 @@ namespace Prism.Core.GridServices
 				{
 					return countVisibleRows;
 				}
-				int num = 0;
+				int count = 0;
 				for (int i = 0; i < list.Count; i++)
 				{
 					if (list[i].Visible)
 					{
-						num++;
+						count++;
 					}
 				}
-				countVisibleRows = num;
+				countVisibleRows = count;
 				return countVisibleRows;
 			}
 		}
@@ -141,11 +141,11 @@ namespace Prism.Core.GridServices
 
 		public void ClearCells()
 		{
-			ReportRow reportLine = null;
+			ReportRow reportRow = null;
 			for (int i = 0; i < list.Count; i++)
 			{
-				reportLine = list[i];
-				reportLine.ClearCells();
+				reportRow = list[i];
+				reportRow.ClearCells();
 			}
 		}
 

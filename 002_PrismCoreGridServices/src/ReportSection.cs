@@ -956,7 +956,7 @@ namespace Prism.Core.GridServices
         {
             for (int i = 0; i < this.KeyList.Length; i++)
             {
-                if (memberRanges.ContainsKey(this.keyList[i]) && ((memberRanges[this.keyList[i]] as MemberRange) is CalculationRange))
+                if (memberRanges.ContainsKey(this.keyList[i]) && memberRanges[this.keyList[i]] is CalculationRange)
                 {
                     return true;
                 }
