@@ -6,7 +6,6 @@ internal class TextDecoder
     internal static string DecodeBase64Text(string value)
     {
         byte[] bytes = Convert.FromBase64String(value);
-        string text = Encoding.Unicode.GetString(bytes, 0, bytes.Length);
-        return text;
+        return Encoding.Unicode.GetString(bytes, 0, bytes.Length);
     }
 }

@@ -96,12 +96,12 @@ namespace Prism.Core.GridServices
         
             for (int i = 0; i < matrix.DimensionRanges.Count; i++ )
             {
-                this.availableDimensionRanges.Add(matrix.DimensionRanges[i] as DimensionRange);
+                this.availableDimensionRanges.Add(matrix.DimensionRanges[i]);
                 this.dimensionQueues[i] =
-                    this.CreateIterationQueue(matrix.DimensionRanges[i] as DimensionRange, i);
+                    this.CreateIterationQueue(matrix.DimensionRanges[i], i);
                 this.dimensionEnumList[i] =
                     this.dimensionQueues[i].GetEnumerator();
-                this.dimensionsIndex[(matrix.DimensionRanges[i] as DimensionRange).Dimensionality.UniqueName] = i;
+                this.dimensionsIndex[matrix.DimensionRanges[i].Dimensionality.UniqueName] = i;
             }
 
 
@@ -133,7 +133,7 @@ namespace Prism.Core.GridServices
             //all we need is one initial slicer tuple because children tahat are part of a top initial tuple
             //will get plenty of chances
             Queue q = new Queue();
-            SlicerRange rootSlicer = dRange.SlicerRanges[0] as SlicerRange;
+            SlicerRange rootSlicer = dRange.SlicerRanges[0];
 
             #region There can be cust slicers
             if (rootSlicer != null)
@@ -426,7 +426,7 @@ namespace Prism.Core.GridServices
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < this.currentRecord.Length; i++)
             {
-                builder.Append((this.currentRecord[i].Member as IMetadataElement).UniqueName);
+                builder.Append(this.currentRecord[i].Member.UniqueName);
             }
             return builder.ToString();
         }
@@ -440,7 +440,7 @@ namespace Prism.Core.GridServices
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < this.currentRecord.Length; i++)
             {
-                builder.Append((this.currentRecord[i].Member as IMetadataElement).Caption);
+                builder.Append(this.currentRecord[i].Member.Caption);
             }
             return builder.ToString();
         }

@@ -353,7 +353,7 @@ namespace Prism.Core.GridServices
             contentChanged = true;
             // The dictionary indexer throws if the key is absent; Remove(string[]) checks
             // ContainsKey first.
-            IMatrixRange range = (IMatrixRange)table[key];
+            IMatrixRange range = table[key];
             ArrayList toRemoveIndexs = new ArrayList();
             for (int i = 0; i < list.Count; i++)
             {
@@ -376,7 +376,7 @@ namespace Prism.Core.GridServices
             {
                 if (table.ContainsKey(keys[i]))
                 {
-                    IMatrixRange range = (IMatrixRange)table[keys[i]];
+                    IMatrixRange range = table[keys[i]];
                     ArrayList toRemoveIndexs = new ArrayList();
                     for (int j = 0; j < list.Count; j++)
                     {

@@ -259,11 +259,11 @@ namespace Prism.Core.GridServices
                     return 0;
                 }
                 LevelReadOnlyCollection levels = this.SlicerRange.Slicer.GetLevels();
-                if(  ((member as IMemberExpression).ParentDimension.Levels.Count <= 2 ) ||
-                        ((this.Member as IMemberExpression).ParentLevel == (member as IMemberExpression).ParentDimension.LastLevel ))
+                if(  (member.ParentDimension.Levels.Count <= 2 ) ||
+                        (this.Member.ParentLevel == member.ParentDimension.LastLevel ))
                         return 0;
                 
-                int index = levels.IndexOf((this.Member as IMemberExpression).ParentLevel) + 1;
+                int index = levels.IndexOf(this.Member.ParentLevel) + 1;
                 if (index <= 0)
                 {
                     index = levels.Count + 1;

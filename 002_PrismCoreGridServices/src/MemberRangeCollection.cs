@@ -33,7 +33,7 @@ namespace Prism.Core.GridServices
             MemberRangeCollection clone = new MemberRangeCollection(base.list.Count);
             for (int i = 0; i < base.list.Count; i++)
             {
-                clone.Add((this.list[i] as MemberRange) as IMatrixRange);
+                clone.Add(this.list[i] as MemberRange);
             }
             return clone;
         }

@@ -125,9 +125,9 @@ namespace Prism.Core.GridServices
             }
         }
 
-        internal void SetKey(string d)
+        internal void SetKey(string newKey)
         {
-            key = d;
+            key = newKey;
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Prism.Core.GridServices
 
         public static Style GetDefaultDataBarStyle()
         {
-            return (Style)new DefaultStyle();
+            return new DefaultStyle();
         }
 
         public static Style GetCalculatedMemberRangeStyle()

@@ -57,7 +57,7 @@ namespace Prism.Core.GridServices.Matrix
             }
             set
             {
-                base[key] = (object)value;
+                base[key] = value;
             }
         }
 
@@ -109,7 +109,7 @@ namespace Prism.Core.GridServices.Matrix
                 this.firstCell = cell;
             }
             this.lastCell = cell;
-            base.Add((object)key, (object)cell);
+            base.Add(key, cell);
         }
 
         /// <summary>
@@ -128,9 +128,9 @@ namespace Prism.Core.GridServices.Matrix
         /// <param name="key"></param>
         public void Remove(int key)
         {
-            if (this.ContainsKey((object)key))
+            if (this.ContainsKey(key))
             {
-                ICell cell = this[(object)key];
+                ICell cell = this[key];
                 if (this.firstCell != null && this.firstCell.Equals(cell))
                 {
                     this.firstCell = null;

@@ -45,8 +45,7 @@ namespace Prism.Core.GridServices.Matrix
         public override string GenerateKey()
         {
              //return unique key
-            int Y=this.spannedRecatngle.Y;
-            return Y.ToString()+":"+this.spannedRecatngle.X.ToString();
+            return this.spannedRecatngle.Y.ToString()+":"+this.spannedRecatngle.X.ToString();
         }
     }
 }
