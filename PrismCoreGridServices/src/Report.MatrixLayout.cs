@@ -16,11 +16,6 @@ namespace Prism.Core.GridServices
 	using Prism.Core.GridServices.Appearance;
 	using Prism.Core.GridServices.Matrix;
 
-	using Z = Prism.Core.GridServices;
-	using System.Xml.Serialization;
-	using System.Reflection.Emit;
-	using System.Drawing.Text;
-
 	/// <summary>
 	///    Represents a generated report containing data in a grid structure.
 	/// </summary>
