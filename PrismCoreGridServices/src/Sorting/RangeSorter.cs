@@ -411,8 +411,8 @@ namespace Prism.Core.GridServices.Sorting
             ArrayList sortRecords = new ArrayList();
             ArrayList map = new ArrayList();
             ArrayList group = new ArrayList();
-            int t2 = 0;
-            int t3 = 0;
+            int segmentStart = 0;
+            int segmentLength = 0;
             bool lastPosition = true;
             int index = 0;
             bool addGroup = false;
@@ -423,11 +423,11 @@ namespace Prism.Core.GridServices.Sorting
                 if (allResults.Count == index)
                 {
                     if (textualSortType.Equals(TextualSortingType.Default))
-                        DefaultTextSortNext(allResults, map, sortRecords, t2, t3, numberOfCalculationsInSightPath);
+                        DefaultTextSortNext(allResults, map, sortRecords, segmentStart, segmentLength, numberOfCalculationsInSightPath);
                     else if (isTimeDimension)
-                        DateTextSortNext(allResults, map, sortRecords, t2, t3, textualSortType, numberOfCalculationsInSightPath);
+                        DateTextSortNext(allResults, map, sortRecords, segmentStart, segmentLength, textualSortType, numberOfCalculationsInSightPath);
                     else
-                        TextSortNext(allResults, map, sortRecords, t2, t3, textualSortType, numberOfCalculationsInSightPath);
+                        TextSortNext(allResults, map, sortRecords, segmentStart, segmentLength, textualSortType, numberOfCalculationsInSightPath);
                     return;
                 }
 
@@ -446,18 +446,18 @@ namespace Prism.Core.GridServices.Sorting
                 bool isRowSorting = _report.Matrix.ApplyNumericRowSorting && dRange.Direction == LayoutDirection.vertical;
                 if (isRowSorting || IsEqual(valuesSorting, currentValues))
                 {
-                    t3++;
+                    segmentLength++;
                 }
                 else
                 {
                     if (textualSortType.Equals(TextualSortingType.Default))
-                        DefaultTextSortNext(allResults, map, sortRecords, t2, t3, numberOfCalculationsInSightPath);
+                        DefaultTextSortNext(allResults, map, sortRecords, segmentStart, segmentLength, numberOfCalculationsInSightPath);
                     else if (isTimeDimension)
-                        DateTextSortNext(allResults, map, sortRecords, t2, t3, textualSortType, numberOfCalculationsInSightPath);
+                        DateTextSortNext(allResults, map, sortRecords, segmentStart, segmentLength, textualSortType, numberOfCalculationsInSightPath);
                     else
-                        TextSortNext(allResults, map, sortRecords, t2, t3, textualSortType, numberOfCalculationsInSightPath);
-                    t2 = index;
-                    t3 = 1;
+                        TextSortNext(allResults, map, sortRecords, segmentStart, segmentLength, textualSortType, numberOfCalculationsInSightPath);
+                    segmentStart = index;
+                    segmentLength = 1;
                     map = new ArrayList();
                     sortRecords = new ArrayList();
                     for (int i = 0; i <= lastBeginningOfRow; i++)
@@ -792,8 +792,8 @@ namespace Prism.Core.GridServices.Sorting
                 ArrayList map = new ArrayList();
                 ArrayList group = new ArrayList();
                 Hashtable memberSet = new Hashtable();
-                int t2 = 0;
-                int t3 = 0;
+                int segmentStart = 0;
+                int segmentLength = 0;
                 bool lastPosition = true;
                 int index = 0;
                 int numberOfCalculationsInSightPath = dRange.SlicerRanges[0].Slicer.CalculationsAbove.Count + dRange.SlicerRanges[0].Slicer.CalculationsBelow.Count;
@@ -824,7 +824,7 @@ namespace Prism.Core.GridServices.Sorting
                             sortRecords.Add(value);
                         }
                         
-                        NumericSortNext(allResults, map, sortRecords, t2, t3, order,numberOfCalculationsInSightPath);
+                        NumericSortNext(allResults, map, sortRecords, segmentStart, segmentLength, order,numberOfCalculationsInSightPath);
                         return;
                     }
                     else if (index > allResults.Count)
@@ -851,13 +851,13 @@ namespace Prism.Core.GridServices.Sorting
 
                     if (IsEqual(valuesSorting, valuesSortingMeasure))
                     {
-                        t3++;
+                        segmentLength++;
                     }
                     else
                     {
-                        NumericSortNext(allResults, map, sortRecords, t2, t3, order,numberOfCalculationsInSightPath);
-                        t2 = index;
-                        t3 = 1;
+                        NumericSortNext(allResults, map, sortRecords, segmentStart, segmentLength, order,numberOfCalculationsInSightPath);
+                        segmentStart = index;
+                        segmentLength = 1;
                         map = new ArrayList();
                         sortRecords = new ArrayList();
                         memberSet = new Hashtable();
@@ -976,8 +976,8 @@ namespace Prism.Core.GridServices.Sorting
                 ArrayList sortRecords = new ArrayList();
                 ArrayList map = new ArrayList();
                 ArrayList group = new ArrayList();
-                int t2 = 0;
-                int t3 = 0;
+                int segmentStart = 0;
+                int segmentLength = 0;
                 bool lastPosition = true;
                 int index = 0;
                 int numberOfCalculationsInSightPath = 0;
@@ -985,7 +985,7 @@ namespace Prism.Core.GridServices.Sorting
                 {
                     if (allResults.Count == index)
                     {
-                        NumericSortNext(allResults, map, sortRecords, t2, t3, order, numberOfCalculationsInSightPath);
+                        NumericSortNext(allResults, map, sortRecords, segmentStart, segmentLength, order, numberOfCalculationsInSightPath);
                         return;
                     }
                     else if (index > allResults.Count)
@@ -994,7 +994,7 @@ namespace Prism.Core.GridServices.Sorting
                     }
 
                     values = allResults[index] as IMember[];
-                    t3++;
+                    segmentLength++;
                     if (previousValues != null && !IsEqual(previousValues, values, 0, indexofBeginningOfRow))
                     {
                         group = new ArrayList();
