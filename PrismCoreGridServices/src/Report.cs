@@ -478,8 +478,8 @@ namespace Prism.Core.GridServices
 			get
 			{
 				
-				// Every entry is assumed to be a DimensionRange; any other type gives a null after
-				// the cast and throws on the property access.
+				// Every entry is assumed to be a DimensionRange; any other type gives a null from
+				// the collection's indexer and throws on the property access.
 				for (int i=0; i < this.matrix.DimensionRanges.Count; i++)
 				{
 					DimensionRange dimensionRange = this.matrix.DimensionRanges[i];
